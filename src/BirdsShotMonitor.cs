@@ -1,0 +1,23 @@
+using UnityEngine;
+
+/// <summary>
+/// Counts player bullets entering this trigger into the shared PlayerRide.birdsShotCount.
+/// </summary>
+public class BirdsShotMonitor : MonoBehaviour 
+{
+	void Start () 
+	{
+	
+	}
+	
+	void Update () 
+	{
+	
+	}
+	
+	void OnTriggerEnter2D (Collider2D other) 
+	{
+		string otherTag = other.tag;
+		if (otherTag == GameConstants.TAG_PLAYER_BULLET) PlayerRide.birdsShotCount++;
+	}
+}

@@ -1,0 +1,31 @@
+using UnityEngine;
+
+/// <summary>
+/// withSpikes switches the counter to the tree-with-spikes count.
+/// </summary>
+public class QuestFlyPastTrees : Quest {
+
+	public int requiredTree;
+	public bool withSpikes;
+
+	// Use this for initialization
+	void Start () {
+		
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		int tempFlyPastSpikeCount = 0;
+
+		if (GameManager.myState == GameManager.State.NORMAL && !GameManager.Paused) {
+			if (withSpikes)
+				tempFlyPastSpikeCount = PlayerCharacter.FlyPastTreeSpikeCount;
+			else
+				tempFlyPastSpikeCount = PlayerCharacter.FlyPastTreeCount;
+
+			if (tempFlyPastSpikeCount >= requiredTree) {
+				status = true;
+			}
+		}
+	}
+}

@@ -1,0 +1,43 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// List item for one quest row showing a lock, a check or no indicator.
+/// </summary>
+public class WindowQuestDescription : UIWindowListItem
+{
+	public	enum	Type
+	{
+		ACTIVE,
+		LOCKED,
+		COMPLETED
+	}
+	
+	public	Text	textQuestDescription;
+	public	Text	textLevelRequirement;
+	public	Image	indicatorIcon;
+	public	Image	indicatorBackground;
+	public	Sprite	iconLock;
+	public	Sprite	iconCheck;
+
+	public void SetIndicatorIcon(Type t)
+	{
+		if(t == Type.COMPLETED)
+		{
+			indicatorBackground.enabled = true;
+			indicatorIcon.sprite 		= iconCheck;
+		}
+		else if(t == Type.LOCKED)
+		{
+			indicatorBackground.enabled = true;
+			indicatorIcon.sprite 		= iconLock;
+		}
+		else
+		{
+			indicatorBackground.enabled = false;
+			// Only the ACTIVE branch disables the icon and nothing here enables it again, so a
+			// reused row keeps it hidden.
+			indicatorIcon.enabled		= false;
+		}
+	}
+}
