@@ -90,8 +90,8 @@ public class AcidSpit : MonoBehaviour
 			currentState = State.EXPLODE;
 			myAnim.SetTrigger(ANIM_TRIGGER_EXPLODE);
 			PlayerCharacter pc = other.GetComponent<PlayerCharacter>();
-			// Quest flag is set only when the player has no active power at impact.
-			if (pc.ActivePower == PlayerCharacter.ActivePowerType.NONE)
+			// Quest flag is set only when the player has the shield up at impact.
+			if (pc.ActivePower == PlayerCharacter.PowerUp.SHIELD)
 			{
 				GameManager.questIsShieldUsedOnAcidSpit = true;
 			}

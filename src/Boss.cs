@@ -124,7 +124,7 @@ public class Boss : MonoBehaviour
 			c.enabled = true;
 	}
 	
-	protected AttackType DecideToAttack(int floor, AttackType[] moves)
+	protected AttackType DecideToAttack(int floor, params AttackType[] moves)
 	{
 		AttackType selectedMove = AttackType.NONE;
 		// Range(0, 100) gives 0 to 99 and the test is inclusive, so floor 30 attacks on 31 of 100

@@ -178,7 +178,7 @@ public class BossBird : Boss {
 					break;
 				case AttackType.PROJECTILE_T4:
 				case AttackType.PROJECTILE_T5:
-					if (playerCharacter.ActivePower == PlayerCharacter.PowerUp.DEFAULT) {
+					if (playerCharacter.ActivePower == PlayerCharacter.PowerUp.SHIELD) {
 						GameManager.questCounterShieldUsedOnWhiteFeatherblades++;
 					}
 					// Going back to idle first lets the tail animation start even when a previous
@@ -702,7 +702,7 @@ public class BossBird : Boss {
 			}
 			if(myState==State.ATTACK_MELEE){
 				GameManager.questIsAvoidClaw = false;
-				if(playerCharacter.ActivePower==PlayerCharacter.PowerUp.DEFAULT){
+				if(playerCharacter.ActivePower==PlayerCharacter.PowerUp.SHIELD){
 					GameManager.questIsShieldUsedOnClaw = true;
 				}
 			}

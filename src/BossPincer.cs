@@ -175,7 +175,7 @@ public class BossPincer : Boss
                                 // The escape only starts once the player is back in normal input
                                 // mode, which takes a frame or more after Eject when riding, or
                                 // happens at once when not riding.
-                                if (GameManager.myInputMode == GameManager.InputMode.MODE_NORMAL)
+                                if (GameManager.myInputMode == GameManager.InputMode.MODE_PLATFORMS)
                                 {
                                     GameManager.myState = GameManager.State.ESCAPE_SPECIAL_START;
                                     diePhase++;

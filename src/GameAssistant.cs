@@ -336,7 +336,7 @@ public class GameAssistant : MonoBehaviour {
 
 		bool retVal = false;
 		if (GameManager.myState == GameManager.State.TITLE) {
-			if (UIControlsOverlay.StartPage == UIControlsOverlay.Page.MAIN) {
+			if (UIControlsOverlay.StartPage == UIControlsOverlay.PageID.NONE) {
 				// Game input is suspended while the yes/no prompt is up. Both answers restore it,
 				// and until one is given input stays off.
 				GameManager.listenToInput = false;
@@ -345,9 +345,9 @@ public class GameAssistant : MonoBehaviour {
 
 					// Restart the assistant if it has hidden
 					if (wga) {
-						// A window that went HIDDEN is cleared so that a fresh one is created
+						// A window that went INVISIBLE is cleared so that a fresh one is created
 						// below instead of polling one the player cannot see.
-						if (wga.myState == WindowGameAssistant.State.HIDDEN) {
+						if (wga.myState == WindowGameAssistant.State.INVISIBLE) {
 							HideAssistant (false);
 						}
 					}
@@ -451,7 +451,7 @@ public class GameAssistant : MonoBehaviour {
 
 				// Restart the assistant if it has hidden
 				if (wga) {
-					if (wga.myState == WindowGameAssistant.State.HIDDEN) {
+					if (wga.myState == WindowGameAssistant.State.INVISIBLE) {
 						HideAssistant (false);
 					}
 				}
@@ -608,7 +608,7 @@ public class GameAssistant : MonoBehaviour {
 
 				// Restart the assistant if it has hidden
 				if (wga) {
-					if (wga.myState == WindowGameAssistant.State.HIDDEN) {
+					if (wga.myState == WindowGameAssistant.State.INVISIBLE) {
 						HideAssistant (false);
 					}
 				}
@@ -803,7 +803,7 @@ public class GameAssistant : MonoBehaviour {
 
 				// Restart the assistant if it has hidden
 				if (wga) {
-					if (wga.myState == WindowGameAssistant.State.HIDDEN) {
+					if (wga.myState == WindowGameAssistant.State.INVISIBLE) {
 						HideAssistant (false);
 					}
 				}
@@ -924,7 +924,7 @@ public class GameAssistant : MonoBehaviour {
 
 				// Restart the assistant if it has hidden
 				if (wga) {
-					if (wga.myState == WindowGameAssistant.State.HIDDEN) {
+					if (wga.myState == WindowGameAssistant.State.INVISIBLE) {
 						HideAssistant (false);
 					}
 				}
@@ -1037,7 +1037,7 @@ public class GameAssistant : MonoBehaviour {
 
 				// Restart the assistant if it has hidden
 				if (wga) {
-					if (wga.myState == WindowGameAssistant.State.HIDDEN) {
+					if (wga.myState == WindowGameAssistant.State.INVISIBLE) {
 						HideAssistant (false);
 					}
 				}
@@ -1151,7 +1151,7 @@ public class GameAssistant : MonoBehaviour {
 
 				// Restart the assistant if it has hidden
 				if (wga) {
-					if (wga.myState == WindowGameAssistant.State.HIDDEN) {
+					if (wga.myState == WindowGameAssistant.State.INVISIBLE) {
 						HideAssistant (false);
 					}
 				}
@@ -1263,7 +1263,7 @@ public class GameAssistant : MonoBehaviour {
 
 				// Restart the assistant if it has hidden
 				if (wga) {
-					if (wga.myState == WindowGameAssistant.State.HIDDEN) {
+					if (wga.myState == WindowGameAssistant.State.INVISIBLE) {
 						HideAssistant (false);
 					}
 				}
@@ -1374,7 +1374,7 @@ public class GameAssistant : MonoBehaviour {
 
 				// Restart the assistant if it has hidden
 				if (wga) {
-					if (wga.myState == WindowGameAssistant.State.HIDDEN) {
+					if (wga.myState == WindowGameAssistant.State.INVISIBLE) {
 						HideAssistant (false);
 					}
 				}
@@ -1488,7 +1488,7 @@ public class GameAssistant : MonoBehaviour {
 
 				// Restart the assistant if it has hidden
 				if (wga) {
-					if (wga.myState == WindowGameAssistant.State.HIDDEN) {
+					if (wga.myState == WindowGameAssistant.State.INVISIBLE) {
 						HideAssistant (false);
 					}
 				}
@@ -1632,7 +1632,7 @@ public class GameAssistant : MonoBehaviour {
 			case State.IDLE:
 				if (showMessage) {
 					ShowAssistant (AvatarList [(int)AvatarIndex.PARU], 
-						(StringTable.STRING_ID)(StringTable.STRING_ID.TXT_ASSISTANT_D10_7 + messageLevel - 1), 
+						(StringTable.STRING_ID)(StringTable.STRING_ID.TXT_ASSISTANT_D11_0 + messageLevel - 1), 
 						WindowGameAssistant.RequiredInput.TAP, 
 						WindowGameAssistant.TimeDistortion.SLOW, 
 						true, 

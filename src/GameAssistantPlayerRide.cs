@@ -70,7 +70,7 @@ public class GameAssistantPlayerRide : GameAssistant {
 			// to count the control dialogs 8 to 10.
 			if (!greetBeaks) {
 				// Switch to track playerRide distance from player
-				if (GameManager.myInputMode == GameManager.InputMode.MODE_MONKEY) {	// Tracking distance
+				if (GameManager.myInputMode == GameManager.InputMode.MODE_PLATFORMS) {	// Tracking distance
 					// if close to playerRide
 					if (Vector3.Distance(playerTransform.position, playerRideTransform.position) <= 10f &&
 						messageLevel <= 1) {

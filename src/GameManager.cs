@@ -754,6 +754,7 @@ public class GameManager : UIInputListener {
 				if(Exp >= RequiredExp) {
 					Exp = 0;
 					Level++;
+					RequiredExp = CalculateRequiredExp(Level);
 					screenTint.SetTrigger(GameConstants.ANIM_STRING_SCREENTINT_FLASH_ONCE);
 					GameObject instance = Instantiate(
 						uiLevelUpPrefab, Camera.main.transform.position, Quaternion.identity)
@@ -985,7 +986,7 @@ public class GameManager : UIInputListener {
 					StartCoroutine(AdThread());
 			}
 			SaveGame();
-			wgo.Show();
+			wgo.Show(true);
 			myState = State.GAME_OVER_WAIT;
 		} else if(myState == State.GAME_OVER_WAIT) {
 			MusicManager.VolumeUp(0.1f);
@@ -1059,8 +1060,8 @@ public class GameManager : UIInputListener {
 			// visible first.
 			if(GameTimer - gameOverTimerStart >= 1.5f) {
 				if(wc.GetMessage(WindowContinue.Message.NONE) &&
-						((wc.myState == WindowContinue.State.INVISIBLE) ||
-						wc.myState == WindowContinue.State.IDLE)) {
+						((wc.myState == WindowContinue.State.DISABLED) ||
+						wc.myState == WindowContinue.State.INVISIBLE)) {
 					ShowWindowContinue();
 				} else if(wc.GetMessage(WindowContinue.Message.CONTINUE)) {
 					myState = State.CONTINUE_CUTSCENE;
@@ -1251,6 +1252,7 @@ public class GameManager : UIInputListener {
 				} else {
 					if(ShieldButton.InsufficientCoin) {
 						ShieldButton.Glow();
+						ShieldButton.InsufficientCoin = false;
 					}
 				}
 			}
@@ -1263,6 +1265,7 @@ public class GameManager : UIInputListener {
 				} else {
 					if(DashButton.InsufficientCoin) {
 						DashButton.Glow();
+						DashButton.InsufficientCoin = false;
 					}
 				}
 			}
@@ -1275,6 +1278,7 @@ public class GameManager : UIInputListener {
 				} else {
 					if(SpitoonButton.InsufficientCoin) {
 						SpitoonButton.Glow();
+						SpitoonButton.InsufficientCoin = false;
 					}
 				}
 			}

@@ -464,14 +464,13 @@ public class GameSaveData
 		if(fields.Length > 21)
 			data.IsNoAds = Convert.ToChar(fields[21]);
 
-		GameManager.myGameSaveData = data;
 		Debug.Log("GameSaveData after loading" + data.ToString());
 		return data;
 		}
 
 	public override string ToString()
 		{
-		GameSaveData data = GameManager.myGameSaveData;
+		GameSaveData data = this;
 		StringBuilder sb = new StringBuilder("STMv1");
 
 		sb.Append(':').Append(data.Highscore[0]);

@@ -5,7 +5,7 @@ public class PlayerCharacter : MonoBehaviour {
 	public enum ShieldLevel { LEVEL1, LEVEL2, LEVEL3, LEVEL4, LEVEL5 };
 	public enum PowerDashLevel { LEVEL1, LEVEL2, LEVEL3, LEVEL4, LEVEL5 };
 	public enum State { IDLE, ALERT, JUMP_START, PROPEL_UP_START, JUMP_TRAVEL, KICK_START, KICK_TRAVEL, GLIDE_START, DIVE_START, DIVE_TRAVEL, GLIDE, FALL, TAKE_DAMAGE, GAMEOVER, PROPEL_UP_TRAVEL, DIE, INVISIBLE, POWERDASH_START, POWERDASH_TRAVEL, POWERDASH_END, BLOW, BLOW_DONE, HOLD, ESCAPE_SPECIAL_START, ESCAPE_SPECIAL_TRAVEL, RIDE_IDLE };
-	public enum PowerUp { SHIELD, DASH, SPITOON, NONE };
+	public enum PowerUp { SHIELD, DASH, SPITOON, NONE, MAGNET };
 
 	const float powDashInvincibilityTime = 2f;
 
@@ -853,7 +853,7 @@ public class PlayerCharacter : MonoBehaviour {
 			}
 		}
 
-		if(myTag == GameConstants.TAG_KILLS_PLAYER && ActivePower == PowerUp.NONE) {
+		if(myTag == GameConstants.TAG_KILLS_PLAYER && ActivePower == PowerUp.SHIELD) {
 
 			if(other.name.StartsWith(GameConstants.NAME_BLACK_FEATHERBLADE)) {
 				GameManager.questCounterDeflectBlackFeatherblades++;
@@ -867,11 +867,11 @@ public class PlayerCharacter : MonoBehaviour {
 		if(myTag == GameConstants.TAG_KILLS_PLAYER || myTag == GameConstants.TAG_BOSS_MELEE) {
 			if(!invincible && !rideMode) {
 				if(other.tag == GameConstants.TAG_KILLS_PLAYER && other.name.StartsWith(GameConstants.NAME_BLACK_FEATHERBLADE)) {
-					GameManager.questIsAvoidBlackFeatherblades = true;
+					GameManager.questIsAvoidBlackFeatherblades = false;
 				} else if(other.tag == GameConstants.TAG_KILLS_PLAYER && other.name.StartsWith(GameConstants.NAME_WHITE_FEATHERBLADE)) {
-					GameManager.questIsAvoidWhiteFeatherblades = true;
+					GameManager.questIsAvoidWhiteFeatherblades = false;
 				} else if(other.tag == GameConstants.TAG_KILLS_PLAYER && other.name.StartsWith(GameConstants.NAME_WHIRLPOOL)) {
-					GameManager.questIsAvoidWhirlpool = true;
+					GameManager.questIsAvoidWhirlpool = false;
 				}
 				bool toKill = true;
 				Boss boss = other.GetComponent<Boss>();
@@ -880,11 +880,10 @@ public class PlayerCharacter : MonoBehaviour {
 				}
 
  				if(toKill) {
-					// Shield absorbs the hit when no power is active but endurance is still above
-					// zero. After a shield ends, Update resets ActivePower to NONE and endurance
-					// to 0, so this branch applies only while the shield is up. During a shield
-					// ActivePower is still SHIELD, because PowerUpActivate sets it.
-					if(ActivePower == PowerUp.NONE && powerEndurance > 0) {
+					// Shield absorbs the hit while it is up (PowerUpActivate sets ActivePower to
+					// SHIELD) and endurance is still above zero. After a shield ends, Update resets
+					// ActivePower to NONE and endurance to 0, so later hits fall through.
+					if(ActivePower == PowerUp.SHIELD && powerEndurance > 0) {
 						if(Shield.myShieldState == ShieldPowerUp.ShieldState.FADE ||
 							Shield.myShieldState == ShieldPowerUp.ShieldState.IDLE ||
 							Shield.myShieldState == ShieldPowerUp.ShieldState.WAIT_FOR_IDLE) {
@@ -924,7 +923,7 @@ public class PlayerCharacter : MonoBehaviour {
  				return;
 			} else {
 				
-				if(ActivePower == PowerUp.NONE) {
+				if(ActivePower == PowerUp.SHIELD) {
 					Shield.myShieldState = ShieldPowerUp.ShieldState.INVISIBLE;
 				}
 
@@ -945,7 +944,7 @@ public class PlayerCharacter : MonoBehaviour {
 
  				return;
 			} else {
-				if(ActivePower == PowerUp.NONE) {
+				if(ActivePower == PowerUp.SHIELD) {
 					PowShieldOnHold = true;
 					Shield.myShieldState = ShieldPowerUp.ShieldState.INVISIBLE;
 				}
@@ -974,7 +973,7 @@ public class PlayerCharacter : MonoBehaviour {
  			// Shield endurance drops on exit, not on entry, so one overlapping hazard costs one
  			// point however long it stays inside. Entry only moves the shield into its damage
  			// state.
- 			if(ActivePower == PowerUp.NONE && powerEndurance > 0) {
+ 			if(ActivePower == PowerUp.SHIELD && powerEndurance > 0) {
 				if(Shield.myShieldState == ShieldPowerUp.ShieldState.FADE ||
 					Shield.myShieldState == ShieldPowerUp.ShieldState.IDLE ||
 					Shield.myShieldState == ShieldPowerUp.ShieldState.WAIT_FOR_IDLE) {

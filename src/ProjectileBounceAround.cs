@@ -47,7 +47,7 @@ public class ProjectileBounceAround : Projectile
 			if (bounceOnShield)
 			{
 				PlayerCharacter player = other.GetComponent<PlayerCharacter>();
-				if (player.ActivePower == GameManager.POWER_TYPE.SHIELD)
+				if (player.ActivePower == PlayerCharacter.PowerUp.SHIELD)
 				{
 					dest = new Vector3(-dest.x, -dest.y, dest.z);
 					SetOrientation();

@@ -85,7 +85,7 @@ public class ProjectileStraight : Projectile
 
 			if (bounceOnShield)
 			{
-				if (player.ActivePower == GameManager.POWER_TYPE.SHIELD)
+				if (player.ActivePower == PlayerCharacter.PowerUp.SHIELD)
 				{
 					dest = new Vector3(-dest.x, -dest.y, dest.z);
 					gameObject.tag = GameConstants.TAG_PLAYER_BULLET;

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Sets the water bullet shield flag when the player enters this trigger with no active power.
+/// Sets the water bullet shield flag when the player enters this trigger with the shield up.
 /// </summary>
 public class WaterBulletQuestCheck : MonoBehaviour 
 {
@@ -23,7 +23,7 @@ public class WaterBulletQuestCheck : MonoBehaviour
 			// and the next line throws.
 			PlayerCharacter scr = other.GetComponent<PlayerCharacter>();
 
-			if(scr.ActivePower == PlayerCharacter.power.NONE)
+			if(scr.ActivePower == PlayerCharacter.PowerUp.SHIELD)
 			{
 				// The flag is only ever set to true here, never cleared.
 				if(!GameManager.questIsShieldUsedOnWaterBullet)

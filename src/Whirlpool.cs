@@ -96,7 +96,7 @@ public class Whirlpool : MonoBehaviour
 
 			// Only the magnet power ends the hazard early. Any other contact leaves its state
 			// unchanged.
-			if (pc.ActivePower == PlayerCharacter.Power.MAGNET)
+			if (pc.ActivePower == PlayerCharacter.PowerUp.MAGNET)
 			{
 				myAnim.SetTrigger (ANIM_DISAPPEAR);
 				myState = State.DISAPPEAR;

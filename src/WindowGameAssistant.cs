@@ -406,7 +406,7 @@ public class WindowGameAssistant : UIInputListener
 							{
 								case RequiredInput.TAP:
 								{
-									if (Status == InputStatus.RELEASED)
+									if (Status == InputStatus.TAP)
 									{
 										Value = Message.NEXT;
 									}

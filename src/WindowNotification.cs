@@ -129,7 +129,7 @@ public class WindowNotification : UIInputListener
 			{
 				Value 		= Message.NEXT;
 			}
-			else if( Status == InputStatus.RELEASED)
+			else if( Status == InputStatus.TAP)
 			{
 				Status = InputStatus.RELEASED;
 				if( ActiveButton == ButtonActive.HINT)

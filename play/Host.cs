@@ -1,0 +1,185 @@
+// The host's part: registers the scenes, boots scene 0, steps frames of 1/60 s of game time and
+// turns typed commands into touches, key presses and clicks. Program and the tests both drive it.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Play
+{
+	public class Host
+	{
+		public readonly List<string> Log = new List<string>();
+
+		/// <summary>Fresh engine and statics; PlayerPrefs in the given file (null: in memory), online or not.</summary>
+		public Host(string prefsFile = null, bool offline = false)
+		{
+			Engine.Reset();
+			UnityEngine.Random.InitState(12345);
+			Engine.LogSink = line => Log.Add(line);
+			Engine.WwwFolder = FindUp(Path.Combine("stubs", "www"));
+			Application.internetReachability = offline ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
+			PlayerPrefs.FilePath = prefsFile;
+			if (prefsFile == null) PlayerPrefs.DeleteAll();
+			GameStatics.Reset();
+			Scenes.RegisterAll();
+		}
+
+		/// <summary>Finds a folder of the repository from the program's folder upwards.</summary>
+		public static string FindUp(string relative)
+		{
+			for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
+			{
+				string p = Path.Combine(d.FullName, relative);
+				if (Directory.Exists(p)) return p;
+			}
+			return null;
+		}
+
+		public void Load(string scene) { Engine.LoadScene(scene); }
+		public void Load(int index) { Engine.LoadScene(index); }
+
+		public void Frames(int n) { for (int i = 0; i < n && !Engine.QuitRequested; i++) Engine.Step(); }
+		public void Wait(float seconds) { Engine.Run(seconds); }
+
+		/// <summary>Runs frames until the condition holds or the time runs out; true when it held.</summary>
+		public bool WaitFor(Func<bool> condition, float maxSeconds = 30f)
+		{
+			int frames = (int)(maxSeconds / Engine.FrameTime);
+			for (int i = 0; i < frames; i++)
+			{
+				if (condition()) return true;
+				if (Engine.QuitRequested) return false;
+				Engine.Step();
+			}
+			return condition();
+		}
+
+		static Vector2 Center { get { return new Vector2(Screen.width / 2f, Screen.height / 2f); } }
+
+		public void Tap()
+		{
+			Input.SetTouch(TouchPhase.Began, Center); Engine.Step();
+			Input.SetTouch(TouchPhase.Ended, Center); Engine.Step();
+			Frames(4);
+		}
+
+		public void Hold(float seconds = 0.75f)
+		{
+			Input.SetTouch(TouchPhase.Began, Center); Engine.Step();
+			int n = (int)(seconds / Engine.FrameTime);
+			for (int i = 0; i < n; i++) { Input.SetTouch(TouchPhase.Stationary, Center); Engine.Step(); }
+			Input.SetTouch(TouchPhase.Ended, Center); Engine.Step();
+			Frames(4);
+		}
+
+		public void Swipe(string direction)
+		{
+			Vector2 d;
+			switch (direction)
+			{
+				case "up": d = new Vector2(0, 1); break;
+				case "down": d = new Vector2(0, -1); break;
+				case "left": d = new Vector2(-1, 0); break;
+				case "right": d = new Vector2(1, 0); break;
+				default: throw new ArgumentException("swipe up|down|left|right, not " + direction);
+			}
+			Vector2 end = Center + d * (Screen.height * 0.3f);
+			Input.SetTouch(TouchPhase.Began, Center); Engine.Step();
+			Input.SetTouch(TouchPhase.Moved, Center + d * (Screen.height * 0.15f)); Engine.Step();
+			Input.SetTouch(TouchPhase.Moved, end); Engine.Step();
+			Input.SetTouch(TouchPhase.Ended, end); Engine.Step();
+			Frames(4);
+		}
+
+		public void Key(string name)
+		{
+			Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), name, true));
+			Engine.Step();
+			Frames(2);
+		}
+
+		/// <summary>Finds an active object by name: the last one made, so a window on top wins.</summary>
+		public static GameObject Find(string name)
+		{
+			GameObject found = null;
+			foreach (GameObject go in Engine.AllObjects())
+				if (go.name == name && go.activeInHierarchy) found = go;
+			return found;
+		}
+
+		/// <summary>Clicks the active button (or toggle) of that name; false when there is none or it ignores the click.</summary>
+		public bool Press(string name)
+		{
+			GameObject go = Find(name);
+			if (go == null) { Log.Add("(no active button " + name + ")"); Engine.Step(); return false; }
+			bool clicked = false;
+			Button b = go.GetComponent<Button>();
+			Toggle t = go.GetComponent<Toggle>();
+			if (b != null) clicked = b.Click();
+			else if (t != null) clicked = t.Click();
+			if (!clicked) Log.Add("(" + name + " does not take the click)");
+			Engine.Step();
+			Frames(4);
+			return clicked;
+		}
+
+		public static string Text(string name)
+		{
+			GameObject go = Find(name);
+			if (go == null) return null;
+			Text t = go.GetComponent<Text>();
+			if (t != null) return t.text;
+			TextMesh m = go.GetComponent<TextMesh>();
+			return m != null ? m.text : null;
+		}
+
+		public static T FindComponent<T>() where T : class
+		{
+			foreach (GameObject go in Engine.AllObjects())
+			{
+				T c = go.GetComponent<T>();
+				if (c != null && go.activeInHierarchy) return c;
+			}
+			return null;
+		}
+
+		/// <summary>The GameManager's state in this scene, or "-".</summary>
+		public static string GameState()
+		{
+			GameManager gm = FindComponent<GameManager>();
+			if (gm == null) return "-";
+			FieldInfo f = typeof(GameManager).GetField("myState", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+			return f != null ? f.GetValue(gm).ToString() : "?";
+		}
+
+		public static string Status()
+		{
+			return string.Format("[scene {0} | state {1} | score {2} | coins {3} | gems {4} | level {5}]",
+				Engine.SceneName, GameState(), GameManager.Score, GameManager.CoinPurse, GameManager.GemPurse, GameManager.Level);
+		}
+
+		/// <summary>Runs one typed command; false for quit.</summary>
+		public bool Execute(string line)
+		{
+			string[] w = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+			if (w.Length == 0) return true;
+			string arg = w.Length > 1 ? w[1].Trim() : "";
+			switch (w[0].ToLowerInvariant())
+			{
+				case "tap": Tap(); break;
+				case "hold": Hold(); break;
+				case "swipe": Swipe(arg.ToLowerInvariant()); break;
+				case "press": Press(arg); break;
+				case "key": Key(arg); break;
+				case "wait": Wait(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture)); break;
+				case "status": break;
+				case "quit": return false;
+				default: Log.Add("unknown command: " + w[0] + " (tap, hold, swipe DIR, press NAME, key NAME, wait SECONDS, status, quit)"); break;
+			}
+			return !Engine.QuitRequested;
+		}
+	}
+}
