@@ -1498,8 +1498,8 @@ public class GameAssistant : MonoBehaviour {
 						buttonShield.Disable ();
 						buttonPowerDash.Disable ();
 						buttonSpitoon.Disable ();
-						// Level 9 uses the D10 string ids 1 to 6. Level 10 continues the series
-						// from D10_7.
+						// Level 9 uses the D10 string ids 1 to 6. Level 10 continues with the
+						// D11 ids 0 to 4.
 						ShowAssistant (AvatarList [(int)AvatarIndex.PARU], 
 							StringTable.STRING_ID.TXT_ASSISTANT_D10_1, 
 							WindowGameAssistant.RequiredInput.TAP, 
@@ -1650,7 +1650,7 @@ public class GameAssistant : MonoBehaviour {
 
 					myState = State.IDLE;
 					messageLevel++;
-					// This allows five messages, 1 to 5, which are D10_7 to D10_11. The sixth
+					// This allows five messages, 1 to 5, which are D11_0 to D11_4. The sixth
 					// close ends the walkthrough.
 					if (messageLevel <= 5) {
 						showMessage = true;

@@ -14,6 +14,7 @@ public class BootTests
 		host.Load(0);
 		Assert.True(host.WaitFor(() => Engine.SceneName == "title", 20f), string.Join("\n", host.Log));
 		host.Frames(2);
+		Assert.Empty(Engine.Exceptions);
 		return host;
 	}
 

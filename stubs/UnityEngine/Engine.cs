@@ -23,6 +23,9 @@ namespace UnityEngine
 		public static bool QuitRequested { get; internal set; }
 		public static int FrameCount { get; private set; }
 
+		/// <summary>Exceptions thrown by scripts since the last Reset (each also logged).</summary>
+		public static readonly List<Exception> Exceptions = new List<Exception>();
+
 		class SceneEntry { public string name; public int index; public Action build; }
 		static readonly List<SceneEntry> scenes = new List<SceneEntry>();
 		static SceneEntry pendingLoad;
@@ -109,7 +112,7 @@ namespace UnityEngine
 			foreach (GameObject go in objects.ToArray())
 				if (go.transformComponent.parentTransform == null) DestroyNow(go);
 			objects.Clear(); behaviours.Clear(); animators.Clear(); bodies.Clear(); colliders.Clear(); cameras.Clear();
-			destroyQueue.Clear(); pendingAwake.Clear(); coroutines.Clear(); invokes.Clear();
+			destroyQueue.Clear(); pendingAwake.Clear(); coroutines.Clear(); invokes.Clear(); Exceptions.Clear();
 			Physics2D.ResetContacts();
 			pendingLoad = null; currentSceneName = ""; currentSceneIndex = -1;
 			building = 0; fixedAccumulator = 0; FrameCount = 0; QuitRequested = false;
@@ -419,7 +422,11 @@ namespace UnityEngine
 			}
 			catch (TargetInvocationException e)
 			{
-				System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+				// As in Unity, an exception in a script is logged and the frame goes on.
+				Exception inner = e.InnerException;
+				Exceptions.Add(inner);
+				string at = inner.StackTrace == null ? "" : inner.StackTrace.Split('\n')[0].Trim();
+				Log("Exception: " + inner.GetType().Name + ": " + inner.Message + " " + at);
 			}
 			return true;
 		}

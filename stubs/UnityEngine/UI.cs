@@ -32,7 +32,13 @@ namespace UnityEngine.Events
 				if (m == null) throw new MissingMethodException(p.target.GetType().Name, p.method);
 				object[] args = m.GetParameters().Length == 0 ? new object[0] : new object[] { p.arg ?? dynamicArg };
 				try { m.Invoke(p.target, args); }
-				catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+				catch (TargetInvocationException e)
+				{
+					Exception inner = e.InnerException;
+					Engine.Exceptions.Add(inner);
+					string at = inner.StackTrace == null ? "" : inner.StackTrace.Split('\n')[0].Trim();
+					Engine.Log("Exception: " + inner.GetType().Name + ": " + inner.Message + " " + at);
+				}
 			}
 		}
 
