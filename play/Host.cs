@@ -113,15 +113,15 @@ namespace Play
 		/// <summary>Clicks the active button (or toggle) of that name; false when there is none or it ignores the click.</summary>
 		public bool Press(string name)
 		{
+			Engine.Step(); // a click lands in a frame, after that frame's Start calls
 			GameObject go = Find(name);
-			if (go == null) { Log.Add("(no active button " + name + ")"); Engine.Step(); return false; }
+			if (go == null) { Log.Add("(no active button " + name + ")"); return false; }
 			bool clicked = false;
 			Button b = go.GetComponent<Button>();
 			Toggle t = go.GetComponent<Toggle>();
 			if (b != null) clicked = b.Click();
 			else if (t != null) clicked = t.Click();
 			if (!clicked) Log.Add("(" + name + " does not take the click)");
-			Engine.Step();
 			Frames(4);
 			return clicked;
 		}
