@@ -126,6 +126,18 @@ namespace Play
 			return clicked;
 		}
 
+		/// <summary>What the Android side's UnitySendMessage does: "OBJECT METHOD [ARG]" calls the method
+		/// (with the string argument) on the scripts of the active object of that name.</summary>
+		public bool Send(string objectMethodArg)
+		{
+			string[] w = objectMethodArg.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+			GameObject go = w.Length >= 2 ? Find(w[0]) : null;
+			if (go == null) { Log.Add("(no object for send " + objectMethodArg + ")"); return false; }
+			go.SendMessage(w[1], w.Length > 2 ? w[2] : "");
+			Frames(1);
+			return true;
+		}
+
 		public static string Text(string name)
 		{
 			GameObject go = Find(name);
@@ -150,9 +162,7 @@ namespace Play
 		public static string GameState()
 		{
 			GameManager gm = FindComponent<GameManager>();
-			if (gm == null) return "-";
-			FieldInfo f = typeof(GameManager).GetField("myState", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-			return f != null ? f.GetValue(gm).ToString() : "?";
+			return gm == null ? "-" : GameManager.myState.ToString();
 		}
 
 		public static string Status()
@@ -174,10 +184,11 @@ namespace Play
 				case "swipe": Swipe(arg.ToLowerInvariant()); break;
 				case "press": Press(arg); break;
 				case "key": Key(arg); break;
+				case "send": Send(arg); break;
 				case "wait": Wait(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture)); break;
 				case "status": break;
 				case "quit": return false;
-				default: Log.Add("unknown command: " + w[0] + " (tap, hold, swipe DIR, press NAME, key NAME, wait SECONDS, status, quit)"); break;
+				default: Log.Add("unknown command: " + w[0] + " (tap, hold, swipe DIR, press NAME, key NAME, send OBJECT METHOD ARG, wait SECONDS, status, quit)"); break;
 			}
 			return !Engine.QuitRequested;
 		}

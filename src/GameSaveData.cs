@@ -579,6 +579,7 @@ public class GameSaveData
 			//a quest counts as done when either side has it done
 			for(int map = 0; map < cloud.QuestMaps.Count; map++)
 				{
+				QuestMaps[map] = QuestMaps[map].PadRight(cloud.QuestMaps[map].Length, '0');
 				char[] localBits = QuestMaps[map].ToCharArray();
 				char[] cloudBits = cloud.QuestMaps[map].ToCharArray();
 				string mergedLocal = string.Empty;

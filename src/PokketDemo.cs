@@ -50,7 +50,7 @@ public class PokketDemo : MonoBehaviour {
 
 	public void coinsResponseListener(string coinsEarned1)
 	{
-		print("coins Earned player"+coinsEarned);
+		print("coins Earned player"+coinsEarned1);
 		coinsEarned=int.Parse(coinsEarned1);
 	}
 

@@ -24,6 +24,10 @@ namespace Play
 			init.monkeySmile1 = Kit.Sprite("monkeySmile1");
 			init.monkeySmile2 = Kit.Sprite("monkeySmile2");
 			init.monkeySmile3 = Kit.Sprite("monkeySmile3");
+
+			// The Pokkt offerwall handler: keeps itself across scenes (DontDestroyOnLoad in its Start);
+			// the Android side answers through UnitySendMessage("PokketDemo", "coinsResponseListener", coins).
+			Kit.Obj("PokketDemo", null, typeof(PokketDemo));
 		}
 
 		/// <summary>A decorative monkey named and tagged "Player", for the poachers' Find; its script stays off.</summary>
@@ -66,6 +70,7 @@ namespace Play
 			wo.audioButton = Kit.Toggle("toggle_audio", w.transform, wo, "OnToggle_Audio");
 			wo.visualButton = Kit.Toggle("toggle_visual", w.transform, wo, "OnToggle_Visual");
 			Kit.Button("button_close", w.transform, wo, "OnClick_Close");
+			OptionsIcons(w);
 			return w;
 		}
 
@@ -93,6 +98,7 @@ namespace Play
 
 			UIWelcomeText welcome = Kit.Ui("welcome", hud.transform).AddComponent<UIWelcomeText>();
 			welcome.welcomeText = Kit.Text("welcomeText", welcome.transform);
+			welcome.gameObject.AddComponent<WelcomePlayer>();
 
 			GameObject dc = Kit.Ui("WindowDailyChallenge", windows.transform);
 			Kit.Anim(dc, "INVISIBLE; APPEAR,0.3,IDLE; IDLE; DISAPPEAR,0.3,INVISIBLE,!InvisibleState", true);
@@ -104,11 +110,13 @@ namespace Play
 			wdc.instructionText = Kit.Text("instructionText", dc.transform);
 			wdc.buttonOK = Kit.UIButton("button_ok", dc.transform);
 			wdc.buttonOK.button.onClick.AddPersistentListener(wdc, "OnClick_Ok");
+			TitleExtras(hud, windows);
 		}
 
 		static void About()
 		{
 			Kit.MainCamera("music_title");
+			AboutCredits();
 		}
 	}
 }

@@ -12,6 +12,10 @@ namespace Play
 			Engine.RegisterScene("about", 2, About);
 			Engine.RegisterScene("mapselect", 3, MapSelect);
 			Engine.RegisterScene("comics", 4, Comics);
+			Engine.RegisterScene("level1", 5, Level1);
+			Engine.RegisterScene("level2", 6, Level2);
+			Engine.RegisterScene("boss1", 7, Boss1);
+			Engine.RegisterScene("boss2", 8, Boss2);
 		}
 	}
 }

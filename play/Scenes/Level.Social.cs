@@ -1,0 +1,114 @@
+// Social, ads and offerwall parts of the scenes, and the scripts no other part places: in the map
+// scenes (AddSocial) the map's achievement, the game-over window's leaderboard and share buttons,
+// the FPS reading for the benchmark, the tutorial meter, a one-shot effect group; on the title the
+// welcome check, the on-screen log, the fitted background, the offerwall timers, the first-run
+// tutorial with its free-coin and free-gem buttons and the beta players' reward window; the
+// options window's sound and detail icons; the about scene's scrolling credits.
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Play
+{
+	public static partial class Scenes
+	{
+		/// <summary>A one-shot effect: plays, sounds at its end, then vanishes (tag INVISIBLE).</summary>
+		const string StartBurstController = "IDLE,0.5,INVISIBLE,!PlayOneShot:WINGS; INVISIBLE";
+
+		/// <summary>
+		/// Run scenes (the bosses' too): the map's achievement on entering a map (not a boss, whose
+		/// achievement comes with its defeat), the tutorial meter in the HUD, the game-over score that
+		/// shrinks as it grows, the player's last-trigger record and the start burst. The game-over
+		/// window's leaderboard and share buttons are UIButtons made in Level.cs.
+		/// </summary>
+		static partial void AddSocial(LevelParts p)
+		{
+			if (!p.BossBattle)
+			{
+				// achievement_test1 (ACHIEVEMENT_WELCOME_TO_THE_JUNGLE) for map 1, achievement_test3
+				// (ACHIEVEMENT_WHITE_BEACH_ESCAPADE) for map 3
+				UnlockMapAchievement a = Kit.Obj("UnlockMapAchievement", null).AddComponent<UnlockMapAchievement>();
+				a.achievementId = p.MapIndex == 1 ? GPGSIds.achievement_test1 : GPGSIds.achievement_test3;
+			}
+
+			TutorialMeter meter = Kit.Ui("tutorial_meter", p.Hud).AddComponent<TutorialMeter>();
+			meter.meter = Kit.Image("tutorial_meter_fill", meter.transform);
+
+			NumberTextAutoScale scale = p.Gm.gameOverWindowPrefab.GetComponent<WindowGameOver>().scoreText.gameObject.AddComponent<NumberTextAutoScale>();
+			scale.entries = new[] { new Vector2(999, 1f), new Vector2(9999, 0.85f), new Vector2(99999, 0.7f), new Vector2(float.MaxValue, 0.6f) };
+
+			p.Player.gameObject.AddComponent<TriggerCheck>();
+
+			GameObject effects = Kit.Obj("start_effects", null, p.PlayerMarker.transform.position, typeof(DestroySelfIfNoChildren));
+			GameObject burst = Kit.Obj("start_burst", effects.transform, typeof(SpriteRenderer), typeof(AudioSource), typeof(PlaySfx), typeof(OneShotEffect));
+			Kit.Anim(burst, StartBurstController);
+		}
+
+		/// <summary>Title parts beside the menu: hud and window canvases as Title makes them.</summary>
+		static void TitleExtras(GameObject hud, GameObject windows)
+		{
+			GameObject bg = Kit.Obj("background", null, new Vector3(0, 0, 10), typeof(SpriteRenderer), typeof(FitToScreen));
+			bg.GetComponent<SpriteRenderer>().sprite = Kit.Sprite("title_background");
+
+			Text log = Kit.Text("logText", hud.transform);
+			log.gameObject.AddComponent<Logging>().debugText = log;
+
+			// Needs GameManager.myGameSaveData in Start: the first scene after the loading scene.
+			Kit.Obj("VideoOfferwallTimer", null, typeof(VideoOfferwallTimer));
+
+			GameObject tw = Kit.Ui("WindowTutorial", windows.transform);
+			WindowTutorial wt = tw.AddComponent<WindowTutorial>();
+			wt.pageIndicator = Kit.TextMesh("pageIndicator", tw.transform);
+			string[] pages = Enum.GetNames(typeof(WindowTutorial.PageId));
+			wt.pages = new GameObject[pages.Length];
+			for (int i = 0; i < pages.Length; i++)
+			{
+				wt.pages[i] = Kit.Ui("page_" + pages[i].ToLowerInvariant(), tw.transform);
+				wt.pages[i].SetActive(i == 0);
+			}
+			wt.prevPageButton = Kit.UIButton("button_tutorial_prev", tw.transform);
+			wt.nextPageButton = Kit.UIButton("button_tutorial_next", tw.transform);
+			wt.exitButton = Kit.UIButton("button_tutorial_close", tw.transform);
+			wt.exitButton.button.onClick.AddPersistentListener(tw, "SetActive", false);
+			wt.buttonFreeCoins = Kit.UIButton<ButtonVideoOfferwall>("button_free_coins", tw.transform);
+			wt.buttonFreeGems = Kit.UIButton<ButtonVideoOfferwall>("button_free_gems", tw.transform);
+			tw.SetActive(GameInit.firstRunEver);
+
+			GameObject bw = Kit.Ui("WindowBetaRewards", windows.transform);
+			WindowBetaRewards br = bw.AddComponent<WindowBetaRewards>();
+			br.messageId = StringTable.STRING_ID.TXT_MSG_BETA_REWARDS;
+			br.message = Kit.Text("betaMessage", bw.transform);
+			br.rewardCoins = Kit.Text("betaRewardCoins", bw.transform, GameConstants.BETA_REWARD_COINS.ToString());
+			br.rewardGems = Kit.Text("betaRewardGems", bw.transform, GameConstants.BETA_REWARD_GEMS.ToString());
+			br.buttonClose = Kit.UIButton("button_beta_close", bw.transform);
+			br.buttonClose.button.onClick.AddPersistentListener(bw, "SetActive", false);
+			bw.SetActive(GameManager.myGameSaveData != null && GameManager.myGameSaveData.GetIsBetaPlayer() == 'Y');
+		}
+
+		/// <summary>The options window's sound and detail icons (off markers shown while the option is off).</summary>
+		static void OptionsIcons(GameObject window)
+		{
+			ButtonAudio audio = Kit.UIButton<ButtonAudio>("icon_audio", window.transform);
+			audio.spR = Kit.Obj("audio_off", audio.transform, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+			audio.spR.enabled = false;
+			ButtonToggle visual = Kit.UIButton<ButtonToggle>("icon_visual", window.transform);
+			visual.off = Kit.Obj("visual_off", visual.transform, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+			visual.off.enabled = false;
+		}
+
+		/// <summary>The about scene's credits, a list scrolled by swipes between up and down buttons.</summary>
+		static void AboutCredits()
+		{
+			GameObject hud = Canvas("hud_canvas");
+			GameObject credits = Kit.Ui("credits", hud.transform);
+			UIScrollableList list = credits.AddComponent<UIScrollableList>();
+			list.buttonUp = Kit.UIButton("button_up", hud.transform);
+			list.buttonDown = Kit.UIButton("button_down", hud.transform);
+			string[] lines = { "Tiny Monkey Escape", "Design", "Programming", "Art", "Music", "Thanks for playing" };
+			for (int i = 0; i < lines.Length; i++)
+				Kit.Text("credit" + i, credits.transform, lines[i]).transform.localPosition = new Vector3(0, -1.5f * i, 0);
+			list.itemCount = lines.Length;
+			list.scrollItemPosIncrement = 1.5f;
+		}
+	}
+}
