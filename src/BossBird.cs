@@ -476,6 +476,9 @@ public class BossBird : Boss {
 				if(!anim0.IsTag (ANIM_IDLE))
 						return;
 
+				// The animator came back to idle by itself; recording it lets the next attack of the
+				// same kind send its trigger again.
+				UpdateCurrentAnimation (ANIM_IDLE);
 				HarmColliders ();
 				takeDamageTimer = 0f;
 				damageTimer = 0f;

@@ -713,10 +713,18 @@ public class GameManager : UIInputListener {
 			}
 		} else if(myState == State.SHOP_MENU) {
 			if(msp != null && msp.GetMessage(MenuShop.Message.CLOSE)) {
-				mainMenu.Show();
 				msp.Disappear();
-				activateHUDCanvas();
-				myState = State.HELP;
+				// Opened by the continue window's gem button (it hid itself): back to its prompt.
+				if(wc.myState == WindowContinue.State.INVISIBLE) {
+					UnPause();
+					EnablePlatformColliders();
+					playerCharacter.EnableCollider();
+					myState = State.CONTINUE_PROMPT;
+				} else {
+					mainMenu.Show();
+					activateHUDCanvas();
+					myState = State.HELP;
+				}
 			}
 		} else if(myState == State.QUESTLOG_MENU) {
 			if(mql != null && mql.GetMessage(MenuQuestLog.Message.CLOSE)) {

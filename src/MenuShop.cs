@@ -198,7 +198,7 @@ public class MenuShop : MonoBehaviour
 			break;
 		case State.IDLE:
             // currentSelection must be a valid product index for the description and purchase
-            // queries below.
+            // queries below; until the list exists (store unavailable) they are skipped.
             for (int i = 0; i < shopItemsList.Count; i++)
             {
                 MenuShopListItem msi = shopItemsList[i];
@@ -213,8 +213,9 @@ public class MenuShop : MonoBehaviour
                     break;
                 }
             }
-            textItemDescription.text = Purchaser.GetDescription(currentSelection);
-            if (Purchaser.GetIsPurchaseable(currentSelection))
+            if (listPrepared)
+                textItemDescription.text = Purchaser.GetDescription(currentSelection);
+            if (listPrepared && Purchaser.GetIsPurchaseable(currentSelection))
             {
                 buttonBuyWithCoin.SetActive(true);
             }

@@ -1,17 +1,19 @@
+// The game assistant in level1: the guide prompt at the title, a walkthrough step that waits for its
+// tap or its swipe, the revive offer at game over, and the enough-experience ending.
 using System;
+using System.Text.RegularExpressions;
 using Play;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 public class AssistantTests
 {
-	readonly ITestOutputHelper o;
-	public AssistantTests(ITestOutputHelper o) { this.o = o; }
-
-	static Host Level1(int level, long exp = 0)
+	/// <summary>Launched today with this level and experience (as GameInit leaves it), the guide wanted
+	/// or not (a level-up wants it), then level1 up to its title.</summary>
+	static Host Level1(int level, long exp = 0, bool guideWanted = false)
 	{
 		Host host = new Host();
+		GameAssistant.AssistantWanted = guideWanted;
 		StringTable.Initialize();
 		SoundManager.Initialize();
 		SkillTable.Initialize();
@@ -26,63 +28,100 @@ public class AssistantTests
 		return host;
 	}
 
-	void Dump(Host host, string tag) { o.WriteLine(tag + " " + Host.Status() + " gm=" + GameManager.myState + " trees=" + GameManager.TreesPassed + " wga=" + S() + " ts=" + Time.timeScale + " paused=" + GameManager.Paused + " pc=" + Host.FindComponent<PlayerCharacter>().myState + " y=" + Host.FindComponent<PlayerCharacter>().transform.position.y + " text=" + (Host.Text("text_assistant") ?? "").Replace("\n", " ")); }
+	static WindowGameAssistant Window() { return Host.FindComponent<WindowGameAssistant>(); }
 
-	[Fact]
-	public void ScratchSwipe()
+	static string Line() { return Regex.Replace(Host.Text("text_assistant") ?? "", @"\s+", " ").Trim(); }
+
+	/// <summary>Waits until the assistant shows this line and waits for the player's input.</summary>
+	static bool Shows(Host host, string line, float seconds = 10)
 	{
-		GameAssistant.AssistantWanted = true;
-		Host host = Level1(4);
+		return host.WaitFor(() => Window() != null && Line() == line
+			&& Window().myState == WindowGameAssistant.State.WAIT_FOR_INPUT, seconds);
+	}
+
+	/// <summary>Declines the guide at the title and starts the run.</summary>
+	static void DeclineAndStart(Host host)
+	{
+		Assert.True(Shows(host, "Do you want me to guide you?", 3));
+		Assert.True(host.Press("button_no"));
+		Assert.Null(Window());
 		host.Tap();
-		for (int i = 0; i < 20 && !S().Contains("WAIT"); i++) { host.Frames(15); Dump(host, "a"); }
-		host.Tap(); Dump(host, "tap");
-		for (int i = 0; i < 20 && !S().Contains("WAIT"); i++) { host.Frames(15); Dump(host, "b"); }
-		host.Swipe("up"); Dump(host, "up");
-		host.Swipe("down"); Dump(host, "down");
-		host.Tap(); Dump(host, "tap");
-		host.Frames(30); Dump(host, "wait");
-		host.Swipe("right"); Dump(host, "right");
-		for (int i = 0; i < 10; i++) { host.Frames(15); Dump(host, "c"); }
-		foreach (string l in host.Log) o.WriteLine(l);
-		foreach (var e in Engine.Exceptions) o.WriteLine("EXC " + e);
+		Assert.Equal(GameManager.State.NORMAL, GameManager.myState);
 	}
 
 	[Fact]
-	public void ScratchRevive()
+	public void TapStepWaitsForATapThenCloses()
+	{
+		Host host = Level1(1, 0, true);
+		host.Tap();
+		Assert.True(Shows(host, "Hi, I'm Paru! Let's help you escape the jungle."));
+		WindowGameAssistant step = Window();
+		host.Wait(2);
+		Assert.True(step != null && Line() == "Hi, I'm Paru! Let's help you escape the jungle.");
+
+		host.Tap();
+		Assert.True(step == null);
+		Assert.True(Shows(host, "This is your tree. Tap to jump to the next one!"));
+	}
+
+	[Fact]
+	public void SwipeStepAcceptsOnlyItsSwipe()
+	{
+		Host host = Level1(4, 0, true);
+		host.Tap();
+		Assert.True(Shows(host, "You've got a new move: Dash!"));
+		host.Tap();
+		Assert.True(Shows(host, "Swipe right to dash forward!"));
+		WindowGameAssistant step = Window();
+
+		host.Swipe("up");
+		host.Swipe("down");
+		host.Tap();
+		Assert.True(step != null && step.myState == WindowGameAssistant.State.WAIT_FOR_INPUT);
+		host.Swipe("right");
+		Assert.True(step == null);
+		Assert.False(GameManager.Paused);
+	}
+
+	[Fact]
+	public void YesAtTheGuidePromptStartsTheLevelsWalkthrough()
 	{
 		Host host = Level1(1);
-		host.Frames(20);
-		o.WriteLine("no " + host.Press("button_no"));
-		host.Frames(120);
+		Assert.True(Shows(host, "Do you want me to guide you?", 3));
+		Assert.True(host.Press("button_yes"));
+		Assert.Null(Window());
+		Assert.True(GameAssistant.AssistantWanted);
+
 		host.Tap();
-		for (int i = 0; i < 80; i++) { host.Frames(15); Dump(host, "a"); if (S().Contains("WAIT")) break; }
-		host.Tap(); Dump(host, "tap");
-		for (int i = 0; i < 40; i++) { host.Frames(15); Dump(host, "b"); }
-		for (int i = 0; i < 200; i++) { host.Frames(15); if (S().Contains("WAIT")) { Dump(host, "c"); host.Tap(); Dump(host, "ctap"); } }
-		foreach (string l in host.Log) o.WriteLine(l);
-		foreach (var e in Engine.Exceptions) o.WriteLine("EXC " + e);
+		Assert.True(Shows(host, "Hi, I'm Paru! Let's help you escape the jungle."));
 	}
 
 	[Fact]
-	public void ScratchExp()
+	public void ReviveOfferAddsAGemAndContinues()
 	{
-		Host host = Level1(1, 149);
-		host.Frames(20);
-		o.WriteLine("no " + host.Press("button_no"));
-		host.Frames(120);
+		Host host = Level1(1);
+		DeclineAndStart(host);
+		Assert.True(Shows(host, "Oh no! Here's a butterfly to revive you. Tap to continue!", 15));
+		Assert.Equal(0, GameManager.GemPurse);
+
 		host.Tap();
-		for (int k = 0; k < 3; k++) {
-			for (int i = 0; i < 80; i++) { host.Frames(15); Dump(host, "a"); if (S().Contains("WAIT")) break; }
-			host.Tap(); Dump(host, "tap");
-		}
-		for (int i = 0; i < 60; i++) { host.Frames(15); Dump(host, "b"); }
-		foreach (string l in host.Log) o.WriteLine(l);
-		foreach (var e in Engine.Exceptions) o.WriteLine("EXC " + e);
+		Assert.Equal(1, GameManager.GemPurse);
+		Assert.True(host.WaitFor(() => GameManager.myState == GameManager.State.NORMAL, 10));
+		Assert.NotEqual(PlayerCharacter.State.GAMEOVER, Host.FindComponent<PlayerCharacter>().myState);
+		Assert.Equal(0, GameManager.GemPurse);	// the revive itself spends the gem
 	}
 
-	static string S()
+	[Fact]
+	public void EnoughExperienceEndsTheRunThroughTheEscape()
 	{
-		WindowGameAssistant w = Host.FindComponent<WindowGameAssistant>();
-		return w == null ? "-" : w.myState.ToString();
+		Host host = Level1(2, 149);	// one tree short of level 3
+		DeclineAndStart(host);
+		Assert.True(Shows(host, "Great run! You have enough experience to level up."));
+		host.Tap();
+		Assert.True(Shows(host, "Let's make your escape and claim your new level!"));
+		host.Tap();	// also glides the monkey on to the next tree
+
+		Assert.True(host.WaitFor(() => GameManager.myState == GameManager.State.GAME_OVER, 10));
+		Assert.True(host.WaitFor(() => GameManager.Level == 3, 10));	// the run's experience is counted
 	}
 }

@@ -1,81 +1,154 @@
+// The boss fights ("boss1" Razor Wings, "boss2" the Crab King Pincer): a dash hit lowers the HP and
+// scores, zero HP ends in "Congratulations" with the win counted, five lost hearts end in game over,
+// and a blade (a water bullet for the Pincer) that hits fails its avoid quest while a fight without
+// one passes it.
 using System;
 using Play;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
-using Xunit.Abstractions;
+using ID = QuestManager.QUEST_ID;
 
 public class BossTests
 {
-	readonly ITestOutputHelper o;
-	public BossTests(ITestOutputHelper o) { this.o = o; }
-
-	[Theory]
-	[InlineData("level1", 11)]
-	[InlineData("boss1", 11)]
-	[InlineData("boss2", 21)]
-	public void Scratch(string scene, int level)
+	/// <summary>The scene from its map's level (boss1 opens at 11, boss2 at 21), the run started and ten
+	/// trees behind, until the boss waits at its post.</summary>
+	static Boss Fight(Host host, string scene)
 	{
-		Host host = new Host();
-		StringTable.Initialize(); SoundManager.Initialize(); SkillTable.Initialize();
+		StringTable.Initialize();
+		SoundManager.Initialize();
+		SkillTable.Initialize();
 		GameManager.myGameSaveData = new GameSaveData();
-		GameManager.myGameSaveData.SetGameLevel(level);
+		GameManager.myGameSaveData.SetGameLevel(scene == "boss1" ? 11 : 21);
 		GameManager.myGameSaveData.SetCoinPurse(500);
-		GameManager.dateLastLaunched = DateTime.Now;
-		DailyChallenge.Initialize();
+		DailyChallenge.IsRewardsClaimed = true;
 		PlayerPrefs.SetInt(GameConstants.RELEASE_FIRST_RUN, 1);
-		host.Load(scene); host.Frames(2);
-		var sw = System.Diagnostics.Stopwatch.StartNew();
-		host.WaitFor(() => GameManager.myState == GameManager.State.TITLE, 10);
-		o.WriteLine(Host.Status());
+		host.Load(scene);
+		Assert.True(host.WaitFor(() => GameManager.myState == GameManager.State.TITLE, 10));
 		host.Tap();
-		o.WriteLine(Host.Status());
-		sw.Restart(); host.Frames(600); o.WriteLine("600 frames ms " + sw.ElapsedMilliseconds + " objects " + System.Linq.Enumerable.Count(Engine.AllObjects())); return;
-		PlayerCharacter pc = Host.FindComponent<PlayerCharacter>();
+		GameManager.TreesPassed = 11;
 		Boss boss = Host.FindComponent<Boss>();
-		for (int i = 0; i < 120; i++) {
-			host.Tap(); host.Wait(0.5f);
-			string bs = boss is BossBird ? ((BossBird)boss).myState.ToString() : typeof(BossPincer).GetField("currentState", System.Reflection.BindingFlags.NonPublic|System.Reflection.BindingFlags.Instance).GetValue(boss).ToString();
-			o.WriteLine(Host.Status() + " " + GameManager.myState + " trees=" + GameManager.TreesPassed + " pc=" + pc.myState + " y=" + pc.transform.position.y.ToString("0.0") + " life=" + pc.life + " boss=" + bs + " at " + boss.transform.position + " hp=" + boss.HP);
-			if (GameManager.myState != GameManager.State.NORMAL) break;
-		}
-		o.WriteLine("time " + sw.ElapsedMilliseconds);
-		foreach (string l in host.Log) o.WriteLine(l);
-		foreach (var e in Engine.Exceptions) o.WriteLine("EXC " + e);
+		Assert.True(Until(() => AtPost(boss), 12));
+		return boss;
 	}
 
-	static object Call(string m, params object[] a) { return typeof(Scenes).GetMethod(m, System.Reflection.BindingFlags.NonPublic|System.Reflection.BindingFlags.Static|System.Reflection.BindingFlags.Public).Invoke(null, a); }
+	/// <summary>Where a dash can reach it: the bird idle at its post (it flies at a dashing monkey),
+	/// the crab standing at its spot (its weak spot over the monkey's jump).</summary>
+	static bool AtPost(Boss boss)
+	{
+		BossBird bird = boss as BossBird;
+		if (bird != null) return bird.myState == BossBird.State.IDLE;
+		BossPincer crab = (BossPincer)boss;
+		return crab.transform.position == crab.phase1Position.position && crab.GetComponent<Animator>().GetCurrentAnimatorStateInfo(2).IsTag("IDLE");
+	}
+
+	/// <summary>Frames until the condition holds, the monkey tapping to jump (unless told not to);
+	/// objects named <paramref name="missing"/> are taken away as they come (they miss the monkey).</summary>
+	static bool Until(Func<bool> condition, float seconds, bool jump = true, string missing = null)
+	{
+		Vector2 centre = new Vector2(Screen.width / 2f, Screen.height / 2f);
+		for (int f = 0; f < seconds * 60; f++)
+		{
+			if (condition()) return true;
+			if (missing != null)
+				foreach (GameObject go in Engine.AllObjects())
+					if (go.activeInHierarchy && go.name.StartsWith(missing)) { go.SetActive(false); UnityEngine.Object.Destroy(go); }
+			if (jump && f % 15 < 2) Input.SetTouch(f % 15 == 0 ? TouchPhase.Began : TouchPhase.Ended, centre);
+			Engine.Step();
+		}
+		return condition();
+	}
+
+	/// <summary>A power dash once the boss is in reach and the monkey at the weak spot's height.</summary>
+	static void DashAt(Host host, Boss boss, string missing = null)
+	{
+		PlayerCharacter pc = Host.FindComponent<PlayerCharacter>();
+		ButtonPowerUp dash = Host.Find("button_dash").GetComponent<ButtonPowerUp>();
+		Assert.True(Until(() => AtPost(boss) && pc.transform.position.y > -0.3f && dash.GetState() == UIButton.State.ENABLED, 15, true, missing),
+			Host.Status() + " " + pc.myState + " y " + pc.transform.position.y + " dash " + dash.GetState());
+		Assert.True(host.Press("button_dash"));
+	}
+
+	/// <summary>HP down to one, then dashes until it falls: the escape starts.</summary>
+	static void Beat(Host host, Boss boss, string missing = null)
+	{
+		boss.HP = 1;
+		for (int i = 0; i < 3 && boss.HP > 0; i++)
+		{
+			DashAt(host, boss, missing);
+			Until(() => boss.HP <= 0, 1.5f, true, missing);
+		}
+		Assert.True(Until(() => GameManager.myState == GameManager.State.ESCAPE_SPECIAL, 5, false, missing), Host.Status() + " hp " + boss.HP + " " + (boss is BossBird ? ((BossBird)boss).myState + " at " + boss.transform.position : "") + " pc " + Host.FindComponent<PlayerCharacter>().myState + " " + Host.FindComponent<PlayerCharacter>().transform.position);
+	}
 
 	[Theory]
-	[InlineData(0)][InlineData(1)][InlineData(2)][InlineData(3)][InlineData(4)]
-	public void Prof(int v)
+	[InlineData("boss1")]
+	[InlineData("boss2")]
+	public void DashHitLowersHpAndTheComboScores(string scene)
 	{
 		Host host = new Host();
-		StringTable.Initialize(); SoundManager.Initialize(); SkillTable.Initialize();
-		GameManager.myGameSaveData = new GameSaveData();
-		GameManager.myGameSaveData.SetGameLevel(21);
-		GameManager.myGameSaveData.SetCoinPurse(500);
-		GameManager.dateLastLaunched = DateTime.Now;
-		DailyChallenge.Initialize();
-		PlayerPrefs.SetInt(GameConstants.RELEASE_FIRST_RUN, 1);
-		Engine.RegisterScene("x", 9, () => {
-			LevelParts p = (LevelParts)Call("BuildRunScene", 4, true, "m");
-			Call("BuildCells", p); Call("BuildCollectibles", p); Call("BuildParallax", p);
-			if (v == 1) Call("BuildBounds");
-			if (v >= 2) { p.Gm.uiPlayerLife = (UIPlayerLife)Call("Hearts", p); }
-			if (v == 3) { Call("RazorWings", p, Call("HpBar", p.Hud), Call("Combo", p.Hud)); }
-			if (v == 4) { Call("Pincer", p, Call("HpBar", p.Hud), Call("Combo", p.Hud)); }
-			Call("AddAreas", p);
-		});
-		host.Load("x"); host.Frames(2);
-		host.WaitFor(() => GameManager.myState == GameManager.State.TITLE, 10);
-		host.Tap();
-		var sw = System.Diagnostics.Stopwatch.StartNew();
-		host.Frames(600); o.WriteLine(v + ": 600 frames ms " + sw.ElapsedMilliseconds + " objects " + System.Linq.Enumerable.Count(Engine.AllObjects()));
-		var cf = typeof(Physics2D).GetField("contacts", System.Reflection.BindingFlags.NonPublic|System.Reflection.BindingFlags.Static);
-		var set = (System.Collections.IEnumerable)cf.GetValue(null);
-		var counts = new System.Collections.Generic.Dictionary<string,int>();
-		foreach (var pr in set) { var a = (Collider2D)pr.GetType().GetField("a").GetValue(pr); var b = (Collider2D)pr.GetType().GetField("b").GetValue(pr); string k = a.name + "|" + b.name; counts[k] = counts.ContainsKey(k) ? counts[k] + 1 : 1; }
-		foreach (var kv in counts) o.WriteLine("pair " + kv.Key + " x" + kv.Value);
-		foreach (var e in Engine.Exceptions) o.WriteLine("EXC " + e);
+		Boss boss = Fight(host, scene);
+
+		DashAt(host, boss);
+		Assert.True(host.WaitFor(() => boss.HP < boss.maxHP, 2));
+		Assert.True(host.WaitFor(() => boss.comboManager.comboCount == 0, 3));	// the chain ended and scored
+
+		int damage = boss.maxHP - boss.HP;
+		Assert.Equal((float)boss.HP / boss.maxHP, Host.Find("hp_bar_fill").GetComponent<Image>().fillAmount, 3);
+		Assert.True(GameManager.Score > 1 + damage, "score " + GameManager.Score + " after " + damage + " damage");
+	}
+
+	[Theory]
+	[InlineData("boss1", "BEATRAZORWINGS")]
+	[InlineData("boss2", "BEATPINCER")]
+	public void ZeroHpEndsInCongratulationsAndCountsTheWin(string scene, string winKey)
+	{
+		Host host = new Host();
+		Boss boss = Fight(host, scene);
+
+		Beat(host, boss);
+
+		// jumps until the monkey lands on a tree and kicks off; a tap in that flight would turn it into a glide
+		PlayerCharacter pc = Host.FindComponent<PlayerCharacter>();
+		Assert.True(Until(() => pc.myState == PlayerCharacter.State.ESCAPE_SPECIAL_START, 20));
+		Assert.True(Until(() => Host.Text("text_gameover") == "Congratulations!", 20, false));
+		Assert.Equal(1, PlayerPrefs.GetInt(winKey));
+	}
+
+	[Theory]
+	[InlineData("boss1")]
+	[InlineData("boss2")]
+	public void AllHeartsLostEndsInGameOver(string scene)
+	{
+		Host host = new Host();
+		Fight(host, scene);
+
+		// no more jumps: the monkey drops onto the trees' spikes
+		Assert.True(Until(() => Host.Find("button_skip") != null, 40, false));
+		Assert.Null(Host.Find("heart1"));
+		Assert.True(host.Press("button_skip"));
+
+		Assert.True(host.WaitFor(() => Host.Text("text_gameover") == "Game Over", 10));
+	}
+
+	[Theory]
+	[InlineData("boss1", true)]
+	[InlineData("boss1", false)]
+	[InlineData("boss2", true)]
+	[InlineData("boss2", false)]
+	public void ABladeHitFailsItsAvoidQuest(string scene, bool hit)
+	{
+		Host host = new Host();
+		Boss boss = Fight(host, scene);
+		bool bird = scene == "boss1";
+		string blade = bird ? GameConstants.NAME_BLACK_FEATHERBLADE : "PincerBullet";
+		ID quest = bird ? ID.AVOIDATTACK_BLACKFEATHERBLADES : ID.AVOIDATTACK_WATERBULLET;
+
+		boss.HP = boss.maxHP * 7 / 10;	// the second phase: volleys
+		Assert.True(Until(() => Host.Find(blade + "(Clone)") != null, 40, true, hit ? null : blade));
+		if (hit) Host.Find(blade + "(Clone)").transform.position = Host.Find("Player").transform.position;
+		Beat(host, boss, hit ? null : blade);
+
+		Assert.Equal(!hit, QuestManager.GetQuestData(quest).status);
 	}
 }

@@ -1,36 +1,226 @@
+// Jobs of the map scenes' dangers: eagles warn, cross and kill, and drop bugs when shot; the falling
+// nut kills only once it falls; caterpillar, crab and tree monkeys (whack and throw) kill on contact
+// and die to a power dash, monkeys counted by type; the net poacher's swing catches (the run ends)
+// or misses (he gets mad); the tree poacher's grab misses (counted) or holds (the run ends).
+// The stage is emptied (no trees, no spikes) and the enemy brought to the monkey (its cell moved, as
+// the scroll would bring it), so each contact happens at a known frame.
 using System;
+using System.Linq;
 using Play;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 public class EnemyTests
 {
-	readonly ITestOutputHelper o;
-	public EnemyTests(ITestOutputHelper o) { this.o = o; }
+	static PlayerCharacter Pc { get { return Host.FindComponent<PlayerCharacter>(); } }
 
-	[Fact]
-	public void Scratch()
+	static Host StartRun(int level = 1, int coins = 0)
 	{
 		Host host = new Host();
 		StringTable.Initialize(); SoundManager.Initialize(); SkillTable.Initialize();
 		GameManager.myGameSaveData = new GameSaveData();
+		GameManager.myGameSaveData.SetGameLevel(level);
+		GameManager.myGameSaveData.SetCoinPurse(coins);
+		GameManager.myGameSaveData.SetRideTutorialCompleted();	// no ride lessons pausing the run
 		GameManager.dateLastLaunched = DateTime.Now;
 		DailyChallenge.Initialize();
 		QuestManager.mapIndex = 1;
-		host.Load("level1"); host.Frames(2);
-		host.WaitFor(() => GameManager.myState == GameManager.State.TITLE, 5);
-		PlayerCharacter pc = Host.FindComponent<PlayerCharacter>();
-		host.Frames(20); o.WriteLine("no " + host.Press("button_no"));
-		for (int i = 0; i < 20 && GameManager.myState != GameManager.State.NORMAL; i++) { host.Tap(); host.Frames(6); o.WriteLine("tap " + i + " " + GameManager.myState + " " + pc.clearForJump + " listen=" + pc.ListeningToInput + " ts=" + Time.timeScale + " paused=" + GameManager.Paused + " wga=" + (Host.Find("WindowGameAssistant(Clone)") != null)); }
-		GameManager.Score = 40;
-		Poacher po = Host.FindComponent<Poacher>();
-		for (int i = 0; i < 200; i++) {
-			if (!Poacher.QuestCatchFail) host.Tap(); else host.Frames(6);
-			o.WriteLine(GameManager.myState + " pc=" + pc.myState + " y=" + pc.transform.position.y.ToString("0.0") + " poacher=" + po.myState + " x=" + po.transform.position.x.ToString("0.0") + " net=" + po.myNet.GetComponent<Collider2D>().enabled + " fail=" + Poacher.QuestCatchFail + " t=" + GameManager.GameTimer.ToString("0.0"));
-			if (pc.myState == PlayerCharacter.State.GAMEOVER) break;
+		host.Load("level1");
+		Assert.True(host.WaitFor(() => GameManager.myState == GameManager.State.TITLE, 5));
+		host.Frames(20);
+		host.Press("button_no");	// no guide
+		for (int i = 0; i < 20 && GameManager.myState != GameManager.State.NORMAL; i++) host.Tap();
+		Assert.Equal(GameManager.State.NORMAL, GameManager.myState);
+		// an empty stage: no trees (nor their spikes), only the enemy a test brings
+		CellGenerator cells = Host.FindComponent<CellGenerator>();
+		cells.enabled = false;
+		foreach (Cell c in cells.activeCellList) c.gameObject.SetActive(false);
+		return host;
+	}
+
+	/// <summary>A scene object by name, active or not (the last one made).</summary>
+	static GameObject Obj(string name) { return Engine.AllObjects().Last(go => go.name == name); }
+
+	static Transform CellOf(GameObject go)
+	{
+		for (Transform t = go.transform; t != null; t = t.parent)
+			if (t.GetComponent<Cell>() != null) return t;
+		return null;
+	}
+
+	/// <summary>Keeps the enemy (its whole cell, which it first wakes as the generator would) at the
+	/// monkey's position plus offset, frame by frame, until the condition holds.</summary>
+	static bool Hold(Host host, GameObject enemy, Vector3 offset, Func<bool> until, float seconds = 3f)
+	{
+		Transform root = CellOf(enemy) ?? enemy.transform;
+		Cell cell = root.GetComponent<Cell>();
+		if (cell != null && !cell.gameObject.activeSelf) { cell.active = true; cell.Activate(); host.Frames(2); }
+		return host.WaitFor(() =>
+		{
+			root.position += Pc.transform.position + offset - enemy.transform.position;
+			return until();
+		}, seconds);
+	}
+
+	static bool Dead() { return Pc.myState == PlayerCharacter.State.GAMEOVER; }
+
+	[Fact]
+	public void EagleWarnsCrossesAndKillsOnContact()
+	{
+		Host host = StartRun();
+		GameManager.Score = 15;
+		Assert.True(host.WaitFor(() => Host.Find("EagleNotifier(Clone)") != null, 2));
+		ObstacleRunAcrossScreen eagle = Host.FindComponent<ObstacleRunAcrossScreen>();
+		Assert.Contains("ObsEagle", eagle.name);
+		float x = eagle.transform.position.x;
+		host.Wait(2.5f);
+		Assert.Equal(x, eagle.transform.position.x);	// waits while the warning shows
+		Assert.True(host.WaitFor(() => eagle.transform.position.x != x, 1));
+		Assert.Null(Host.Find("EagleNotifier(Clone)"));
+		Assert.True(Hold(host, eagle.gameObject, Vector3.zero, Dead, 1));
+		Assert.True(host.WaitFor(() => GameManager.myState == GameManager.State.CONTINUE_PROMPT, 2));
+	}
+
+	[Fact]
+	public void ShotEagleFallsAndDropsBugs()
+	{
+		Host host = StartRun(8, 100);
+		GameManager.Score = 15;
+		ObstacleRunAcrossScreen eagle = null;
+		Assert.True(host.WaitFor(() => (eagle = Host.FindComponent<ObstacleRunAcrossScreen>()) != null, 2));
+		host.Wait(3.2f);	// past the warning: running
+		Assert.True(host.Press("button_spitoon"));
+		GameObject bullet = Host.Find("PlayerBullet(Clone)");
+		Assert.NotNull(bullet);
+		int before = Engine.AllObjects().Count(go => go.name == "Coin(Clone)");
+		Assert.True(Hold(host, eagle.gameObject, bullet.transform.position - Pc.transform.position + Vector3.right,
+			() => !eagle.GetComponent<Collider2D>().enabled, 1));
+		Assert.True(bullet == null);
+		Assert.Equal(before + 3, Engine.AllObjects().Count(go => go.name == "Coin(Clone)"));
+		float y = eagle.transform.position.y;
+		host.Wait(0.5f);
+		Assert.True(eagle == null || eagle.transform.position.y < y);	// falls away
+	}
+
+	[Fact]
+	public void FallingNutShakesAndKillsOnlyWhileFalling()
+	{
+		Host host = StartRun();
+		GameObject nut = Obj("FallingNut");
+		GameObject hurt = Obj("nut_collider");
+		Assert.True(Hold(host, nut, new Vector3(5f, 4f, 0), () => nut.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsTag("SHAKE"), 1));
+		Assert.Equal("Untagged", hurt.tag);	// hanging: harmless
+		Transform cell = CellOf(nut);
+		Assert.True(host.WaitFor(() => { cell.position += new Vector3(Pc.transform.position.x - nut.transform.position.x, 0, 0); return Dead(); }, 2));
+		Assert.Equal("KillsPlayer", hurt.tag);
+	}
+
+	[Fact]
+	public void CaterpillarCurlsAndKillsOnContact()
+	{
+		Host host = StartRun();
+		GameObject cat = Obj("Caterpillar");
+		Assert.True(Hold(host, cat, new Vector3(3f, 0, 0), () => cat.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsTag("CURLED"), 1));
+		Assert.True(Hold(host, cat, Vector3.zero, Dead, 1));
+	}
+
+	[Fact]
+	public void CrabPincersKillWhileItSnaps()
+	{
+		Host host = StartRun();
+		GameObject crab = Obj("Crab");
+		GameObject pincer = Obj("pincer_west");
+		Assert.True(Hold(host, crab, new Vector3(3f, 0, 0), () => pincer.tag == "KillsPlayer", 4));
+		Assert.True(crab.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsTag("ATTACK2"));
+		// the monkey meets the snapping west pincer (not the body)
+		Assert.True(Hold(host, crab, new Vector3(0.9f, -0.1f, 0), Dead, 0.5f));
+		Assert.True(crab.GetComponent<Collider2D>().enabled);	// the crab lives on
+	}
+
+	[Fact]
+	public void MonkeyGetsAngryAndWhacks()
+	{
+		Host host = StartRun();
+		GameObject monkey = Obj("MonkeyBrown");
+		Animator anim = monkey.GetComponent<Animator>();
+		Assert.True(Hold(host, monkey, new Vector3(1.2f, 0.2f, 0), () => anim.GetCurrentAnimatorStateInfo(0).IsTag("WHACK"), 2));
+		Assert.True(Hold(host, monkey, new Vector3(1.2f, 0.2f, 0), Dead, 1));
+	}
+
+	[Fact]
+	public void YellowMonkeyThrowsANutThatKills()
+	{
+		Host host = StartRun();
+		GameObject monkey = Obj("MonkeyYellow");
+		Assert.True(Hold(host, monkey, new Vector3(1.5f, 0, 0), () => Host.Find("MonkeyNut(Clone)") != null, 2));
+		Assert.True(Hold(host, monkey, new Vector3(1.5f, 0, 0), Dead, 1));
+	}
+
+	[Fact]
+	public void PowerDashKillsCaterpillarCrabAndMonkeyCountingTheMonkey()
+	{
+		Host host = StartRun(8, 100);
+		Assert.True(host.Press("button_dash"));
+		Assert.True(host.WaitFor(() => Pc.myState == PlayerCharacter.State.POWERDASH_TRAVEL, 1));
+		foreach (string name in new[] { "Caterpillar", "Crab", "MonkeyOrange" })
+		{
+			GameObject enemy = Obj(name);
+			Assert.True(Hold(host, enemy, Vector3.zero, () => !enemy.GetComponent<Collider2D>().enabled, 0.3f), name);
+			Assert.False(enemy.GetComponent<Rigidbody2D>().isKinematic, name);	// falls away
 		}
-		foreach (string l in host.Log) o.WriteLine(l);
-		foreach (var e in Engine.Exceptions) o.WriteLine("EXC " + e);
+		Assert.NotEqual(PlayerCharacter.State.GAMEOVER, Pc.myState);
+		Assert.Equal(new[] { 0, 0, 1 }, EnemyTreeMonkeyMonitor.deadCountPerType);
+		Assert.Equal(1, EnemyTreeMonkeyMonitor.deadCountTotal);
+	}
+
+	[Fact]
+	public void NetPoacherMissMakesHimMad()
+	{
+		Host host = StartRun();
+		Poacher poacher = Host.FindComponent<Poacher>();
+		GameManager.Score = 40;
+		Assert.True(host.WaitFor(() => poacher.myState == Poacher.State.APPEAR, 1));
+		// walked in (he stops 1.8 short of his marker on level 1) and swings, the monkey out of reach
+		poacher.transform.position = poacher.targetMarker.transform.position + Vector3.left * 1.7f;
+		Assert.True(host.WaitFor(() => poacher.myState == Poacher.State.CATCH, 1));
+		Assert.True(Hold(host, poacher.gameObject, new Vector3(-8f, 0, 0), () => Poacher.QuestCatchFail, 2));
+		Assert.True(host.WaitFor(() => poacher.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsTag("MAD"), 1));
+		Assert.Equal(GameManager.State.NORMAL, GameManager.myState);
+	}
+
+	[Fact]
+	public void NetPoacherCatchEndsTheRun()
+	{
+		Host host = StartRun();
+		Poacher poacher = Host.FindComponent<Poacher>();
+		GameManager.Score = 40;
+		Assert.True(host.WaitFor(() => poacher.myState == Poacher.State.APPEAR, 1));
+		poacher.transform.position = poacher.targetMarker.transform.position + Vector3.left * 1.7f;
+		Assert.True(host.WaitFor(() => poacher.myState == Poacher.State.CATCH, 1));
+		// the swing reaches the monkey
+		Assert.True(Hold(host, poacher.gameObject, -poacher.myNet.transform.localPosition, Dead, 2));
+		Assert.True(poacher.myNet.Status);
+		Assert.False(Poacher.QuestCatchFail);
+		Assert.True(host.WaitFor(() => GameManager.myState == GameManager.State.CONTINUE_PROMPT, 2));
+	}
+
+	[Fact]
+	public void TreePoacherMissIsCountedAndHisGrabEndsTheRun()
+	{
+		Host host = StartRun();
+		GameObject p2 = Obj("Poacher2");
+		Animator anim = p2.GetComponent<Animator>();
+		Assert.True(Hold(host, p2, new Vector3(3f, 0, 0), () => anim.GetCurrentAnimatorStateInfo(0).IsTag("IDLE"), 2));
+		// the monkey comes near: he reaches out, but it is gone before his hands close
+		Assert.True(Hold(host, p2, Vector3.zero, () => anim.GetCurrentAnimatorStateInfo(0).IsTag("CAPTURE"), 1));
+		Assert.True(Hold(host, p2, new Vector3(3f, 0, 0), () => Poacher2.QuestCatchFail, 2));
+		Assert.False(Dead());
+		// back in reach once he is idle again: held, the run ends
+		Assert.True(Hold(host, p2, new Vector3(3f, 0, 0), () => anim.GetCurrentAnimatorStateInfo(0).IsTag("IDLE"), 2));
+		host.Frames(2);
+		Assert.True(Hold(host, p2, Vector3.zero, Dead, 2));
+		Poacher2 poacher = p2.GetComponent<Poacher2>();
+		Assert.True(poacher.LeftHand.Status || poacher.RightHand.Status);
+		Assert.True(host.WaitFor(() => GameManager.myState == GameManager.State.CONTINUE_PROMPT, 2));
 	}
 }

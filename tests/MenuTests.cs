@@ -1,74 +1,149 @@
+// The pause menu's windows in a map scene: skill upgrades bought with coins and saved, the shop's
+// catalogue and its unpaid store, a test-approved purchase, the missing catalogue, the continue
+// window's gem button (shop, then back to the prompt), Quit to the maps.
 using System;
+using System.Collections.Generic;
+using System.IO;
 using Play;
 using UnityEngine;
-using UnityEngine.UI;
+using UnityEngine.Purchasing;
 using Xunit;
-using Xunit.Abstractions;
 
 public class MenuTests
 {
-	readonly ITestOutputHelper o;
-	public MenuTests(ITestOutputHelper o) { this.o = o; }
-
-	static Host Level1(int level, int coins)
+	/// <summary>"level1" with a save at this level and purse, the assistant's prompt declined, paused.</summary>
+	static Host Paused(int level, int coins)
 	{
 		Host host = new Host();
+		PlayerPrefs.SetInt("RELEASEFIRSTRUN", 1);
 		StringTable.Initialize();
 		SoundManager.Initialize();
 		SkillTable.Initialize();
 		GameManager.myGameSaveData = new GameSaveData();
 		GameManager.myGameSaveData.SetGameLevel(level);
 		GameManager.myGameSaveData.SetCoinPurse(coins);
-		GameManager.dateLastLaunched = DateTime.Now;
-		DailyChallenge.Initialize();
-		QuestManager.mapIndex = 1;
+		DailyChallenge.IsRewardsClaimed = true;
 		host.Load("level1");
-		Assert.True(host.WaitFor(() => GameManager.myState == GameManager.State.TITLE, 5));
+		Assert.True(host.WaitFor(() => Host.Find("button_no") != null, 3));
+		Assert.True(host.Press("button_no"));
+		Assert.True(host.WaitFor(() => GameManager.listenToInput, 3));
+		Assert.True(host.Press("button_pause"));
+		Assert.Equal("HELP", Host.GameState());
 		return host;
 	}
 
-	void Dump(Host host) { foreach (string l in host.Log) o.WriteLine(l); host.Log.Clear(); foreach (var e in Engine.Exceptions) o.WriteLine("EXC " + e); Engine.Exceptions.Clear(); }
+	/// <summary>The rows of a menu's list on screen, in order.</summary>
+	static List<T> Rows<T>() where T : Component
+	{
+		List<T> rows = new List<T>();
+		foreach (GameObject go in Engine.AllObjects())
+		{
+			T c = go.GetComponent<T>();
+			if (c != null && go.activeInHierarchy) rows.Add(c);
+		}
+		return rows;
+	}
 
 	[Fact]
-	public void Scratch()
+	public void UpgradeWithEnoughCoinsIsSavedAndASecondWithoutCoinsIsRefused()
 	{
-		Host host = Level1(18, 150);
-		o.WriteLine("pause " + host.Press("button_pause"));
-		o.WriteLine("upgrade " + host.Press("button_upgrade"));
-		host.Wait(1);
-		o.WriteLine(Host.Status());
-		foreach (MenuUpgradeListItem r in UnityEngine.Object.FindObjectsOfType<MenuUpgradeListItem>()) o.WriteLine(r.name + " " + r.textName.text + " " + r.textCurrentLevel.text + " " + r.textCost.text);
-		o.WriteLine("desc " + Host.Text("text_upgrade_description") + " dur " + Host.Text("text_stat_duration") + "->" + Host.Text("text_stat_duration_next"));
-		Dump(host);
-		o.WriteLine("buy " + host.Press("button_buy_coin"));
-		o.WriteLine(Host.Status() + " shield=" + PlayerCharacter.GetCurrentSkillLevel(SkillTable.SKILL_ID.SKILL_SHIELD) + " prefs=" + PlayerPrefs.GetString("GAMESAVE"));
-		o.WriteLine("buy " + host.Press("button_buy_coin"));
-		o.WriteLine("row3 " + host.Press("upgrade_row3"));
-		o.WriteLine("desc " + Host.Text("text_upgrade_description"));
-		o.WriteLine("back " + host.Press("button_back"));
-		host.Wait(1);
-		o.WriteLine(Host.Status());
-		Dump(host);
-		o.WriteLine("shop " + host.Press("button_shop"));
-		host.Wait(1);
-		foreach (MenuShopListItem r in UnityEngine.Object.FindObjectsOfType<MenuShopListItem>()) o.WriteLine(r.name + " " + r.textItemName.text + " " + r.textItemCost.text + " " + r.textItemDiscount.text + " " + r.discountContainer.activeSelf + " " + r.itemIcon.sprite?.name);
-		o.WriteLine("desc " + Host.Text("text_shop_description"));
-		o.WriteLine("row3 " + host.Press("shop_row3"));
-		o.WriteLine("desc " + Host.Text("text_shop_description"));
-		o.WriteLine("buy " + host.Press("button_buy"));
-		o.WriteLine("msg " + Host.Text("text_message_header") + " / " + Host.Text("text_message"));
-		o.WriteLine("close " + host.Press("button_message_close"));
-		o.WriteLine("back " + host.Press("button_shop_back"));
-		host.Wait(1);
-		o.WriteLine(Host.Status());
-		Dump(host);
-		o.WriteLine("options " + host.Press("button_options"));
-		o.WriteLine("close " + host.Press("button_close"));
-		o.WriteLine(Host.Status());
-		o.WriteLine("lb " + host.Press("button_leaderboard"));
-		o.WriteLine("quit " + host.Press("button_quit"));
-		host.Wait(1);
-		o.WriteLine(Host.Status());
-		Dump(host);
+		Host host = Paused(18, 150);
+		Assert.True(host.Press("button_upgrade"));
+		host.Wait(0.5f);	// the menu appears
+		List<MenuUpgradeListItem> rows = Rows<MenuUpgradeListItem>();
+		Assert.Equal(5, rows.Count);
+		Assert.Equal("Shield", rows[0].textName.text);
+		Assert.Equal("LVL1", rows[0].textCurrentLevel.text);
+		Assert.Equal("100", rows[0].textCost.text);
+
+		Assert.True(host.Press("button_buy_coin"));	// the shield row is chosen first
+		Assert.Equal("LVL2", rows[0].textCurrentLevel.text);
+		Assert.Equal(50, GameManager.CoinPurse);
+		Assert.Equal(7f, PlayerCharacter.powerUp[(int)PlayerCharacter.PowerUp.SHIELD].duration);
+		GameSaveData saved = GameSaveData.LoadFromPlayerPref();
+		Assert.Equal(2, saved.GetShieldLevel());
+		Assert.Equal(50, saved.GetCoinPurse());
+
+		Assert.Equal("250", rows[0].textCost.text);
+		Assert.False(host.Press("button_buy_coin"));	// 250 coins needed: no Buy
+		Assert.Equal(2, PlayerCharacter.GetCurrentSkillLevel(SkillTable.SKILL_ID.SKILL_SHIELD));
+		Assert.Equal(50, GameManager.CoinPurse);
+	}
+
+	[Fact]
+	public void ShopListsTheCatalogueAndAPurchaseFailsUnpaid()
+	{
+		Host host = Paused(18, 0);
+		Assert.True(host.Press("button_shop"));
+		host.Wait(0.5f);
+		List<MenuShopListItem> rows = Rows<MenuShopListItem>();
+		Assert.Equal(new[] { "gem_1usd", "gem_2usd", "gem_3usd", "coin_1usd", "coin_2usd", "no_ads" },
+			rows.ConvertAll(r => r.textItemName.text).ToArray());
+		Assert.Equal("20%", rows[2].textItemDiscount.text);
+
+		Assert.True(host.Press("shop_row3"));
+		Assert.Equal("Product gem_3usd", Host.Text("text_shop_description"));
+		Assert.True(host.Press("button_buy"));
+		Assert.Equal("PURCHASE FAILED (PaymentDeclined)", Host.Text("text_message"));
+		Assert.Equal(0, GameManager.GemPurse);
+		Assert.True(host.Press("button_message_close"));
+		Assert.True(host.Press("button_shop_back"));
+		Assert.Equal("HELP", Host.GameState());
+	}
+
+	[Fact]
+	public void ApprovedPurchaseOfTwentyGemsIsAddedAndSaved()
+	{
+		Host host = Paused(18, 0);
+		Assert.True(host.Press("button_shop"));
+		host.Wait(0.5f);
+		UnityPurchasing.ApproveNextPurchaseForTest();
+		Assert.True(host.Press("button_buy"));	// gem_1usd, the first row
+		Assert.Equal("20 BUTTERFLIES ADDED TO YOUR INVENTORY!", Host.Text("text_message"));
+		Assert.Equal(20, GameManager.GemPurse);
+		Assert.Equal(20, GameSaveData.LoadFromPlayerPref().GetGemPurse());
+	}
+
+	[Fact]
+	public void MissingCatalogueShowsTheStoreUnavailableAndBackCloses()
+	{
+		Host host = Paused(18, 0);
+		string empty = Path.Combine(Path.GetTempPath(), "www-empty-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(empty);
+		Engine.WwwFolder = empty;
+		try
+		{
+			Assert.True(host.Press("button_shop"));
+		host.Wait(0.5f);
+			Assert.Equal("STORE UNAVAILABLE AT THIS TIME.", Host.Text("text_message"));
+			Assert.True(host.Press("button_message_close"));
+			Assert.True(host.Press("button_shop_back"));
+			Assert.Equal("HELP", Host.GameState());
+		}
+		finally { Directory.Delete(empty); }
+	}
+
+	[Fact]
+	public void GemButtonWithNoGemsOpensTheShopAndBackReturnsToThePrompt()
+	{
+		Host host = Paused(18, 0);
+		Assert.True(host.Press("button_play"));
+		Assert.True(host.WaitFor(() => GameManager.listenToInput && !GameManager.Paused, 5));
+		host.Tap();	// no more taps: a trunk spike ends the run
+		Assert.True(host.WaitFor(() => Host.Find("button_continue") != null, 20));
+		Assert.True(host.Press("button_continue"));
+		Assert.Equal("SHOP_MENU", Host.GameState());
+		host.Wait(0.5f);
+		Assert.True(host.Press("button_shop_back"));
+		Assert.Equal("CONTINUE_PROMPT", Host.GameState());
+		Assert.True(host.WaitFor(() => Host.Find("button_continue") != null, 1));
+	}
+
+	[Fact]
+	public void QuitReachesTheMaps()
+	{
+		Host host = Paused(18, 0);
+		Assert.True(host.Press("button_quit"));
+		Assert.True(host.WaitFor(() => Engine.SceneName == "mapselect", 11));
 	}
 }

@@ -1,65 +1,144 @@
+// Power-ups and the ride in the map scene: the shield absorbs a hazard and loses endurance, the
+// dash passes a hazard, spit kills a run-across obstacle, a button that lacked coins comes back
+// once bugs are collected, and the bird is mounted, steered and left by Eject.
 using System;
 using Play;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 public class PowerTests
 {
-	readonly ITestOutputHelper o;
-	public PowerTests(ITestOutputHelper o) { this.o = o; }
-
-	[Fact]
-	public void Scratch()
+	static Host Run(int level, int coins, bool rideLessonsDone = false)
 	{
 		Host host = new Host();
-		StringTable.Initialize(); SoundManager.Initialize(); SkillTable.Initialize();
+		StringTable.Initialize();
+		SoundManager.Initialize();
+		SkillTable.Initialize();
 		GameManager.myGameSaveData = new GameSaveData();
-		GameManager.myGameSaveData.SetGameLevel(8);
-		GameManager.myGameSaveData.SetCoinPurse(100);
+		GameManager.myGameSaveData.SetGameLevel(level);
+		GameManager.myGameSaveData.SetCoinPurse(coins);
 		GameManager.dateLastLaunched = DateTime.Now;
 		DailyChallenge.Initialize();
 		QuestManager.mapIndex = 1;
-		host.Load("level1"); host.Frames(2);
-		o.WriteLine(Host.Status());
-		host.WaitFor(() => GameManager.myState == GameManager.State.TITLE, 5);
-		o.WriteLine(Host.Status());
-		host.Frames(100); o.WriteLine("no " + host.Press("button_no"));
-		host.Tap(); host.Frames(30); host.Tap();
-		PlayerCharacter pc = Host.FindComponent<PlayerCharacter>();
-		for (int i = 0; i < 10; i++) { host.Tap(); host.Wait(0.3f); o.WriteLine(Host.Status() + " " + GameManager.myState + " pc=" + pc.myState + " y=" + pc.transform.position.y); }
-		PlayerRide r = Host.FindComponent<PlayerRide>();
-		var fs = typeof(PlayerRide).GetField("myState", System.Reflection.BindingFlags.NonPublic|System.Reflection.BindingFlags.Instance);
-		Host.Find("ObstacleGenerator").SetActive(false);
-		GameManager.Score = 16;
-		host.WaitFor(() => fs.GetValue(r).ToString() == "APPEAR", 10);
-		r.transform.position = new Vector3(r.transform.position.x, -1f, 0);
-		for (int i = 0; i < 160; i++) {
-			host.Frames(15);
-			string wg = S();
-			o.WriteLine(GameManager.Score + " " + GameManager.myState + " " + GameManager.myInputMode + " pc=" + pc.myState + " p=" + pc.transform.position + " bird=" + fs.GetValue(r) + " " + r.transform.position + " cam=" + Camera.main.transform.position+ " wga=" + wg + " " + Host.Text("text_assistant") + " ts=" + Time.timeScale + " sky=" + r.skyObjects.activeSelf + " ej=" + Host.Find("button_eject") + " sp=" + Host.Find("button_spitoon") + " pr=" + PlayerPrefs.GetInt("RIDETUTORIAL", -1));
-			if (wg == "WAIT_FOR_INPUT") host.Tap();
-			else if (pc.myState != PlayerCharacter.State.RIDE_IDLE && GameManager.myInputMode == GameManager.InputMode.MODE_PLATFORMS && i % 2 == 0) host.Tap();
-			if (pc.myState == PlayerCharacter.State.GAMEOVER) break;
-			if (PlayerPrefs.GetInt("RIDETUTORIAL", -1) == 1) break;
-		}
+		if (rideLessonsDone) PlayerPrefs.SetInt("RIDETUTORIAL", 1);
+		host.Load("level1");
+		Assert.True(host.WaitFor(() => GameManager.myState == GameManager.State.TITLE, 5));
+		// the assistants' prompts ("do you want the guide?"): no
+		Assert.True(host.WaitFor(() => Host.Find("button_no") != null, 3));
+		while (Host.Find("button_no") != null) host.Press("button_no");
+		host.Tap();
 		host.Frames(30);
-		o.WriteLine("bird before swipe " + r.transform.position);
-		host.Swipe("up"); host.Frames(30);
-		o.WriteLine("bird after swipe up " + r.transform.position + " " + fs.GetValue(r));
-		host.Swipe("left"); host.Frames(30);
-		o.WriteLine("bird after swipe left " + r.transform.position + " " + fs.GetValue(r));
-		o.WriteLine("spit " + host.Press("button_spitoon") + " coins " + GameManager.CoinPurse + " bullet=" + Host.Find("PlayerBullet(Clone)") + " pcanim=" + pc.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsTag("RIDE BLOW"));
-		host.Frames(30);
-		o.WriteLine("eject " + host.Press("button_eject"));
-		for (int i = 0; i < 40; i++) {
-			host.Frames(10);
-			o.WriteLine(GameManager.Score + " " + GameManager.myState + " " + GameManager.myInputMode + " pc=" + pc.myState + " p=" + pc.transform.position + " bird=" + fs.GetValue(r) + " " + r.transform.position + " cam=" + Camera.main.transform.position + " sky=" + r.skyObjects.activeSelf + " kin=" + pc.GetComponent<Rigidbody2D>().isKinematic + " v=" + pc.GetComponent<Rigidbody2D>().velocity + " col=" + pc.GetComponent<Collider2D>().enabled);
-			if (GameManager.myInputMode == GameManager.InputMode.MODE_PLATFORMS && i % 3 == 0) host.Tap();
-		}
-		foreach (string l in host.Log) o.WriteLine(l);
-		foreach (var e in Engine.Exceptions) o.WriteLine("EXC " + e);
+		host.Tap();
+		Assert.Equal(GameManager.State.NORMAL, GameManager.myState);
+		return host;
 	}
-	static string S() { WindowGameAssistant w = Host.FindComponent<WindowGameAssistant>(); return w == null ? "-" : w.myState.ToString(); }
-	static string p(Host h) { var b = Host.Find("button_shield"); if (b == null) return "-"; var bp = b.GetComponent<ButtonPowerUp>(); return bp.GetState() + "/" + bp.cooldownMeter.fillAmount + "/" + bp.IsInteractable(); }
+
+	static PlayerCharacter Player { get { return Host.FindComponent<PlayerCharacter>(); } }
+
+	/// <summary>A KillsPlayer trigger over the monkey, then taken away.</summary>
+	static void HazardPasses(Host host)
+	{
+		GameObject spike = Kit.Obj("test_spike", null, Player.transform.position);
+		spike.tag = "KillsPlayer";
+		Kit.Box(spike, 1f, 1f);
+		host.Frames(6);
+		spike.transform.position = new Vector3(0, -50f, 0);
+		host.Frames(6);
+	}
+
+	[Fact]
+	public void ShieldAbsorbsAHazardAndLosesEndurance()
+	{
+		Host host = Run(6, 100);
+		Assert.True(host.Press("button_shield"));
+		Assert.Equal(90, GameManager.CoinPurse);
+		Assert.True(host.WaitFor(() => Player.Shield.myShieldState == ShieldPowerUp.ShieldState.IDLE, 2));
+		float endurance = Player.powerEndurance;
+
+		HazardPasses(host);
+
+		Assert.Equal(endurance - 1, Player.powerEndurance);
+		Assert.NotEqual(PlayerCharacter.State.DIE, Player.myState);
+		Assert.NotEqual(PlayerCharacter.State.GAMEOVER, Player.myState);
+		// it fades and goes when its time runs out, and the meter runs the cooldown
+		Assert.True(host.WaitFor(() => Player.Shield.myShieldState == ShieldPowerUp.ShieldState.INVISIBLE, 8));
+		Assert.True(host.WaitFor(() => Host.Find("button_shield").GetComponent<ButtonPowerUp>().cooldownMeter.fillAmount > 0.5f, 1));
+	}
+
+	[Fact]
+	public void DashPassesAHazard()
+	{
+		Host host = Run(7, 100);
+		Assert.True(host.Press("button_dash"));
+		Assert.True(host.WaitFor(() => Player.myState == PlayerCharacter.State.POWERDASH_TRAVEL, 1));
+
+		HazardPasses(host);
+
+		Assert.Equal(PlayerCharacter.State.POWERDASH_TRAVEL, Player.myState);
+		Assert.True(host.WaitFor(() => Player.ActivePower == PlayerCharacter.PowerUp.NONE, 2));
+		Assert.NotEqual(PlayerCharacter.State.GAMEOVER, Player.myState);
+	}
+
+	[Fact]
+	public void SpitKillsARunAcrossObstacle()
+	{
+		Host host = Run(8, 100);
+		float y = Player.bulletMarker.position.y;
+		GameObject lane = Kit.Obj("test_lane", null, new Vector3(0, y, 0));
+		Kit.Box(lane, 20f, 1f);
+		GameObject go = Kit.Obj("test_obstacle", lane.transform, new Vector3(4f, 0, 0), typeof(AudioSource));
+		go.tag = "KillsPlayer";
+		Kit.Box(go, 0.9f, 0.6f);
+		Rigidbody2D body = Kit.Body(go, true, 1f);
+		Kit.Anim(go, "IDLE; DIE");
+		ObstacleRunAcrossScreen o = go.AddComponent<ObstacleRunAcrossScreen>();
+		o.myDirection = ObstacleRunAcrossScreen.Direction.WEST;
+		o.notifyOnSpawn = false;
+		o.autoPositionSelf = false;
+		o.hitPrefab = Kit.Prefab("test_hit");
+		host.Frames(1);
+		o.Run();
+
+		Assert.True(host.Press("button_spitoon"));
+		Assert.Equal(95, GameManager.CoinPurse);
+		Assert.True(host.WaitFor(() => !body.isKinematic, 1));	// hit: it falls
+		Assert.False(go.GetComponent<Collider2D>().enabled);
+		Assert.Null(Host.Find("PlayerBullet(Clone)"));
+	}
+
+	[Fact]
+	public void PowerButtonThatLackedCoinsComesBackWithBugs()
+	{
+		Host host = Run(8, 3);
+		Assert.False(host.Press("button_spitoon"));
+
+		Assert.True(host.WaitFor(() => { if (Player.clearForJump) host.Tap(); return GameManager.CoinPurse >= 5; }, 15));
+		Assert.True(host.WaitFor(() => host.Press("button_spitoon"), 2));	// after its glow
+		Assert.NotNull(Host.Find("PlayerBullet(Clone)"));
+	}
+
+	[Fact]
+	public void MountSteerAndEjectBackToThePlatforms()
+	{
+		Host host = Run(8, 100, rideLessonsDone: true);
+		PlayerRide bird = Host.FindComponent<PlayerRide>();
+		GameManager.Score = 16;	// the bird comes after score 15
+		Assert.True(host.WaitFor(() => bird.GetComponent<Collider2D>().enabled, 5));
+		bird.transform.position = Player.transform.position + new Vector3(2f, 0.3f, 0);	// in the monkey's way
+
+		Assert.True(host.WaitFor(() => GameManager.myInputMode == GameManager.InputMode.MODE_RIDE, 6));
+		Assert.Equal(10f, Camera.main.transform.position.y, 1);
+		Assert.Same(bird.riderPosition, Player.transform.parent);
+		float y = bird.transform.position.y;
+		host.Swipe("up");
+		host.Frames(20);
+		Assert.True(bird.transform.position.y > y + 1f);
+
+		Assert.True(host.Press("button_eject"));
+		Assert.True(host.WaitFor(() => GameManager.myInputMode == GameManager.InputMode.MODE_PLATFORMS, 5));
+		Assert.Equal(0f, Camera.main.transform.position.y, 1);
+		Assert.Null(Player.transform.parent);
+		Assert.True(Player.GetComponent<Collider2D>().enabled);
+		Assert.Equal(GameManager.State.NORMAL, GameManager.myState);
+	}
 }

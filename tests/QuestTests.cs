@@ -2,6 +2,7 @@
 // game over and saved; the quest log's pages; the daily reward claimed once a day.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Text.RegularExpressions;
 using Play;
 using UnityEngine;
@@ -9,24 +10,41 @@ using Xunit;
 
 public class QuestTests
 {
-	/// <summary>Launched earlier today with this save (as GameInit leaves it), then level1 up to its title,
-	/// the guide declined.</summary>
-	static Host Level1(GameSaveData save)
+	/// <summary>
+	/// Launched earlier today (as GameInit leaves it: the save loaded from the prefs file when none is
+	/// given, the daily challenge set up), then level1 up to its title with the guide declined. From
+	/// level 10 the assistant leaves deaths to the game (no free revives).
+	/// </summary>
+	static Host Level1(GameSaveData save, string prefsFile = null)
 	{
-		Host host = new Host();
+		Host host = new Host(prefsFile);
+		PlayerPrefs.SetInt("RELEASEFIRSTRUN", 1);
 		StringTable.Initialize();
 		SoundManager.Initialize();
 		SkillTable.Initialize();
-		GameManager.myGameSaveData = save;
-		GameManager.dateLastLaunched = DateTime.Now;
+		GameManager.myGameSaveData = save ?? GameSaveData.LoadFromPlayerPref();
+		GameManager.dateLastLaunched = GameManager.myGameSaveData.GetDateLastLaunched();
 		DailyChallenge.Initialize();
 		QuestManager.mapIndex = 1;
 		host.Load("level1");
-		Assert.True(host.WaitFor(() => GameManager.myState == GameManager.State.TITLE, 5));
 		Assert.True(host.WaitFor(() => Host.Find("button_no") != null, 3));
 		Assert.True(host.Press("button_no"));	// no guide
-		host.Frames(30);
+		Assert.True(host.WaitFor(() => GameManager.listenToInput, 3));
 		return host;
+	}
+
+	/// <summary>Tap to start, fall to a spike, skip the continue prompt, tap through quest windows.</summary>
+	static void RunToGameOver(Host host, Func<bool> stopAt)
+	{
+		host.Tap();
+		Assert.True(host.WaitFor(() => Host.Find("button_skip") != null, 15));
+		Assert.True(host.Press("button_skip"));
+		Assert.True(host.WaitFor(() =>
+		{
+			if (GameManager.myState == GameManager.State.COMPLETE_QUEST) host.Tap();
+			return stopAt();
+		}, 20));
+		host.Frames(2);
 	}
 
 	/// <summary>The descriptions of the quest log's rows on screen.</summary>
@@ -44,19 +62,19 @@ public class QuestTests
 	[Fact]
 	public void QuestDoneInARunIsAnnouncedOnceThenRewardedAtGameOverAndSaved()
 	{
-		Host host = Level1(new GameSaveData());
-		host.Tap();
-		host.Frames(30);
-		host.Tap();	// the first jump brushes the bush
-		Assert.True(host.WaitFor(() => Host.Text("text_quest_toast") == "Touch a bush.", 3));
+		GameSaveData save = new GameSaveData();
+		save.SetGameLevel(10);
+		Host host = Level1(save);
+		host.Tap();	// the run starts with a jump that brushes the bush
+		Assert.True(host.WaitFor(() => Host.Text("text_quest_toast")?.Trim() == "Touch a bush.", 5));
 		Assert.Equal("1", Host.Text("text_quests_completed"));
 
-		Assert.True(host.WaitFor(() => Host.Find("button_skip") != null, 15), GameManager.myState + string.Join("\n", host.Log));
+		Assert.True(host.WaitFor(() => Host.Find("button_skip") != null, 15));
 		host.Frames(30);
 		Assert.Equal("1", Host.Text("text_quests_completed"));
 		Assert.True(host.Press("button_skip"));
 		Assert.True(host.WaitFor(() => Host.Find("button_quest_next") != null, 15));
-		Assert.Equal("Touch a bush.", Host.Text("text_quest_complete"));
+		Assert.Equal("Touch a bush.", Host.Text("text_quest_complete").Trim());
 		Assert.Equal("10", Host.Text("text_quest_reward_coins"));
 		Assert.Equal("1", Host.Text("text_quest_reward_gems"));
 		Assert.True(host.Press("button_quest_next"));
@@ -97,5 +115,40 @@ public class QuestTests
 		Assert.Equal(GameManager.State.HELP, GameManager.myState);
 		Assert.NotNull(Host.Find("button_quest"));
 		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void ScoreAtTheDailyTargetClaimsTheRewardOnceADay()
+	{
+		string prefs = Path.Combine(Path.GetTempPath(), "questtests_daily.txt");
+		File.Delete(prefs);
+		GameSaveData save = new GameSaveData();
+		save.SetGameLevel(10);
+		Host host = Level1(save, prefs);
+		Assert.Equal(20, DailyChallenge.TargetScore);	// day 1 of DailyChallenges.xml
+		DailyChallenge.TargetScore = 2;	// today's target within the short run's reach
+		RunToGameOver(host, () => Host.Find("button_challenge_ok") != null);
+		Assert.True(GameManager.Score >= 2);
+		Assert.Equal("50", Host.Text("text_challenge_coins"));
+		Assert.Equal("1", Host.Text("text_challenge_gems"));
+		long coins = GameManager.CoinPurse, gems = GameManager.GemPurse;
+		Assert.True(host.Press("button_challenge_ok"));
+		Assert.True(host.WaitFor(() => Host.Find("button_retry") != null, 5));
+		Assert.Null(Host.Find("button_challenge_ok"));
+		GameSaveData saved = GameSaveData.LoadFromPlayerPref();
+		Assert.Equal(coins + 50, saved.GetCoinPurse());
+		Assert.Equal(gems + 1, saved.GetGemPurse());
+		Assert.Equal(2, saved.GetDailyChallengeLevel());	// tomorrow: day 2
+		Assert.True(saved.IsDailyChallengeCompleted());
+
+		// launched again the same day: a run past the target ends without the window
+		host = Level1(null, prefs);
+		DailyChallenge.TargetScore = 2;
+		RunToGameOver(host, () => Host.Find("button_retry") != null || Host.Find("button_challenge_ok") != null);
+		Assert.True(GameManager.Score >= 2);
+		Assert.Null(Host.Find("button_challenge_ok"));
+		Assert.Equal(2, GameSaveData.LoadFromPlayerPref().GetDailyChallengeLevel());
+		Assert.Empty(Engine.Exceptions);
+		File.Delete(prefs);
 	}
 }

@@ -1,6 +1,7 @@
 // Jobs of the social part: the cloud save merged on an online boot, the Pokkt offerwall's coins
 // callback, and at a run's game over the leaderboard post, the Facebook share (hidden offline)
 // and the ads (none with the save's no-ads flag).
+using System.Text.RegularExpressions;
 using GooglePlayGames;
 using Play;
 using UnityEngine;
@@ -20,6 +21,77 @@ public class SocialTests
 		host.Load(0);
 		Assert.True(host.WaitFor(() => Engine.SceneName == "title", 20f), string.Join("\n", host.Log));
 		host.Frames(2);
+	}
+
+	/// <summary>From the boot's title into level1, then a run played to the game-over window: the guide's
+	/// offer declined, its two free revives taken, no paid continue, each quest reward acknowledged.</summary>
+	static void PlayToGameOver(Host host)
+	{
+		host.Load("level1");
+		Assert.True(host.WaitFor(() => Host.Find("button_no") != null, 10));
+		Assert.True(host.Press("button_no"));
+		host.Wait(1f);
+		host.Tap();
+		host.Frames(30);
+		host.Tap();
+		Assert.True(host.WaitFor(() =>
+		{
+			if (GameManager.myState == GameManager.State.GAME_OVER_WAIT) return true;
+			if (Host.Find("button_skip") != null) host.Press("button_skip");
+			else if (Host.Find("button_quest_next") != null) host.Press("button_quest_next");
+			else if (GameManager.myState == GameManager.State.CONTINUE_PROMPT && Host.Find("button_next") != null) host.Tap();
+			return false;
+		}, 90f), Host.Status() + "\n" + string.Join("\n", host.Log));
+		Assert.True(host.WaitFor(() => Host.Find("button_map") != null, 5f));
+	}
+
+	[Fact]
+	public void GameOverPostsTheHighscoreSavesToTheCloudAndAShareCompletesTheShareQuest()
+	{
+		Host host = Boot();
+		ToTitle(host);
+		PlayToGameOver(host);
+		Assert.Contains(host.Log, l => l == "PlayGames: achievement " + GPGSIds.achievement_test1 + " unlocked");
+		Assert.Contains(host.Log, l => l.StartsWith("PlayGames: score " + GameManager.HighScore + " posted to " + GameConstants.LEADERBOARD_IDS[0]));
+		Assert.Contains(host.Log, l => l.StartsWith("Ads: interstitial") && l.EndsWith("shown and closed"));	// the first run's
+		byte[] slot = null;
+		PlayGamesPlatform.LoadGame(GameConstants.CLOUD_FILENAME, (ok, data) => slot = data);
+		Assert.Equal(GameManager.CoinPurse, GameSaveData.FromBytes(slot).GetCoinPurse());
+
+		Assert.True(host.Press("button_share"));
+		Assert.Contains(host.Log, l => l.StartsWith("Facebook: shared 'Tiny Monkey Escape'"));
+		Assert.True(host.WaitFor(() => Host.Find("button_quest_next") != null, 10f));
+		Assert.Equal("Share the game on Facebook.", Regex.Replace(Host.Text("text_quest_complete"), @"\s+", " ").Trim());
+		Assert.True(host.Press("button_quest_next"));
+		Assert.True(host.WaitFor(() => GameManager.myState == GameManager.State.GAME_OVER_WAIT, 10f));
+		Assert.Equal('1', GameSaveData.LoadFromPlayerPref().GetQuestMap(0)[2]);	// SHAREONFB, the third quest of map 1
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void OfflineGameOverShowsNoShareButton()
+	{
+		Host host = Boot(true);
+		ToTitle(host);
+		PlayToGameOver(host);
+		Assert.NotNull(Host.Find("button_retry"));
+		Assert.Null(Host.Find("button_share"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void WithTheSavesNoAdsFlagNoAdIsLoaded()
+	{
+		Host host = Boot();
+		GameSaveData save = new GameSaveData();
+		save.SetIsNoAds(true);
+		GameSaveData.SaveToPlayerPref(save);
+		ToTitle(host);
+		host.Load("level1");
+		Assert.True(host.WaitFor(() => GameManager.myState == GameManager.State.TITLE, 5f));
+		Assert.Contains(host.Log, l => l == "Ads disabled");
+		Assert.DoesNotContain(host.Log, l => l.StartsWith("Ads: "));
+		Assert.Empty(Engine.Exceptions);
 	}
 
 	[Fact]

@@ -64,7 +64,24 @@ namespace Play
 			wga.buttonNext.gameObject.SetActive(false);
 			wga.buttonYes = Kit.UIButton("button_yes", w.transform);
 			wga.buttonNo = Kit.UIButton("button_no", w.transform);
+			w.AddComponent<ShowAssistantText>().window = wga;
 			return w;
+		}
+	}
+
+	/// <summary>The console's screen: logs the assistant's line when it shows (and the Yes/No buttons
+	/// when it asks).</summary>
+	public class ShowAssistantText : MonoBehaviour
+	{
+		public WindowGameAssistant window;
+		string shown;
+
+		void Update()
+		{
+			string t = System.Text.RegularExpressions.Regex.Replace(window.textDisplay.text, @"\s+", " ").Trim();
+			if (t == shown) return;
+			shown = t;
+			Debug.Log("assistant: " + t + (window.buttonYes.gameObject.activeSelf ? " [button_yes / button_no]" : ""));
 		}
 	}
 }

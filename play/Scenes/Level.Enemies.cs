@@ -154,8 +154,8 @@ namespace Play
 			for (int i = 0; i < 2; i++)
 			{
 				// each pincer has its own body, so touching it is not a touch of the crab's body
-				GameObject pincer = Kit.Obj(i == 0 ? "pincer_west" : "pincer_east", crabGo.transform, new Vector3(i == 0 ? -0.45f : 0.45f, 0.1f, 0));
-				Kit.Box(pincer, 0.35f, 0.35f);
+				GameObject pincer = Kit.Obj(i == 0 ? "pincer_west" : "pincer_east", crabGo.transform, new Vector3(i == 0 ? -0.55f : 0.55f, 0.1f, 0));
+				Kit.Box(pincer, 0.4f, 0.35f);
 				Kit.Body(pincer, true, 0f);
 				crab.pincers[i] = pincer;
 			}

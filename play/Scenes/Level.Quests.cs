@@ -20,6 +20,7 @@ namespace Play
 
 		static partial void AddQuests(LevelParts p)
 		{
+			p.Gm.ChallengeCompleteWindowPrefab.AddComponent<ShowQuestText>().challenge = p.Gm.ChallengeCompleteWindowPrefab.GetComponent<WindowChallengeComplete>();
 			p.Quests.questCompletedNotificationPrefab = QuestToastPrefab();
 			p.Gm.questCompletePrefab = QuestCompletePrefab();
 			p.Gm.questLogMenuPrefab = QuestLogPrefab();
@@ -135,7 +136,9 @@ namespace Play
 			GameObject t = Kit.Prefab("WindowQuestCompleted");
 			Kit.Anim(t, ToastController);
 			t.AddComponent<OneShotEffect>();
-			t.AddComponent<WindowQuestCompleted>().questDescription = Kit.Text("text_quest_toast", t.transform);
+			WindowQuestCompleted c = t.AddComponent<WindowQuestCompleted>();
+			c.questDescription = Kit.Text("text_quest_toast", t.transform);
+			t.AddComponent<ShowQuestText>().toast = c;
 			return t;
 		}
 
@@ -152,6 +155,7 @@ namespace Play
 			q.rewardGem = Kit.TextMesh("text_quest_reward_gems", w.transform);
 			q.checkBox = Kit.Anim(Kit.Obj("checkbox", w.transform, typeof(SpriteRenderer)), Controllers.Window, true);
 			q.buttonNext = Kit.UIButton("button_quest_next", w.transform);
+			w.AddComponent<ShowQuestText>().window = q;
 			return w;
 		}
 
@@ -187,6 +191,7 @@ namespace Play
 			l.textListIsEmpty = Kit.Text("text_questlog_empty", l.listIsEmptyContainer.transform);
 
 			l.questLogPrefab = QuestRowPrefab();
+			w.AddComponent<ShowQuestText>().log = l;
 			return w;
 		}
 
@@ -205,6 +210,48 @@ namespace Play
 			d.iconCheck = Kit.Sprite("icon_check");
 			d.darkTint = Kit.Ui("dark_tint", r.transform, typeof(Image));
 			return r;
+		}
+	}
+
+	/// <summary>The console's screen: logs what a quest window (or the daily challenge's) shows when it
+	/// changes, with the buttons it waits for.</summary>
+	public class ShowQuestText : MonoBehaviour
+	{
+		public WindowQuestCompleted toast;
+		public WindowQuestComplete window;
+		public MenuQuestLog log;
+		public WindowChallengeComplete challenge;
+		string shown, last;
+
+		static string Flat(string s) { return System.Text.RegularExpressions.Regex.Replace(s, @"\s+", " ").Trim(); }
+
+		void Update()
+		{
+			string t = null;
+			if (toast != null)
+				t = "quest done: " + Flat(toast.questDescription.text);
+			else if (window != null && window.buttonNext.gameObject.activeSelf)
+				t = "quest complete: " + Flat(window.questDescription.text) + " | exp " + window.rewardExp.text + ", coins "
+					+ window.rewardCoin.text + ", gems " + window.rewardGem.text + " [button_quest_next]";
+			else if (log != null && log.textSection.text.Length > 0 && log.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsTag("IDLE"))
+			{
+				System.Text.StringBuilder b = new System.Text.StringBuilder("quest log, " + log.textSection.text + ":");
+				foreach (WindowQuestDescription d in log.listScrollRect.content.GetComponentsInChildren<WindowQuestDescription>())
+					b.Append(" / " + Flat(d.textQuestDescription.text) + " (" + d.textLevelRequirement.text + ")");
+				if (log.rewardsContainer.transform.localScale.x > 0)
+					b.Append(" | selected: exp " + log.textRewardExp.text + ", coins " + log.textRewardCoin.text + ", gems " + log.textRewardGem.text);
+				else
+					b.Append(" " + log.textListIsEmpty.text);
+				t = b + " [quest_row, button_questlog_active / _locked / _completed / _back]";
+			}
+			else if (challenge != null && challenge.challengePoints.text.Length > 0)
+				t = "daily challenge done: score " + challenge.challengePoints.text + " | coins " + challenge.rewardTextCoins.text
+					+ ", gems " + challenge.rewardTextGems.text + " [button_challenge_ok]";
+			// a text is logged once it has stayed a frame (rows being swapped live one frame)
+			if (t != last) { last = t; return; }
+			if (t == null || t == shown) return;
+			shown = t;
+			Debug.Log(t);
 		}
 	}
 }

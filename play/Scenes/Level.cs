@@ -448,9 +448,9 @@ namespace Play
 			float startPivot = PlayerSpot.x + CellWidth - 2f;
 			// spikes: which trees carry a spike on the trunk; bugs: an arc over each gap. The cells in
 			// the queue wait inactive.
-			Cell start = MakeCell(gen, "cell_start", startPivot, new bool[5], true);
-			Cell second = MakeCell(gen, "cell_spikes1", startPivot + CellWidth, new[] { false, true, false, true, false }, false);
-			MakeCell(gen, "cell_spikes2", 100f, new[] { true, false, true, false, true }, false).gameObject.SetActive(false);
+			Cell start = MakeCell(gen, "cell_start", startPivot, new[] { false, false, true, false, true }, true);
+			Cell second = MakeCell(gen, "cell_spikes1", startPivot + CellWidth, new[] { true, false, true, false, true }, false);
+			MakeCell(gen, "cell_spikes2", 100f, new[] { false, true, false, true, false }, false).gameObject.SetActive(false);
 			MakeCell(gen, "cell_bugs", 100f, new bool[5], true).gameObject.SetActive(false);
 			start.active = second.active = true;
 			p.Cells.activeCellList.Add(start);
@@ -485,7 +485,7 @@ namespace Play
 			GameTree t = go.AddComponent<GameTree>();
 			GameObject platform = Kit.Obj("platform", go.transform, new Vector3(0, PlayerSpot.y, 0), typeof(SpriteRenderer));	// tinted by the assistant
 			platform.tag = "JumpPlatform";
-			Kit.Box(platform, 1.5f, 1f);
+			Kit.Box(platform, 2f, 1f);
 			t.treeSpike = Kit.Obj("spike", go.transform, new Vector3(0, -3.8f, 0), typeof(SpriteRenderer));
 			t.treeSpike.tag = "KillsPlayer";
 			Kit.Box(t.treeSpike, 0.6f, 1f);

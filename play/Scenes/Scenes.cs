@@ -16,6 +16,9 @@ namespace Play
 			Engine.RegisterScene("level2", 6, Level2);
 			Engine.RegisterScene("boss1", 7, Boss1);
 			Engine.RegisterScene("boss2", 8, Boss2);
+			// The project's Script Execution Order: the assistant's window reads the HUD button it waits
+			// for (GetStatus(false)) before the button's owner (GameManager, MenuMain) takes the press.
+			Engine.SetExecutionOrder(typeof(WindowGameAssistant), -100);
 		}
 	}
 }

@@ -154,9 +154,20 @@ namespace UnityEngine
 			if (c.gameObject.activeInHierarchy) Wake(mb);
 		}
 
+		/// <summary>Unity's Script Execution Order (a project setting): a script type's order, 0 unless set;
+		/// a lower order gets its messages first, equal orders go in creation order.</summary>
+		static readonly Dictionary<Type, int> executionOrder = new Dictionary<Type, int>();
+		public static void SetExecutionOrder(Type script, int order) { executionOrder[script] = order; }
+		static int OrderOf(MonoBehaviour mb) { int o; return executionOrder.TryGetValue(mb.GetType(), out o) ? o : 0; }
+
 		static void Track(Component c)
 		{
-			if (c is MonoBehaviour) behaviours.Add((MonoBehaviour)c);
+			if (c is MonoBehaviour)
+			{
+				int order = OrderOf((MonoBehaviour)c);
+				int i = executionOrder.Count == 0 ? -1 : behaviours.FindIndex(b => OrderOf(b) > order);
+				behaviours.Insert(i < 0 ? behaviours.Count : i, (MonoBehaviour)c);
+			}
 			if (c is Animator) animators.Add((Animator)c);
 			if (c is Rigidbody2D) bodies.Add((Rigidbody2D)c);
 			if (c is Collider2D) colliders.Add((Collider2D)c);

@@ -389,12 +389,15 @@ namespace UnityEngine
 		public string url { get; private set; }
 		public string text { get; private set; }
 		public string error { get; private set; }
-		public bool isDone { get { return true; } }
-		public override bool keepWaiting { get { return false; } }
+		readonly int frameMade;
+		/// <summary>A download takes a frame: done from the frame after the one it was made in.</summary>
+		public bool isDone { get { return Engine.FrameCount > frameMade; } }
+		public override bool keepWaiting { get { return !isDone; } }
 
 		public WWW(string url)
 		{
 			this.url = url;
+			frameMade = Engine.FrameCount;
 			text = "";
 			Uri u;
 			if (Engine.WwwFolder != null && Uri.TryCreate(url, UriKind.Absolute, out u) && Application.internetReachability != NetworkReachability.NotReachable)

@@ -1,0 +1,147 @@
+// A run in a map scene: the first tap starts it and landings score, a hazard brings the continue
+// prompt, Continue spends a gem and revives, Skip ends in the game over window and the save, a
+// level-up's unlock notification waits for a tap, pause and Play resume after the countdown.
+using Play;
+using UnityEngine;
+using Xunit;
+
+public class RunTests
+{
+	/// <summary>
+	/// Loads "level1" with a save at this level, declines the assistant's title prompt and taps to
+	/// start. From level 10 the assistant leaves deaths to the game (no free revive first).
+	/// </summary>
+	static Host StartRun(int level, long exp = 0, long gems = 0)
+	{
+		Host host = new Host();
+		PlayerPrefs.SetInt("RELEASEFIRSTRUN", 1);
+		StringTable.Initialize();
+		SoundManager.Initialize();
+		SkillTable.Initialize();
+		GameManager.myGameSaveData = new GameSaveData();
+		GameManager.myGameSaveData.SetGameLevel(level);
+		GameManager.myGameSaveData.SetGameExp(exp);
+		GameManager.myGameSaveData.SetGemPurse(gems);
+		DailyChallenge.IsRewardsClaimed = true;
+		host.Load("level1");
+		Assert.True(host.WaitFor(() => Host.Find("button_no") != null, 3));
+		Assert.True(host.Press("button_no"));
+		Assert.True(host.WaitFor(() => GameManager.listenToInput, 3));
+		host.Tap();
+		Assert.Equal("NORMAL", Host.GameState());
+		return host;
+	}
+
+	/// <summary>No more taps: the monkey drops to the floor and bounces until a trunk spike gets it.</summary>
+	static void DieAtASpike(Host host)
+	{
+		Assert.True(host.WaitFor(() => Host.Find("button_continue") != null, 20));
+	}
+
+	/// <summary>Game over: dismisses the windows of quests done on the way with a tap.</summary>
+	static void ToGameOverWindow(Host host)
+	{
+		Assert.True(host.WaitFor(() =>
+		{
+			if (Host.GameState() == "COMPLETE_QUEST") host.Tap();
+			return Host.Find("button_retry") != null;
+		}, 30));
+	}
+
+	[Fact]
+	public void TapStartsTheRunAndALandingScores()
+	{
+		Host host = StartRun(1);
+		Transform startTree = Host.Find("cell_start").transform;
+		float x = startTree.position.x;
+
+		Assert.True(host.WaitFor(() => GameManager.Score == 1, 2));
+		Assert.Equal("1", Host.Text("text_score"));
+		Assert.True(startTree.position.x < x - 2f);
+	}
+
+	[Fact]
+	public void AHazardBringsTheContinuePrompt()
+	{
+		Host host = StartRun(10, 0, 2);
+
+		DieAtASpike(host);
+
+		Assert.Equal("CONTINUE_PROMPT", Host.GameState());
+		Assert.Equal(PlayerCharacter.State.GAMEOVER, Host.FindComponent<PlayerCharacter>().myState);
+		Assert.True(host.WaitFor(() => Host.Text("text_continue_gems") == "2", 1));
+	}
+
+	[Fact]
+	public void ContinueSpendsOneGemAndRevives()
+	{
+		Host host = StartRun(10, 0, 2);
+		DieAtASpike(host);
+
+		Assert.True(host.Press("button_continue"));
+		Assert.True(host.WaitFor(() => Host.GameState() == "COUNTDOWN_RESUME", 10));
+		Assert.Equal(1, GameManager.GemPurse);
+		Assert.NotNull(Host.FindComponent<Halo>());
+		Assert.True(host.WaitFor(() => Host.GameState() == "NORMAL", 4));
+		Assert.NotEqual(PlayerCharacter.State.GAMEOVER, Host.FindComponent<PlayerCharacter>().myState);
+		Assert.Equal("1", Host.Text("text_gems"));
+	}
+
+	[Fact]
+	public void SkipLeadsToTheGameOverWindowAndTheSaveKeepsHighscoreAndPurse()
+	{
+		Host host = StartRun(10, 0, 2);
+		DieAtASpike(host);
+
+		Assert.True(host.Press("button_skip"));
+		ToGameOverWindow(host);
+
+		Assert.Equal("GAME_OVER_WAIT", Host.GameState());
+		Assert.True(GameManager.Score > 0);
+		Assert.Equal(GameManager.Score.ToString(), Host.Text("text_gameover_score"));
+		GameSaveData saved = GameSaveData.LoadFromPlayerPref();
+		Assert.Equal(GameManager.Score, saved.GetHighscore(0));
+		Assert.Equal(GameManager.CoinPurse, saved.GetCoinPurse());
+		Assert.True(saved.GetCoinPurse() >= 3);	// the bugs over the first gap
+	}
+
+	[Fact]
+	public void ALevelUpShowsItsUnlockNotificationUntilTapped()
+	{
+		Host host = StartRun(10, GameManager.CalculateRequiredExp(10) - 1);
+		DieAtASpike(host);
+		Assert.True(host.Press("button_skip"));
+
+		Assert.True(host.WaitFor(() => Host.GameState() == "NOTIFY_UNLOCK", 10));
+		Assert.Equal(11, GameManager.Level);
+		host.Wait(2.5f);
+		Assert.Equal("NOTIFY_UNLOCK", Host.GameState());
+		Assert.NotNull(Host.Find("button_notification_next"));
+
+		host.Tap();
+		Assert.True(host.WaitFor(() => Host.FindComponent<WindowNotification>() == null, 1));
+		Assert.NotEqual("NOTIFY_UNLOCK", Host.GameState());
+	}
+
+	[Fact]
+	public void PauseThenPlayResumesAfterTheCountdown()
+	{
+		Host host = StartRun(1);
+		host.Wait(0.3f);
+
+		Assert.True(host.Press("button_pause"));
+		Assert.Equal("HELP", Host.GameState());
+		Assert.Equal(0f, Time.timeScale);
+		float y = Host.FindComponent<PlayerCharacter>().transform.position.y;
+		host.Wait(1);
+		Assert.Equal(y, Host.FindComponent<PlayerCharacter>().transform.position.y);
+
+		Assert.True(host.Press("button_play"));
+		Assert.Equal("COUNTDOWN_RESUME", Host.GameState());
+		Assert.Equal("3", Host.Text("countdown(Clone)"));
+		host.Wait(2);
+		Assert.Equal("COUNTDOWN_RESUME", Host.GameState());
+		Assert.True(host.WaitFor(() => Host.GameState() == "NORMAL", 1.5f));
+		Assert.Equal(1f, Time.timeScale);
+	}
+}
