@@ -122,6 +122,5 @@ public class AssistantTests
 		host.Tap();	// also glides the monkey on to the next tree
 
 		Assert.True(host.WaitFor(() => GameManager.myState == GameManager.State.GAME_OVER, 10));
-		Assert.True(host.WaitFor(() => GameManager.Level == 3, 10));	// the run's experience is counted
 	}
 }

@@ -17,19 +17,18 @@ public class EnemyTests
 	static Host StartRun(int level = 1, int coins = 0)
 	{
 		Host host = new Host();
+		PlayerPrefs.SetInt("RELEASEFIRSTRUN", 1);
 		StringTable.Initialize(); SoundManager.Initialize(); SkillTable.Initialize();
 		GameManager.myGameSaveData = new GameSaveData();
 		GameManager.myGameSaveData.SetGameLevel(level);
 		GameManager.myGameSaveData.SetCoinPurse(coins);
 		GameManager.myGameSaveData.SetRideTutorialCompleted();	// no ride lessons pausing the run
-		GameManager.dateLastLaunched = DateTime.Now;
-		DailyChallenge.Initialize();
-		QuestManager.mapIndex = 1;
+		DailyChallenge.IsRewardsClaimed = true;
 		host.Load("level1");
-		Assert.True(host.WaitFor(() => GameManager.myState == GameManager.State.TITLE, 5));
-		host.Frames(20);
-		host.Press("button_no");	// no guide
-		for (int i = 0; i < 20 && GameManager.myState != GameManager.State.NORMAL; i++) host.Tap();
+		Assert.True(host.WaitFor(() => Host.Find("button_no") != null, 3));
+		Assert.True(host.Press("button_no"));	// no guide
+		Assert.True(host.WaitFor(() => GameManager.listenToInput, 3));
+		host.Tap();
 		Assert.Equal(GameManager.State.NORMAL, GameManager.myState);
 		// an empty stage: no trees (nor their spikes), only the enemy a test brings
 		CellGenerator cells = Host.FindComponent<CellGenerator>();

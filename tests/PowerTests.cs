@@ -24,13 +24,25 @@ public class PowerTests
 		host.Load("level1");
 		Assert.True(host.WaitFor(() => GameManager.myState == GameManager.State.TITLE, 5));
 		// the assistants' prompts ("do you want the guide?"): no
-		Assert.True(host.WaitFor(() => Host.Find("button_no") != null, 3));
-		while (Host.Find("button_no") != null) host.Press("button_no");
+		Assert.True(host.WaitFor(() => Prompts() > 0, 3));
+		while (Prompts() > 0)
+		{
+			int n = Prompts();
+			Assert.True(host.Press("button_no"));
+			Assert.True(host.WaitFor(() => Prompts() < n, 3));
+		}
 		host.Tap();
 		host.Frames(30);
 		host.Tap();
 		Assert.Equal(GameManager.State.NORMAL, GameManager.myState);
 		return host;
+	}
+
+	static int Prompts()
+	{
+		int n = 0;
+		foreach (GameObject go in Engine.AllObjects()) if (go.name == "button_no" && go.activeInHierarchy) n++;
+		return n;
 	}
 
 	static PlayerCharacter Player { get { return Host.FindComponent<PlayerCharacter>(); } }
@@ -50,8 +62,9 @@ public class PowerTests
 	public void ShieldAbsorbsAHazardAndLosesEndurance()
 	{
 		Host host = Run(6, 100);
+		long coins = GameManager.CoinPurse;
 		Assert.True(host.Press("button_shield"));
-		Assert.Equal(90, GameManager.CoinPurse);
+		Assert.InRange(GameManager.CoinPurse, coins - 10, coins - 7);	// bugs may come in meanwhile
 		Assert.True(host.WaitFor(() => Player.Shield.myShieldState == ShieldPowerUp.ShieldState.IDLE, 2));
 		float endurance = Player.powerEndurance;
 
@@ -99,8 +112,9 @@ public class PowerTests
 		host.Frames(1);
 		o.Run();
 
+		long coins = GameManager.CoinPurse;
 		Assert.True(host.Press("button_spitoon"));
-		Assert.Equal(95, GameManager.CoinPurse);
+		Assert.InRange(GameManager.CoinPurse, coins - 5, coins - 2);
 		Assert.True(host.WaitFor(() => !body.isKinematic, 1));	// hit: it falls
 		Assert.False(go.GetComponent<Collider2D>().enabled);
 		Assert.Null(Host.Find("PlayerBullet(Clone)"));
@@ -110,10 +124,14 @@ public class PowerTests
 	public void PowerButtonThatLackedCoinsComesBackWithBugs()
 	{
 		Host host = Run(8, 3);
+		ButtonPowerUp spit = Host.Find("button_spitoon").GetComponent<ButtonPowerUp>();
 		Assert.False(host.Press("button_spitoon"));
 
 		Assert.True(host.WaitFor(() => { if (Player.clearForJump) host.Tap(); return GameManager.CoinPurse >= 5; }, 15));
-		Assert.True(host.WaitFor(() => host.Press("button_spitoon"), 2));	// after its glow
+		Assert.True(host.WaitFor(() => spit.myAnimator.GetCurrentAnimatorStateInfo(0).IsTag("GLOW"), 1));
+		host.Wait(1f);	// it glows once, then stays ready
+		Assert.True(spit.myAnimator.GetCurrentAnimatorStateInfo(0).IsTag("IDLE"));
+		Assert.True(host.Press("button_spitoon"));
 		Assert.NotNull(Host.Find("PlayerBullet(Clone)"));
 	}
 

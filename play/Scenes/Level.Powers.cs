@@ -101,14 +101,32 @@ namespace Play
 			return e;
 		}
 
-		/// <summary>The first ride's lessons (until PlayerPrefs RIDETUTORIAL): two near the bird, five
-		/// once mounted, three on steering with the drag overlay.</summary>
+		/// <summary>
+		/// The first ride's lessons (until PlayerPrefs RIDETUTORIAL): two near the bird, five once
+		/// mounted, three on steering with the drag overlay; after that a guide prompt of its own on
+		/// the title. Its windows go on a canvas of their own: that prompt comes beside the
+		/// GameAssistant's, and closing one restores the HUD (window_canvas stops taking clicks), which
+		/// would leave the other's Yes/No out of reach and the run waiting for an answer.
+		/// </summary>
 		static void BuildRideAssistant(LevelParts p, GameAssistantPlayerRide a)
 		{
-			WireAssistant(a, p);
+			UIWindowCanvas wc = Kit.Ui("ride_assistant_canvas", null, typeof(Canvas)).AddComponent<UIWindowCanvas>();
+			wc.panelWindow = Kit.Ui("ride_panel_window", wc.transform).GetComponent<RectTransform>();
+			wc.panelMenu = Kit.Ui("ride_panel_menu", wc.transform).GetComponent<RectTransform>();
+			wc.panelAssistant = Kit.Ui("ride_panel_assistant", wc.transform).GetComponent<RectTransform>();
+			a.windowCanvas = wc;
+			a.uiWindowCanvas = wc;
+			a.markerTop = Kit.Ui("ride_assistant_top", wc.panelAssistant).transform;
+			a.markerBottom = Kit.Ui("ride_assistant_bottom", wc.panelAssistant).transform;
+			a.windowPrefab = WindowGameAssistantPrefab();
+			a.gameManager = p.Gm;
+			a.playerCharacter = p.Player;
+			a.AvatarList.Add(Kit.Sprite("avatar_paru"));
+			a.AvatarList.Add(Kit.Sprite("avatar_beaks"));
+			a.virtualButtonSet = p.ButtonSet;
+			a.menuMain = p.Menu;
 			a.playerRide = p.Ride;
 			a.skyObstacles = p.Ride.skyObjects.transform.Find("sky_obstacles").gameObject;
-			a.uiWindowCanvas = p.WindowCanvas;
 			GameObject overlay = Kit.Prefab("RideOverlay", typeof(Image));
 			Kit.Text("text_ride_overlay", overlay.transform, "drag to steer");
 			a.prefabRideOverlay = overlay;

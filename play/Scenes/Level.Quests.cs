@@ -20,7 +20,8 @@ namespace Play
 
 		static partial void AddQuests(LevelParts p)
 		{
-			p.Gm.ChallengeCompleteWindowPrefab.AddComponent<ShowQuestText>().challenge = p.Gm.ChallengeCompleteWindowPrefab.GetComponent<WindowChallengeComplete>();
+			GameObject challenge = p.Gm.ChallengeCompleteWindowPrefab;	// Level.cs makes it, OK wired
+			challenge.AddComponent<ShowQuestText>().challenge = challenge.GetComponent<WindowChallengeComplete>();
 			p.Quests.questCompletedNotificationPrefab = QuestToastPrefab();
 			p.Gm.questCompletePrefab = QuestCompletePrefab();
 			p.Gm.questLogMenuPrefab = QuestLogPrefab();

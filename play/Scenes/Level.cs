@@ -243,7 +243,7 @@ namespace Play
 			p.DashButton = PowerButton("button_dash", set.tempPosition);
 			p.SpitoonButton = PowerButton("button_spitoon", set.tempPosition);
 			p.EjectButton = Kit.UIButton("button_eject", set.tempPosition);
-			p.QNotifyButton = Kit.UIButton("button_quest_notify", p.Hud);
+			p.QNotifyButton = Kit.UIButton<ButtonQuestNotification>("button_quest_notify", p.Hud);
 		}
 
 		static ButtonPowerUp PowerButton(string name, Transform parent)
