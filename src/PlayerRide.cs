@@ -284,6 +284,7 @@ public class PlayerRide : UIInputListener {
 						myState = State.HIDDEN;
 						spawnTimer = 0f;
 						myRigidBody.isKinematic = true;
+						myRigidBody.velocity = Vector2.zero;
 						this.transform.position = vanishMarkerSky.position;
 						myAnim.SetTrigger(ANIM_STRING_FLY);
 					}				
@@ -295,6 +296,7 @@ public class PlayerRide : UIInputListener {
 						myState = State.HIDDEN;
 						spawnTimer = 0f;
 						myRigidBody.isKinematic = true;
+						myRigidBody.velocity = Vector2.zero;
 						this.transform.position = vanishMarkerSky.position;
 						myAnim.SetTrigger(ANIM_STRING_FLY);
 					}				

@@ -22,7 +22,6 @@ public class EnemyTests
 		GameManager.myGameSaveData = new GameSaveData();
 		GameManager.myGameSaveData.SetGameLevel(level);
 		GameManager.myGameSaveData.SetCoinPurse(coins);
-		GameManager.myGameSaveData.SetRideTutorialCompleted();	// no ride lessons pausing the run
 		DailyChallenge.IsRewardsClaimed = true;
 		host.Load("level1");
 		Assert.True(host.WaitFor(() => Host.Find("button_no") != null, 3));

@@ -174,7 +174,7 @@ namespace Play
 		/// </summary>
 		static BossBird RazorWings(LevelParts p, HPBar bar, ComboManager combo)
 		{
-			BossBird b = BossObject<BossBird>("RazorWings", new Vector3(12f, 3f, 0), RazorWingsController, p, bar, combo, 300);
+			BossBird b = BossObject<BossBird>("RazorWings", new Vector3(12f, 3f, 0), RazorWingsController, p, bar, combo, 150);
 			Transform t = b.transform;
 			Part("body_upper", t, new Vector3(0.5f, 1.6f, 0), 3f, 2.6f);
 			Part("body_lower", t, new Vector3(0.5f, -1.6f, 0), 3f, 2.6f);
@@ -226,7 +226,7 @@ namespace Play
 		static BossPincer Pincer(LevelParts p, HPBar bar, ComboManager combo)
 		{
 			const float sand = -3.5f;
-			BossPincer b = BossObject<BossPincer>("Pincer", new Vector3(14f, sand, 0), PincerController, p, bar, combo, 400);
+			BossPincer b = BossObject<BossPincer>("Pincer", new Vector3(14f, sand, 0), PincerController, p, bar, combo, 200);
 			Transform t = b.transform;
 			Part("body", t, new Vector3(1.5f, 0.75f, 0), 3f, 1.5f);
 			BossHitArea claw = Part("claw", t, new Vector3(-0.5f, 0.5f, 0), 1.5f, 1f).AddComponent<BossHitArea>();

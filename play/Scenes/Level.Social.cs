@@ -1,9 +1,10 @@
 // Social, ads and offerwall parts of the scenes, and the scripts no other part places: in the map
-// scenes (AddSocial) the map's achievement, the game-over window's leaderboard and share buttons,
-// the FPS reading for the benchmark, the tutorial meter, a one-shot effect group; on the title the
-// welcome check, the on-screen log, the fitted background, the offerwall timers, the first-run
-// tutorial with its free-coin and free-gem buttons and the beta players' reward window; the
-// options window's sound and detail icons; the about scene's scrolling credits.
+// scenes (AddSocial) the map's achievement, the tutorial meter, the game-over score's auto-scale,
+// the combo counter, the player's trigger record, a start sign scrolling away and a one-shot start
+// burst; on the title the self-scrolling forest, the welcome check, the on-screen log, the fitted
+// background, the offerwall timers, the first-run tutorial with its free-coin and free-gem buttons
+// and the beta players' reward window; the options window's sound and detail icons; the about
+// scene's scrolling credits. The Pokkt handler is made in the loading scene (Boot.cs).
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -12,14 +13,16 @@ namespace Play
 {
 	public static partial class Scenes
 	{
+		const string ComboCounterController = "INVISIBLE; APPEAR,0.3,IDLE; IDLE; TICK,0.2,IDLE; DISAPPEAR,0.3,INVISIBLE";
+
 		/// <summary>A one-shot effect: plays, sounds at its end, then vanishes (tag INVISIBLE).</summary>
 		const string StartBurstController = "IDLE,0.5,INVISIBLE,!PlayOneShot:WINGS; INVISIBLE";
 
 		/// <summary>
 		/// Run scenes (the bosses' too): the map's achievement on entering a map (not a boss, whose
-		/// achievement comes with its defeat), the tutorial meter in the HUD, the game-over score that
-		/// shrinks as it grows, the player's last-trigger record and the start burst. The game-over
-		/// window's leaderboard and share buttons are UIButtons made in Level.cs.
+		/// achievement comes with its defeat), the tutorial meter and combo counter in the HUD, the
+		/// game-over score that shrinks as it grows, the player's last-trigger record, the start sign
+		/// and burst. The game-over window's leaderboard and share buttons are UIButtons made in Level.cs.
 		/// </summary>
 		static partial void AddSocial(LevelParts p)
 		{
@@ -39,6 +42,13 @@ namespace Play
 
 			p.Player.gameObject.AddComponent<TriggerCheck>();
 
+			GameObject combo = Kit.Ui("combo_counter", p.Hud);
+			Kit.Anim(combo, ComboCounterController);
+			combo.AddComponent<UIComboCounter>();
+
+			// a sign at the start that scrolls away with the world once the run starts
+			Kit.Obj("start_sign", null, p.PlayerMarker.transform.position + new Vector3(-2f, 0.5f, 1f), typeof(SpriteRenderer), typeof(ParallaxObject));
+
 			GameObject effects = Kit.Obj("start_effects", null, p.PlayerMarker.transform.position, typeof(DestroySelfIfNoChildren));
 			GameObject burst = Kit.Obj("start_burst", effects.transform, typeof(SpriteRenderer), typeof(AudioSource), typeof(PlaySfx), typeof(OneShotEffect));
 			Kit.Anim(burst, StartBurstController);
@@ -49,6 +59,8 @@ namespace Play
 		{
 			GameObject bg = Kit.Obj("background", null, new Vector3(0, 0, 10), typeof(SpriteRenderer), typeof(FitToScreen));
 			bg.GetComponent<SpriteRenderer>().sprite = Kit.Sprite("title_background");
+
+			TitleTrees();
 
 			Text log = Kit.Text("logText", hud.transform);
 			log.gameObject.AddComponent<Logging>().debugText = log;
@@ -83,6 +95,30 @@ namespace Play
 			br.buttonClose = Kit.UIButton("button_beta_close", bw.transform);
 			br.buttonClose.button.onClick.AddPersistentListener(bw, "SetActive", false);
 			bw.SetActive(GameManager.myGameSaveData != null && GameManager.myGameSaveData.GetIsBetaPlayer() == 'Y');
+		}
+
+		/// <summary>The forest behind the title, scrolling by itself (TreeGenerator.scrollSelf): six trees
+		/// across the screen to start, two spare, reused in turn from the spawn marker.</summary>
+		static void TitleTrees()
+		{
+			TreeGenerator gen = Kit.Obj("TreeGenerator", null, new Vector3(0, 0, 5f)).AddComponent<TreeGenerator>();
+			gen.scrollSelf = true;
+			gen.scrollSpeed = 1.5f;
+			gen.spawnMarker = Kit.Obj("treeSpawn", gen.transform, new Vector3(10f, 0, 0));
+			gen.vanishMarker = Kit.Obj("treeVanish", gen.transform, new Vector3(-11f, 0, 0));
+			for (int i = 0; i < 8; i++)
+			{
+				GameObject tree = Kit.Obj("title_tree" + (i + 1), gen.transform, new Vector3(-9.2f + i * GameConstants.NORMAL_TREE_DISTANCE, 0, 0), typeof(SpriteRenderer));
+				GameTree t = tree.AddComponent<GameTree>();
+				t.TreeBush = Kit.Obj("bush", tree.transform, new Vector3(0, -0.8f, 0), typeof(SpriteRenderer));
+				Kit.Anim(t.TreeBush, RustleController);
+				t.TreeLeaves = Kit.Obj("leaves", tree.transform, new Vector3(0, 0, 0), typeof(SpriteRenderer));
+				Kit.Anim(t.TreeLeaves, RustleController);
+				gen.treeBatch.Add(tree);
+				if (i < 6) gen.treesList.Add(tree);
+				else tree.SetActive(false);
+			}
+			gen.treeBatchIndex = 6;
 		}
 
 		/// <summary>The options window's sound and detail icons (off markers shown while the option is off).</summary>
