@@ -23,26 +23,22 @@ public class SocialTests
 		host.Frames(2);
 	}
 
-	/// <summary>From the boot's title into level1, then a run played to the game-over window: the guide's
-	/// offer declined, its two free revives taken, no paid continue, each quest reward acknowledged.</summary>
+	/// <summary>From the boot's title into level1 with the save at level 10 (the guide then leaves deaths
+	/// to the game), a tap to start, no more taps, no paid continue, each quest reward acknowledged.</summary>
 	static void PlayToGameOver(Host host)
 	{
+		GameManager.myGameSaveData.SetGameLevel(10);
 		host.Load("level1");
-		Assert.True(host.WaitFor(() => Host.Find("button_no") != null, 10));
+		Assert.True(host.WaitFor(() => Host.Find("button_no") != null, 10f));
 		Assert.True(host.Press("button_no"));
-		host.Wait(1f);
-		host.Tap();
-		host.Frames(30);
+		Assert.True(host.WaitFor(() => GameManager.listenToInput, 3f));
 		host.Tap();
 		Assert.True(host.WaitFor(() =>
 		{
-			if (GameManager.myState == GameManager.State.GAME_OVER_WAIT) return true;
 			if (Host.Find("button_skip") != null) host.Press("button_skip");
 			else if (Host.Find("button_quest_next") != null) host.Press("button_quest_next");
-			else if (GameManager.myState == GameManager.State.CONTINUE_PROMPT && Host.Find("button_next") != null) host.Tap();
-			return false;
-		}, 90f), Host.Status() + "\n" + string.Join("\n", host.Log));
-		Assert.True(host.WaitFor(() => Host.Find("button_map") != null, 5f));
+			return GameManager.myState == GameManager.State.GAME_OVER_WAIT && Host.Find("button_map") != null;
+		}, 40f), Host.Status() + "\n" + string.Join("\n", host.Log));
 	}
 
 	[Fact]
