@@ -41,12 +41,20 @@ namespace Play
 				foreach (FieldInfo f in Fields())
 				{
 					RuntimeHelpers.RunClassConstructor(f.DeclaringType.TypeHandle);
-					if (f.IsInitOnly) continue;
-					snapshot.Add(new KeyValuePair<FieldInfo, object>(f, Copy(f.GetValue(null))));
+					object v = f.GetValue(null);
+					if (f.IsInitOnly && !(v is IList || v is IDictionary)) continue;
+					snapshot.Add(new KeyValuePair<FieldInfo, object>(f, Copy(v)));
 				}
 				return;
 			}
-			foreach (KeyValuePair<FieldInfo, object> kv in snapshot) kv.Key.SetValue(null, Copy(kv.Value));
+			foreach (KeyValuePair<FieldInfo, object> kv in snapshot)
+			{
+				if (!kv.Key.IsInitOnly) { kv.Key.SetValue(null, Copy(kv.Value)); continue; }
+				// a readonly collection: refill the one instance
+				object live = kv.Key.GetValue(null);
+				if (live is IDictionary) { IDictionary d = (IDictionary)live; d.Clear(); foreach (DictionaryEntry e in (IDictionary)kv.Value) d[e.Key] = e.Value; }
+				else { IList l = (IList)live; l.Clear(); foreach (object e in (IList)kv.Value) l.Add(e); }
+			}
 		}
 	}
 }

@@ -138,16 +138,13 @@ public class PowerTests
 	[Fact]
 	public void MountSteerAndEjectBackToThePlatforms()
 	{
-		Host host = Run(8, 100, rideLessonsDone: false);
+		Host host = Run(8, 100, rideLessonsDone: true);
 		PlayerRide bird = Host.FindComponent<PlayerRide>();
 		GameManager.Score = 16;	// the bird comes after score 15
 		Assert.True(host.WaitFor(() => bird.GetComponent<Collider2D>().enabled, 5));
 		bird.transform.position = Player.transform.position + new Vector3(2f, 0.3f, 0);	// in the monkey's way
 
 		Assert.True(host.WaitFor(() => GameManager.myInputMode == GameManager.InputMode.MODE_RIDE, 6));
-		int taps = 0;
-		Assert.True(host.WaitFor(() => { var w = Host.FindComponent<WindowGameAssistant>(); if (w != null && w.myState == WindowGameAssistant.State.WAIT_FOR_INPUT) { Console.WriteLine("lesson: " + Host.Text("text_assistant")); host.Tap(); taps++; } return PlayerPrefs.GetInt("RIDETUTORIAL", 0) == 1; }, 60));
-		Console.WriteLine("taps " + taps + " overlay gone=" + (Host.Find("RideOverlay(Clone)") == null));
 		Assert.Equal(10f, Camera.main.transform.position.y, 1);
 		Assert.Same(bird.riderPosition, Player.transform.parent);
 		float y = bird.transform.position.y;

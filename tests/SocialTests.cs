@@ -49,7 +49,8 @@ public class SocialTests
 		PlayToGameOver(host);
 		Assert.Contains(host.Log, l => l == "PlayGames: achievement " + GPGSIds.achievement_test1 + " unlocked");
 		Assert.Contains(host.Log, l => l.StartsWith("PlayGames: score " + GameManager.HighScore + " posted to " + GameConstants.LEADERBOARD_IDS[0]));
-		Assert.Contains(host.Log, l => l.StartsWith("Ads: interstitial") && l.EndsWith("shown and closed"));	// the first run's
+		host.Frames(2);
+		Assert.Contains(host.Log, l => l.StartsWith("Ads: interstitial") && l.EndsWith(" closed"));	// the first run's
 		byte[] slot = null;
 		PlayGamesPlatform.LoadGame(GameConstants.CLOUD_FILENAME, (ok, data) => slot = data);
 		Assert.Equal(GameManager.CoinPurse, GameSaveData.FromBytes(slot).GetCoinPurse());

@@ -1,6 +1,6 @@
 // Stand-in for the Google Mobile Ads Unity plugin (GoogleMobileAds.Api): the banner and the
 // interstitial AdEngine.cs uses. Loading always succeeds at once (OnAdLoaded; OnAdFailedToLoad is
-// never raised); Show, Hide and Destroy keep state and log; an interstitial's Show closes it at once.
+// never raised); Show, Hide and Destroy keep state and log; an interstitial is closed the frame after Show.
 using System;
 using System.Collections.Generic;
 using Debug = UnityEngine.Debug;
@@ -104,8 +104,13 @@ namespace GoogleMobileAds.Api
 				return;
 			}
 			loaded = false;
-			Debug.Log("Ads: interstitial " + adUnitId + " shown and closed");
-			if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
+			Debug.Log("Ads: interstitial " + adUnitId + " shown");
+			// the player closes it: the next frame
+			UnityEngine.Engine.NextFrame(() =>
+			{
+				Debug.Log("Ads: interstitial " + adUnitId + " closed");
+				if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
+			});
 		}
 
 		public void Destroy()

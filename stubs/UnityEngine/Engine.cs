@@ -45,6 +45,12 @@ namespace UnityEngine
 
 		internal static void Log(string line) { if (LogSink != null) LogSink(line); }
 
+		static readonly List<Action> nextFrame = new List<Action>();
+
+		/// <summary>For the other stand-ins: runs an action at the start of the next frame (a reply
+		/// that comes later, as a closed ad does).</summary>
+		internal static void NextFrame(Action a) { nextFrame.Add(a); }
+
 		// ------------------------------------------------------------------ scenes
 
 		public static void RegisterScene(string name, int buildIndex, Action build)
@@ -112,7 +118,7 @@ namespace UnityEngine
 			foreach (GameObject go in objects.ToArray())
 				if (go.transformComponent.parentTransform == null) DestroyNow(go);
 			objects.Clear(); behaviours.Clear(); animators.Clear(); bodies.Clear(); colliders.Clear(); cameras.Clear();
-			destroyQueue.Clear(); pendingAwake.Clear(); coroutines.Clear(); invokes.Clear(); Exceptions.Clear();
+			destroyQueue.Clear(); pendingAwake.Clear(); coroutines.Clear(); invokes.Clear(); Exceptions.Clear(); nextFrame.Clear();
 			Physics2D.ResetContacts();
 			pendingLoad = null; currentSceneName = ""; currentSceneIndex = -1;
 			building = 0; fixedAccumulator = 0; FrameCount = 0; QuitRequested = false;
@@ -559,6 +565,9 @@ namespace UnityEngine
 			FrameCount++;
 			Time.BeginFrame(FrameTime);
 			Input.BeginFrame();
+			Action[] later = nextFrame.ToArray();
+			nextFrame.Clear();
+			foreach (Action a in later) a();
 			RunStarts();
 			if (Time.timeScale > 0f)
 			{

@@ -27,6 +27,7 @@ namespace UnityEngine
 
 		public void AddForce(Vector2 f, ForceMode2D mode)
 		{
+			if (isKinematic) return;	// forces don't move a kinematic body
 			sleeping = false;
 			float m = mass > 0 ? mass : 1f;
 			if (mode == ForceMode2D.Impulse) vel += f / m;
