@@ -167,8 +167,13 @@ namespace Play
 
 		public static string Status()
 		{
+			// in a run the game keeps purse and level in GameManager; elsewhere the save holds them
+			GameSaveData save = GameManager.myGameSaveData;
+			bool run = FindComponent<GameManager>() != null || save == null;
 			return string.Format("[scene {0} | state {1} | score {2} | coins {3} | gems {4} | level {5}]",
-				Engine.SceneName, GameState(), GameManager.Score, GameManager.CoinPurse, GameManager.GemPurse, GameManager.Level);
+				Engine.SceneName, GameState(), GameManager.Score,
+				run ? GameManager.CoinPurse : save.GetCoinPurse(), run ? GameManager.GemPurse : save.GetGemPurse(),
+				run ? GameManager.Level : save.GetGameLevel());
 		}
 
 		/// <summary>Runs one typed command; false for quit.</summary>
