@@ -64,8 +64,7 @@ public class BossTests
 	{
 		PlayerCharacter pc = Host.FindComponent<PlayerCharacter>();
 		ButtonPowerUp dash = Host.Find("button_dash").GetComponent<ButtonPowerUp>();
-		Assert.True(Until(() => AtPost(boss) && pc.transform.position.y > -0.3f && dash.GetState() == UIButton.State.ENABLED, 15, true, missing),
-			Host.Status() + " " + pc.myState + " y " + pc.transform.position.y + " dash " + dash.GetState());
+		Assert.True(Until(() => AtPost(boss) && pc.transform.position.y > -0.3f && dash.GetState() == UIButton.State.ENABLED, 15, true, missing));
 		Assert.True(host.Press("button_dash"));
 	}
 
@@ -78,7 +77,7 @@ public class BossTests
 			DashAt(host, boss, missing);
 			Until(() => boss.HP <= 0, 1.5f, true, missing);
 		}
-		Assert.True(Until(() => GameManager.myState == GameManager.State.ESCAPE_SPECIAL, 5, false, missing), Host.Status() + " hp " + boss.HP + " " + (boss is BossBird ? ((BossBird)boss).myState + " at " + boss.transform.position : "") + " pc " + Host.FindComponent<PlayerCharacter>().myState + " " + Host.FindComponent<PlayerCharacter>().transform.position);
+		Assert.True(Until(() => GameManager.myState == GameManager.State.ESCAPE_SPECIAL, 5, false, missing));
 	}
 
 	[Theory]
