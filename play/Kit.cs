@@ -101,8 +101,9 @@ namespace Play
 
 		/// <summary>
 		/// A controller from a spec: layers separated by '|', states by ';', each state
-		/// "NAME,length,NEXT,#TAG,!Event:arg" (all but NAME optional; a number is the length, '#' a tag,
-		/// '!' an animation event sent at the state's end, any other word the state that follows).
+		/// "NAME,length,NEXT,#TAG,!Event:arg,?FROM:PARAM=VALUE" (all but NAME optional; a number is the
+		/// length, '#' a tag, '!' an animation event sent at the state's end, '?' a transition into this
+		/// state from FROM when the int parameter PARAM equals VALUE, any other word the state that follows).
 		/// The first state of a layer is its default.
 		/// </summary>
 		public static RuntimeAnimatorController Controller(string spec)
@@ -126,6 +127,7 @@ namespace Play
 						float f;
 						if (p.StartsWith("#")) tag = p.Substring(1);
 						else if (p.StartsWith("!")) events.Add(p.Substring(1));
+						else if (p.StartsWith("?")) events.Add(p);
 						else if (float.TryParse(p, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out f)) length = f;
 						else if (p.Length > 0) next = p;
 					}

@@ -39,9 +39,8 @@ namespace Play
 		const string ComboController = "INVISIBLE; APPEAR,0.3,IDLE; IDLE; INCREMENT,0.2,IDLE; DISAPPEAR,0.3,INVISIBLE";
 		const string HeartController = "IDLE; DISAPPEAR,0.3,INVISIBLE; INVISIBLE";
 		const string WhirlpoolController = "APPEAR,0.4,IDLE,!PlaySound:WINGS; IDLE; DISAPPEAR,0.4,INVISIBLE; INVISIBLE";
-		/// <summary>A water bomb moves while IDLE, then explodes; the stand-in animator has no conditions on
-		/// the LIFETIME count, so it explodes after its idle time rather than when the count runs out.</summary>
-		const string BombController = "APPEAR,0.3,IDLE; IDLE,3,EXPLODE; EXPLODE,0.4,INVISIBLE; INVISIBLE";
+		/// <summary>A water bomb moves while IDLE and explodes when its LIFETIME count runs out (or on contact).</summary>
+		const string BombController = "APPEAR,0.3,IDLE; IDLE; EXPLODE,0.4,INVISIBLE,?IDLE:LIFETIME=0; INVISIBLE";
 		const string AcidController = "IDLE; EXPLODE,0.4,INVISIBLE; INVISIBLE";
 
 		static void Boss1() { BuildBossScene(2); }

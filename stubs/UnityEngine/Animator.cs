@@ -34,6 +34,13 @@ namespace UnityEngine
 			AnimatorState s = new AnimatorState { name = name, tag = tag ?? name, length = length, next = next };
 			foreach (string e in events)
 			{
+				if (e.StartsWith("?"))
+				{
+					// "?FROM:PARAM=VALUE": a transition from state FROM when the int parameter equals VALUE
+					string[] c = e.Substring(1).Split(':', '=');
+					s.conditions.Add(new AnimatorCondition { from = c[0], parameter = c[1], value = int.Parse(c[2]) });
+					continue;
+				}
 				int colon = e.IndexOf(':');
 				s.events.Add(colon < 0 ? new KeyValuePair<string, string>(e, null) : new KeyValuePair<string, string>(e.Substring(0, colon), e.Substring(colon + 1)));
 			}
@@ -43,10 +50,14 @@ namespace UnityEngine
 		}
 	}
 
+	public class AnimatorCondition { public string from, parameter; public int value; }
+
 	public class AnimatorState
 	{
 		public string name, tag, next;
 		public float length;
+		/// <summary>Transitions into this state: from a state when an int parameter has a value.</summary>
+		public readonly List<AnimatorCondition> conditions = new List<AnimatorCondition>();
 		/// <summary>Method name and optional argument, sent at the state's end.</summary>
 		public readonly List<KeyValuePair<string, string>> events = new List<KeyValuePair<string, string>>();
 	}
@@ -127,6 +138,10 @@ namespace UnityEngine
 				}
 			}
 			triggers.Clear();
+			for (int i = 0; i < current.Length; i++)
+				foreach (AnimatorState s in runtimeAnimatorController.layers[i].states.Values)
+					foreach (AnimatorCondition c in s.conditions)
+						if (current[i] != null && current[i].name == c.from && GetInteger(c.parameter) == c.value) Enter(i, s);
 			float dt = (updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime) * speed;
 			for (int i = 0; i < current.Length; i++)
 			{
