@@ -14,11 +14,7 @@ public class AssistantTests
 	{
 		Host host = new Host();
 		GameAssistant.AssistantWanted = guideWanted;
-		StringTable.Initialize();
-		SoundManager.Initialize();
-		SkillTable.Initialize();
-		GameManager.myGameSaveData = new GameSaveData();
-		GameManager.myGameSaveData.SetGameLevel(level);
+		Launched.AtLevel(level);
 		GameManager.myGameSaveData.SetGameExp(exp);
 		GameManager.dateLastLaunched = DateTime.Now;
 		DailyChallenge.Initialize();

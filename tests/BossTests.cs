@@ -15,11 +15,7 @@ public class BossTests
 	/// trees behind, until the boss waits at its post.</summary>
 	static Boss Fight(Host host, string scene)
 	{
-		StringTable.Initialize();
-		SoundManager.Initialize();
-		SkillTable.Initialize();
-		GameManager.myGameSaveData = new GameSaveData();
-		GameManager.myGameSaveData.SetGameLevel(scene == "boss1" ? 11 : 21);
+		Launched.AtLevel(scene == "boss1" ? 11 : 21);
 		GameManager.myGameSaveData.SetCoinPurse(500);
 		DailyChallenge.IsRewardsClaimed = true;
 		PlayerPrefs.SetInt(GameConstants.RELEASE_FIRST_RUN, 1);

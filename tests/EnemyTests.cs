@@ -18,15 +18,10 @@ public class EnemyTests
 	{
 		Host host = new Host();
 		PlayerPrefs.SetInt("RELEASEFIRSTRUN", 1);
-		StringTable.Initialize(); SoundManager.Initialize(); SkillTable.Initialize();
-		GameManager.myGameSaveData = new GameSaveData();
-		GameManager.myGameSaveData.SetGameLevel(level);
+		Launched.AtLevel(level);
 		GameManager.myGameSaveData.SetCoinPurse(coins);
 		DailyChallenge.IsRewardsClaimed = true;
-		host.Load("level1");
-		Assert.True(host.WaitFor(() => Host.Find("button_no") != null, 3));
-		Assert.True(host.Press("button_no"));	// no guide
-		Assert.True(host.WaitFor(() => GameManager.listenToInput, 3));
+		Launched.Level1GuideDeclined(host);
 		host.Tap();
 		Assert.Equal(GameManager.State.NORMAL, GameManager.myState);
 		// an empty stage: no trees (nor their spikes), only the enemy a test brings

@@ -10,11 +10,7 @@ public class MapSelectTests
 	static Host MapSelect(int level)
 	{
 		Host host = new Host();
-		StringTable.Initialize();
-		SoundManager.Initialize();
-		SkillTable.Initialize();
-		GameManager.myGameSaveData = new GameSaveData();
-		GameManager.myGameSaveData.SetGameLevel(level);
+		Launched.AtLevel(level);
 		host.Load("mapselect");
 		host.Frames(2);
 		return host;

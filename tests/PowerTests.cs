@@ -11,11 +11,7 @@ public class PowerTests
 	static Host Run(int level, int coins, bool rideLessonsDone = false)
 	{
 		Host host = new Host();
-		StringTable.Initialize();
-		SoundManager.Initialize();
-		SkillTable.Initialize();
-		GameManager.myGameSaveData = new GameSaveData();
-		GameManager.myGameSaveData.SetGameLevel(level);
+		Launched.AtLevel(level);
 		GameManager.myGameSaveData.SetCoinPurse(coins);
 		GameManager.dateLastLaunched = DateTime.Now;
 		DailyChallenge.Initialize();

@@ -26,10 +26,7 @@ public class QuestTests
 		GameManager.dateLastLaunched = GameManager.myGameSaveData.GetDateLastLaunched();
 		DailyChallenge.Initialize();
 		QuestManager.mapIndex = 1;
-		host.Load("level1");
-		Assert.True(host.WaitFor(() => Host.Find("button_no") != null, 3));
-		Assert.True(host.Press("button_no"));	// no guide
-		Assert.True(host.WaitFor(() => GameManager.listenToInput, 3));
+		Launched.Level1GuideDeclined(host);
 		return host;
 	}
 

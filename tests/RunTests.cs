@@ -15,18 +15,11 @@ public class RunTests
 	{
 		Host host = new Host();
 		PlayerPrefs.SetInt("RELEASEFIRSTRUN", 1);
-		StringTable.Initialize();
-		SoundManager.Initialize();
-		SkillTable.Initialize();
-		GameManager.myGameSaveData = new GameSaveData();
-		GameManager.myGameSaveData.SetGameLevel(level);
+		Launched.AtLevel(level);
 		GameManager.myGameSaveData.SetGameExp(exp);
 		GameManager.myGameSaveData.SetGemPurse(gems);
 		DailyChallenge.IsRewardsClaimed = true;
-		host.Load("level1");
-		Assert.True(host.WaitFor(() => Host.Find("button_no") != null, 3));
-		Assert.True(host.Press("button_no"));
-		Assert.True(host.WaitFor(() => GameManager.listenToInput, 3));
+		Launched.Level1GuideDeclined(host);
 		host.Tap();
 		Assert.Equal("NORMAL", Host.GameState());
 		return host;
