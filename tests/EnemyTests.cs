@@ -166,16 +166,24 @@ public class EnemyTests
 		Assert.Equal(1, EnemyTreeMonkeyMonitor.deadCountTotal);
 	}
 
+	/// <summary>A run at score 40: the net poacher has walked in (he stops 1.8 short of his marker on
+	/// level 1) and swings.</summary>
+	static Poacher SwingingPoacher(Host host)
+	{
+		Poacher poacher = Host.FindComponent<Poacher>();
+		GameManager.Score = 40;
+		Assert.True(host.WaitFor(() => poacher.myState == Poacher.State.APPEAR, 1));
+		poacher.transform.position = poacher.targetMarker.transform.position + Vector3.left * 1.7f;
+		Assert.True(host.WaitFor(() => poacher.myState == Poacher.State.CATCH, 1));
+		return poacher;
+	}
+
 	[Fact]
 	public void NetPoacherMissMakesHimMad()
 	{
 		Host host = StartRun();
-		Poacher poacher = Host.FindComponent<Poacher>();
-		GameManager.Score = 40;
-		Assert.True(host.WaitFor(() => poacher.myState == Poacher.State.APPEAR, 1));
-		// walked in (he stops 1.8 short of his marker on level 1) and swings, the monkey out of reach
-		poacher.transform.position = poacher.targetMarker.transform.position + Vector3.left * 1.7f;
-		Assert.True(host.WaitFor(() => poacher.myState == Poacher.State.CATCH, 1));
+		Poacher poacher = SwingingPoacher(host);
+		// the monkey out of reach
 		Assert.True(Hold(host, poacher.gameObject, new Vector3(-8f, 0, 0), () => Poacher.QuestCatchFail, 2));
 		Assert.True(host.WaitFor(() => poacher.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsTag("MAD"), 1));
 		Assert.Equal(GameManager.State.NORMAL, GameManager.myState);
@@ -185,11 +193,7 @@ public class EnemyTests
 	public void NetPoacherCatchEndsTheRun()
 	{
 		Host host = StartRun();
-		Poacher poacher = Host.FindComponent<Poacher>();
-		GameManager.Score = 40;
-		Assert.True(host.WaitFor(() => poacher.myState == Poacher.State.APPEAR, 1));
-		poacher.transform.position = poacher.targetMarker.transform.position + Vector3.left * 1.7f;
-		Assert.True(host.WaitFor(() => poacher.myState == Poacher.State.CATCH, 1));
+		Poacher poacher = SwingingPoacher(host);
 		// the swing reaches the monkey
 		Assert.True(Hold(host, poacher.gameObject, -poacher.myNet.transform.localPosition, Dead, 2));
 		Assert.True(poacher.myNet.Status);

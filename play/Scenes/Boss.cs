@@ -305,16 +305,23 @@ namespace Play
 			return q;
 		}
 
+		/// <summary>The quests both bosses share, from the level their map opens at: the first blow, the
+		/// win and its conditions, a spit hit.</summary>
+		static void WinQuests(Transform m, Boss b, PlayerCharacter pc, int level)
+		{
+			BossQuest<QuestBoss>(m, ID.BOSS_LANDFIRSTBLOW, level, S.TXT_QUEST_BOSS_LANDFIRSTBLOW, b, pc);
+			BossQuest<QuestBoss>(m, ID.BEATTHEBOSS, level, S.TXT_QUEST_BEATTHEBOSS_TIMES1, b, pc, 1);
+			BossQuest<QuestBoss>(m, ID.BEATTHEBOSS_IN2MINS, level, S.TXT_QUEST_BEATTHEBOSS_IN2MINUTES, b, pc);
+			BossQuest<QuestBoss>(m, ID.BEATTHEBOSS_WITHOUTREVIVE, level, S.TXT_QUEST_BEATTHEBOSS_WITHOUTREVIVE, b, pc);
+			BossQuest<QuestBoss>(m, ID.BEATTHEBOSS_WITH5HEARTSREMAINING, level, S.TXT_QUEST_BEATTHEBOSS_WITH5HEARTSREMAINING, b, pc);
+			BossQuest<QuestBoss>(m, ID.DAMAGEBOSS_WITHSPITOON, level, S.TXT_QUEST_DAMAGEBOSS_WITHSPITOON, b, pc);
+		}
+
 		/// <summary>Map 2 (boss1, opens at level 11): the win, its conditions, combos, and each attack
 		/// avoided, shielded or answered.</summary>
 		static void RazorWingsQuests(Transform m, BossBird b, PlayerCharacter pc)
 		{
-			BossQuest<QuestBoss>(m, ID.BOSS_LANDFIRSTBLOW, 11, S.TXT_QUEST_BOSS_LANDFIRSTBLOW, b, pc);
-			BossQuest<QuestBoss>(m, ID.BEATTHEBOSS, 11, S.TXT_QUEST_BEATTHEBOSS_TIMES1, b, pc, 1);
-			BossQuest<QuestBoss>(m, ID.BEATTHEBOSS_IN2MINS, 11, S.TXT_QUEST_BEATTHEBOSS_IN2MINUTES, b, pc);
-			BossQuest<QuestBoss>(m, ID.BEATTHEBOSS_WITHOUTREVIVE, 11, S.TXT_QUEST_BEATTHEBOSS_WITHOUTREVIVE, b, pc);
-			BossQuest<QuestBoss>(m, ID.BEATTHEBOSS_WITH5HEARTSREMAINING, 11, S.TXT_QUEST_BEATTHEBOSS_WITH5HEARTSREMAINING, b, pc);
-			BossQuest<QuestBoss>(m, ID.DAMAGEBOSS_WITHSPITOON, 11, S.TXT_QUEST_DAMAGEBOSS_WITHSPITOON, b, pc);
+			WinQuests(m, b, pc, 11);
 			BossQuest<QuestBeatTheBoss>(m, ID.BEATTHEBOSS5, 12, S.TXT_QUEST_BEATTHEBOSS_TIMES5, b, pc, 5);
 			BossQuest<QuestBeatTheBoss>(m, ID.BEATTHEBOSS10, 14, S.TXT_QUEST_BEATTHEBOSS_TIMES10, b, pc, 10);
 			BossQuest<QuestCombo>(m, ID.COMBO3, 11, S.TXT_QUEST_COMBO3, b, pc, 3);
@@ -346,12 +353,7 @@ namespace Play
 		/// attack avoided, the beak ride.</summary>
 		static void PincerQuests(Transform m, BossPincer b, PlayerCharacter pc)
 		{
-			BossQuest<QuestBoss>(m, ID.BOSS_LANDFIRSTBLOW, 21, S.TXT_QUEST_BOSS_LANDFIRSTBLOW, b, pc);
-			BossQuest<QuestBoss>(m, ID.BEATTHEBOSS, 21, S.TXT_QUEST_BEATTHEBOSS_TIMES1, b, pc, 1);
-			BossQuest<QuestBoss>(m, ID.BEATTHEBOSS_IN2MINS, 21, S.TXT_QUEST_BEATTHEBOSS_IN2MINUTES, b, pc);
-			BossQuest<QuestBoss>(m, ID.BEATTHEBOSS_WITHOUTREVIVE, 21, S.TXT_QUEST_BEATTHEBOSS_WITHOUTREVIVE, b, pc);
-			BossQuest<QuestBoss>(m, ID.BEATTHEBOSS_WITH5HEARTSREMAINING, 21, S.TXT_QUEST_BEATTHEBOSS_WITH5HEARTSREMAINING, b, pc);
-			BossQuest<QuestBoss>(m, ID.DAMAGEBOSS_WITHSPITOON, 21, S.TXT_QUEST_DAMAGEBOSS_WITHSPITOON, b, pc);
+			WinQuests(m, b, pc, 21);
 			BossQuest<QuestBeatTheBoss>(m, ID.BEATTHEBOSS5, 22, S.TXT_QUEST_BEATTHEBOSS_TIMES5, b, pc, 5);
 			BossQuest<QuestCombo>(m, ID.COMBO6, 21, S.TXT_QUEST_COMBO6, b, pc, 6);
 			BossQuest<QuestCombo>(m, ID.COMBO12, 22, S.TXT_QUEST_COMBO12, b, pc, 12);
