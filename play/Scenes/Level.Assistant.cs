@@ -33,17 +33,19 @@ namespace Play
 			gameAssistant = null;
 		}
 
-		/// <summary>The fields every GameAssistant (and the boss variants) takes from the scene.</summary>
-		internal static void WireAssistant(GameAssistant a, LevelParts p)
+		/// <summary>The fields every GameAssistant (and the boss and ride variants) takes from the scene;
+		/// its windows go on the scene's window canvas unless another is given.</summary>
+		internal static void WireAssistant(GameAssistant a, LevelParts p, UIWindowCanvas canvas = null, string markerPrefix = "assistant")
 		{
+			canvas = canvas ?? p.WindowCanvas;
 			a.windowPrefab = WindowGameAssistantPrefab();
 			a.gameManager = p.Gm;
 			a.playerCharacter = p.Player;
 			a.AvatarList.Add(Kit.Sprite("avatar_paru"));
 			a.AvatarList.Add(Kit.Sprite("avatar_beaks"));
-			a.windowCanvas = p.WindowCanvas;
-			a.markerTop = Kit.Ui("assistant_top", p.WindowCanvas.panelAssistant).transform;
-			a.markerBottom = Kit.Ui("assistant_bottom", p.WindowCanvas.panelAssistant).transform;
+			a.windowCanvas = canvas;
+			a.markerTop = Kit.Ui(markerPrefix + "_top", canvas.panelAssistant).transform;
+			a.markerBottom = Kit.Ui(markerPrefix + "_bottom", canvas.panelAssistant).transform;
 			a.virtualButtonSet = p.ButtonSet;
 			a.menuMain = p.Menu;
 		}

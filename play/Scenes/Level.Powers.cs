@@ -117,25 +117,13 @@ namespace Play
 			wc.panelWindow = Kit.Ui("ride_panel_window", wc.transform).GetComponent<RectTransform>();
 			wc.panelMenu = Kit.Ui("ride_panel_menu", wc.transform).GetComponent<RectTransform>();
 			wc.panelAssistant = Kit.Ui("ride_panel_assistant", wc.transform).GetComponent<RectTransform>();
-			a.windowCanvas = wc;
+			WireAssistant(a, p, wc, "ride_assistant");
 			a.uiWindowCanvas = wc;
-			a.markerTop = Kit.Ui("ride_assistant_top", wc.panelAssistant).transform;
-			a.markerBottom = Kit.Ui("ride_assistant_bottom", wc.panelAssistant).transform;
-			a.windowPrefab = WindowGameAssistantPrefab();
-			a.gameManager = p.Gm;
-			a.playerCharacter = p.Player;
-			a.AvatarList.Add(Kit.Sprite("avatar_paru"));
-			a.AvatarList.Add(Kit.Sprite("avatar_beaks"));
-			a.virtualButtonSet = p.ButtonSet;
-			a.menuMain = p.Menu;
 			a.playerRide = p.Ride;
 			a.skyObstacles = p.Ride.skyObjects.transform.Find("sky_obstacles").gameObject;
 			GameObject overlay = Kit.Prefab("RideOverlay", typeof(Image));
 			Kit.Text("text_ride_overlay", overlay.transform, "drag to steer");
 			a.prefabRideOverlay = overlay;
 		}
-
-		/// <summary>The assistant window (the assistant area's), as the boss scenes take it.</summary>
-		static GameObject AssistantWindowPrefabForRide() { return WindowGameAssistantPrefab(); }
 	}
 }

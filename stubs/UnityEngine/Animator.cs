@@ -69,7 +69,6 @@ namespace UnityEngine
 		public bool IsTag(string t) { return tag == t; }
 		public bool IsName(string n) { return name == n; }
 		public float normalizedTime { get { return length > 0 ? time / length : time; } }
-		public float length_ { get { return length; } }
 	}
 
 	public class Animator : Behaviour

@@ -103,13 +103,15 @@ namespace UnityEngine
 			building++;
 			try { build(); }
 			finally { building--; }
-			if (building == 0)
-			{
-				List<MonoBehaviour> list = new List<MonoBehaviour>(pendingAwake);
-				pendingAwake.Clear();
-				foreach (MonoBehaviour mb in list)
-					if (!mb.destroyed && !mb.awoken && mb.gameObject.activeInHierarchy) Wake(mb);
-			}
+			if (building == 0) FlushAwake();
+		}
+
+		static void FlushAwake()
+		{
+			List<MonoBehaviour> list = new List<MonoBehaviour>(pendingAwake);
+			pendingAwake.Clear();
+			foreach (MonoBehaviour mb in list)
+				if (!mb.destroyed && !mb.awoken && mb.gameObject.activeInHierarchy) Wake(mb);
 		}
 
 		/// <summary>Destroys every object, scene or kept, and resets time and input: a fresh start.</summary>
@@ -300,13 +302,7 @@ namespace UnityEngine
 			building++;
 			foreach (KeyValuePair<Component, Component> p in pairs) OnComponentAdded(p.Value);
 			building--;
-			if (building == 0)
-			{
-				List<MonoBehaviour> list = new List<MonoBehaviour>(pendingAwake);
-				pendingAwake.Clear();
-				foreach (MonoBehaviour mb in list)
-					if (!mb.destroyed && !mb.awoken && mb.gameObject.activeInHierarchy) Wake(mb);
-			}
+			if (building == 0) FlushAwake();
 			if (original is GameObject) return root;
 			return map[original];
 		}
@@ -369,7 +365,8 @@ namespace UnityEngine
 
 		static void CopyFields(Component src, Component dst, Dictionary<Object, Object> map)
 		{
-			dst.enabledCopyFrom(src);
+			Behaviour d = dst as Behaviour, s = src as Behaviour;
+			if (d != null && s != null) d.enabledFlag = s.enabledFlag;
 			foreach (FieldInfo f in FieldsToCopy(src.GetType()))
 				f.SetValue(dst, CopyValue(f.GetValue(src), map));
 		}
@@ -595,7 +592,6 @@ namespace UnityEngine
 			RunCoroutines();
 			foreach (Animator a in animators.ToArray()) a.Tick();
 			EndOfFrame();
-			Input.EndFrame();
 		}
 
 		static void EndOfFrame()
@@ -619,13 +615,4 @@ namespace UnityEngine
 
 	/// <summary>Lets a serializable stand-in value (an event's listeners) be copied by Instantiate with remapped targets.</summary>
 	internal interface ICopyable { object CopyWith(Dictionary<Object, Object> map); }
-
-	internal static class ComponentCopyExtensions
-	{
-		internal static void enabledCopyFrom(this Component dst, Component src)
-		{
-			Behaviour d = dst as Behaviour, s = src as Behaviour;
-			if (d != null && s != null) d.enabledFlag = s.enabledFlag;
-		}
-	}
 }

@@ -425,7 +425,6 @@ namespace UnityEngine
 			}
 		}
 
-		internal bool enabledCopy { get { return enabledFlag; } }
 		public bool isActiveAndEnabled { get { return enabledFlag && gameObject.activeInHierarchy; } }
 	}
 

@@ -98,8 +98,6 @@ namespace UnityEngine
 			buttonsUp.ExceptWith(buttonsDown);
 		}
 
-		internal static void EndFrame() { }
-
 		internal static void Reset()
 		{
 			current = new Touch[0]; next = new Touch[0];
