@@ -1348,8 +1348,8 @@ public class GameManager : UIInputListener {
 				if(CoinPurse >= PlayerCharacter.powerUp[(int)PlayerCharacter.PowerUp.DASH].coinCost && DashButton.GetState() != UIButton.State.COOLDOWN) {
 					DashButton.Enable();
 				}
-				if(CoinPurse >= PlayerCharacter.powerUp[(int)PlayerCharacter.PowerUp.SPITOON].coinCost && SpitoonButton.GetState() != UIButton.State.COOLDOWN) {
-					SpitoonButton.Enable();
+				if(CoinPurse >= PlayerCharacter.powerUp[(int)PlayerCharacter.PowerUp.SPITOON].coinCost) {
+					SpitoonButton.StartCooldown();
 				}
 				playerCharacter.startSpitoonCooldown = false;
 			}

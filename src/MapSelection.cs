@@ -112,6 +112,8 @@ public class MapSelection : MonoBehaviour {
 			// The window loads "level" or "boss" plus this number: the page (level and boss)
 			// the map is on.
 			windowMapLocked.mapIndex = map.mapIndex / 2 + 1;
+			// Unlock plays the map, so its run's slots are this map's, as PlayMap sets them.
+			QuestManager.mapIndex = map.mapIndex + 1;
 			break;
 		default:
 			SelectMap(map);

@@ -42,6 +42,7 @@ public class OptionsManager {
 		MusicManager.On ();
 		SoundManager.Audio = true;
 		MusicManager.Audio = true;
+		MusicManager.VolumeNormalize ();
 
 		isSoundEnabled = true;
 	}

@@ -52,6 +52,8 @@ public class PokketDemo : MonoBehaviour {
 	{
 		print("coins Earned player"+coinsEarned1);
 		coinsEarned=int.Parse(coinsEarned1);
+		GameManager.AddCoinPurse(coinsEarned, true);
+		GameManager.SaveGame();
 	}
 
 

@@ -19,6 +19,9 @@ public class UIScrollableList : UIInputListener {
 
 	void Update ()
 	{
+		// The about scene's one script: the phone's back key leaves it for the title.
+		if (Input.GetKeyDown(KeyCode.Escape))
+			OnClick_Back();
 		if (!Listen){
 			moveScroll = false;
 			return;
@@ -52,6 +55,10 @@ public class UIScrollableList : UIInputListener {
 				transform.localPosition = targetPos;
 			}
 		}
+	}
+
+	public void OnClick_Back(){
+		Application.LoadLevel("title");
 	}
 
 	void ScrollUp(){

@@ -63,9 +63,9 @@ public class WindowMapLocked : MonoBehaviour
 		int levelIndex = reqLevel;
 		GameManager.myGameSaveData.SetGameLevel(levelIndex);
 		GameManager.SaveGame();
-		// An even level loads the boss scene, e.g. level 4 on map 2 loads "boss2", and level 3
-		// loads "level2".
-		if(levelIndex % 2 == 0)
+		// An odd level loads the boss scene, as the unlock levels go: 11 loads "boss1", 16 loads
+		// "level2" and 21 loads "boss2".
+		if(levelIndex % 2 != 0)
 		{
 			Application.LoadLevel("boss" + mapIndex);
 		}

@@ -193,6 +193,11 @@ public class WindowTutorial : MonoBehaviour
 			else if( buttonFreeCoins.GetStatus(true))
 			{
 				Value = Message.BUTTON_INTERNAL;
+				if( VideoOfferwallTimer.GetFreeCoinTimer() < 0)
+				{
+					PokketDemo.SharedInstance.GetFreeCoinsFromPokket();
+					VideoOfferwallTimer.StartFreeCoinCountdown();
+				}
 			}
 			else if( buttonFreeGems.GetStatus(true))
 			{

@@ -1,5 +1,6 @@
 // Jobs of the start: the save created on a first launch and loaded on the next, the boot to the
-// title online and offline, the options, sign-in on the title and the daily challenge window.
+// title online and offline with its loading screen, the options, sign-in on the title, the daily
+// challenge window and the about screen.
 using System.IO;
 using Play;
 using UnityEngine;
@@ -56,6 +57,19 @@ public class BootTests
 	}
 
 	[Fact]
+	public void BootShowsTheLoadingScreenWhileSignInAndTheCloudLoadRun()
+	{
+		Host host = new Host();
+		host.Load(0);
+		GameInit init = Host.FindComponent<GameInit>();
+		SpriteRenderer face = init.monkeyFace.GetComponent<SpriteRenderer>();
+		Assert.True(host.WaitFor(() => face.sprite == init.monkeySmile1, 10));
+		Assert.False(init.Logo.gameObject.activeSelf);
+		Assert.Equal("Loading...", Host.Text("nowLoadingText"));
+		Assert.True(host.WaitFor(() => face.sprite == init.monkeySmile3, 10));
+	}
+
+	[Fact]
 	public void OfflineBootReachesTheTitleWithoutACloudLoad()
 	{
 		Host host = BootToTitle(null, true);
@@ -88,6 +102,44 @@ public class BootTests
 		Assert.True(host.Press("button_about"));
 		host.Frames(2);
 		Assert.Equal("about", Engine.SceneName);
+	}
+
+	[Fact]
+	public void SoundTurnedOnBringsBackTheMusicOfATitleStartedSilent()
+	{
+		string prefs = Path.GetTempFileName();
+		try
+		{
+			Host first = BootToTitle(prefs);
+			Assert.True(first.Press("button_options"));
+			Assert.True(first.Press("toggle_audio"));
+
+			Host host = BootToTitle(prefs);
+			AudioSource music = Host.Find("MusicManager").GetComponent<AudioSource>();
+			Assert.Equal(0f, music.volume);
+			Assert.True(host.Press("button_options"));
+			Assert.True(host.Press("toggle_audio"));
+			Assert.True(host.Press("button_close"));
+			Assert.Equal(1f, music.volume);
+		}
+		finally { File.Delete(prefs); }
+	}
+
+	[Fact]
+	public void AboutCreditsScrollBySwipeAndBackOrTheBackKeyReturnsToTheTitle()
+	{
+		Host host = BootToTitle();
+		Assert.True(host.Press("button_about"));
+		Transform credits = Host.Find("credits").transform;
+		host.Swipe("up");
+		host.Frames(30);
+		Assert.True(credits.localPosition.y > 1f);
+		Assert.True(host.Press("button_back"));
+		Assert.Equal("title", Engine.SceneName);
+
+		Assert.True(host.Press("button_about"));
+		host.Key("Escape");
+		Assert.Equal("title", Engine.SceneName);
 	}
 
 	[Fact]

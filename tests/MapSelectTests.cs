@@ -1,5 +1,5 @@
-// Map select and comics: choosing a map plays its comic and loads the map, a locked map's window,
-// the character window.
+// Map select and comics: choosing a map plays its comic and loads the map, a locked map's window
+// and its unlock, the character window.
 using Play;
 using UnityEngine;
 using UnityEngine.UI;
@@ -50,6 +50,25 @@ public class MapSelectTests
 		Assert.Null(Host.Find("button_close"));
 		Assert.Equal("mapselect", Engine.SceneName);
 		Assert.Equal(1, GameManager.myGameSaveData.GetGameLevel());
+	}
+
+	[Fact]
+	public void UnlockSavesTheRequiredLevelAndLoadsThatMapWithItsQuestSlot()
+	{
+		// map 2 opens at level 11 (a boss), map 3 at level 16 (a level)
+		string[] scenes = { "boss1", "level2" };
+		int[] buildIndices = { 7, 6 }, levels = { 11, 16 };
+		for (int i = 0; i < scenes.Length; i++)
+		{
+			Host host = MapSelect(1);
+			Engine.RegisterScene(scenes[i], buildIndices[i], () => Kit.MainCamera("music_run"));	// stands in for the run scene
+
+			Assert.True(host.Press("button_map" + (i + 2)));
+			Assert.True(host.Press("button_unlock"));
+			Assert.Equal(scenes[i], Engine.SceneName);
+			Assert.Equal(i + 2, QuestManager.mapIndex);
+			Assert.Equal(levels[i], GameManager.myGameSaveData.GetGameLevel());
+		}
 	}
 
 	[Fact]

@@ -1,5 +1,5 @@
 // Power-ups and the ride in the map scene: the shield absorbs a hazard and loses endurance, the
-// dash passes a hazard, spit kills a run-across obstacle, a button that lacked coins comes back
+// dash passes a hazard, spit kills a run-across obstacle and cools down, a button that lacked coins comes back
 // once bugs are collected, and the bird is mounted, steered and left by Eject.
 using System;
 using Play;
@@ -114,6 +114,9 @@ public class PowerTests
 		Assert.True(host.WaitFor(() => !body.isKinematic, 1));	// hit: it falls
 		Assert.False(go.GetComponent<Collider2D>().enabled);
 		Assert.Null(Host.Find("PlayerBullet(Clone)"));
+		// the meter runs the cooldown, and meanwhile no spit is taken
+		Assert.True(Host.Find("button_spitoon").GetComponent<ButtonPowerUp>().cooldownMeter.fillAmount > 0.5f);
+		Assert.False(host.Press("button_spitoon"));
 	}
 
 	[Fact]

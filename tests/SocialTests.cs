@@ -1,5 +1,5 @@
-// Jobs of the social part: the cloud save merged on an online boot, the Pokkt offerwall's coins
-// callback, and at a run's game over the leaderboard post, the Facebook share (hidden offline)
+// Jobs of the social part: the cloud save merged on an online boot, the Pokkt offerwall's free
+// coins, and at a run's game over the leaderboard post, the Facebook share (hidden offline)
 // and the ads (none with the save's no-ads flag).
 using System.Text.RegularExpressions;
 using GooglePlayGames;
@@ -118,13 +118,20 @@ public class SocialTests
 	}
 
 	[Fact]
-	public void PokktHandlerStartsThroughTheAndroidBridgeAndItsCallbackParsesTheCoins()
+	public void FreeCoinsAskThePokktOfferwallOncePerWaitAndItsCoinsReachThePurse()
 	{
 		Host host = Boot();
 		ToTitle(host);
 		Assert.Contains(host.Log, l => l == "AndroidJava com.pelrera.PelreRaMovies.PokktManagerHandler.instance()");
+		host.Wait(1.1f);	// the first wait is over
+		Assert.True(host.Press("button_free_coins"));
+		Assert.True(host.Press("button_free_coins"));
+		Assert.Single(host.Log, l => l == "AndroidJava com.pelrera.PelreRaMovies.PokktManagerHandler.getfreecoinsFromPokkt()");
+		Assert.Equal(GameConstants.OFFERWALL_TIMER_TRESHOLD, VideoOfferwallTimer.GetFreeCoinTimer());
+
 		Assert.True(host.Send("PokketDemo coinsResponseListener 25"));
-		Assert.Equal(25, PokketDemo.SharedInstance.coinsEarned);
+		Assert.Equal(25, GameManager.CoinPurse);
+		Assert.Equal(25, GameSaveData.LoadFromPlayerPref().GetCoinPurse());
 		Assert.Empty(Engine.Exceptions);
 	}
 }

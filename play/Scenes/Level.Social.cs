@@ -132,7 +132,8 @@ namespace Play
 			visual.off.enabled = false;
 		}
 
-		/// <summary>The about scene's credits, a list scrolled by swipes between up and down buttons.</summary>
+		/// <summary>The about scene's credits, a list that listens to swipes, between up and down buttons,
+		/// and a back button to the title (the list also takes the back key).</summary>
 		static void AboutCredits()
 		{
 			GameObject hud = Canvas("hud_canvas");
@@ -145,6 +146,8 @@ namespace Play
 				Kit.Text("credit" + i, credits.transform, lines[i]).transform.localPosition = new Vector3(0, -1.5f * i, 0);
 			list.itemCount = lines.Length;
 			list.scrollItemPosIncrement = 1.5f;
+			list.Listen = true;
+			Kit.Button("button_back", hud.transform, list, "OnClick_Back");
 		}
 	}
 }

@@ -3,7 +3,8 @@
 // Everything is kept in memory, or in the folder the host names in Folder, so a second run of the
 // program reads what the first one wrote. Sign-in answers from Application.internetReachability;
 // every call that needs the service fails (callback false) while signed out or offline.
-// Callbacks are synchronous, and each action is logged.
+// Callbacks are synchronous, but for sign-in's, which answers two frames later as on a phone (the
+// caller's next Update still sees it pending); each action is logged.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -58,7 +59,7 @@ namespace GooglePlayGames
 		{
 			IsAuthenticated = Online;
 			Debug.Log(IsAuthenticated ? "PlayGames: signed in as " + LocalUserName : "PlayGames: sign-in failed: network not reachable");
-			if (callback != null) callback(IsAuthenticated);
+			if (callback != null) Engine.NextFrame(() => Engine.NextFrame(() => callback(IsAuthenticated)));
 		}
 
 		public static void SignOut()

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): time, input, camera, screen, application, player
 // prefs, resources, audio, renderers, logging, WWW (read from a folder), yield instructions and the
-// Android bridge (no device here: calls are logged and answer defaults).
+// Android bridge (no device here: calls are logged and answer defaults, or a handler's instance).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -408,7 +408,8 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>No Android device here: every call is logged and answers the type's default.</summary>
+	/// <summary>No Android device here: every call is logged and answers the type's default, but a
+	/// static call that answers an object (a handler's instance) answers one of its class.</summary>
 	public class AndroidJavaObject : IDisposable
 	{
 		public void Dispose() { }
@@ -416,7 +417,11 @@ namespace UnityEngine
 		public AndroidJavaObject(string className) { this.className = className; }
 		public void Call(string methodName, params object[] args) { Debug.Log("AndroidJava " + className + "." + methodName + "(" + string.Join(", ", args) + ")"); }
 		public ReturnType Call<ReturnType>(string methodName, params object[] args) { Call(methodName, args); return default(ReturnType); }
-		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) { Call(methodName, args); return default(ReturnType); }
+		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args)
+		{
+			Call(methodName, args);
+			return typeof(ReturnType) == typeof(AndroidJavaObject) ? (ReturnType)(object)new AndroidJavaObject(className) : default(ReturnType);
+		}
 		public FieldType GetStatic<FieldType>(string fieldName) { Debug.Log("AndroidJava " + className + "." + fieldName); return default(FieldType); }
 	}
 
