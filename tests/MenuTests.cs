@@ -70,12 +70,13 @@ public class MenuTests
 		Assert.True(host.Press("button_shop"));
 		host.Wait(0.5f);
 		List<MenuShopListItem> rows = Rows<MenuShopListItem>();
-		Assert.Equal(new[] { "gem_1usd", "gem_2usd", "gem_3usd", "coin_1usd", "coin_2usd", "no_ads" },
+		Assert.Equal(new[] { "20 Butterflies", "50 Butterflies", "80 Butterflies", "6000 Golden Bugs", "13000 Golden Bugs", "No Ads" },
 			rows.ConvertAll(r => r.textItemName.text).ToArray());
+		Assert.Equal(new[] { "0.99", "1.99", "2.99", "0.99", "1.99", "1.49" }, rows.ConvertAll(r => r.textItemCost.text).ToArray());
 		Assert.Equal("20%", rows[2].textItemDiscount.text);
 
 		Assert.True(host.Press("shop_row3"));
-		Assert.Equal("Product gem_3usd", Host.Text("text_shop_description"));
+		Assert.Equal("A cloud of 80 butterflies to revive and keep escaping.", Host.Text("text_shop_description"));
 		Assert.True(host.Press("button_buy"));
 		Assert.Equal("PURCHASE FAILED (PaymentDeclined)", Host.Text("text_message"));
 		Assert.Equal(0, GameManager.GemPurse);

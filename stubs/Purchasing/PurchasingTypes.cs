@@ -119,14 +119,15 @@ namespace UnityEngine.Purchasing
 	public class Product
 	{
 		public ProductDefinition definition { get; private set; }
-		public ProductMetadata metadata { get; private set; }
-		public bool availableToPurchase { get { return true; } }
+		/// <summary>The store's listing, set when the store initializes; blank for a product the store does not list.</summary>
+		public ProductMetadata metadata { get; internal set; }
+		public bool availableToPurchase { get; internal set; }
 		public bool hasReceipt { get; internal set; }
 
 		internal Product(ProductDefinition definition)
 		{
 			this.definition = definition;
-			metadata = new ProductMetadata("$0.99", definition.id, "Product " + definition.id, 0.99m);
+			metadata = new ProductMetadata("", "", "", 0m);
 		}
 	}
 

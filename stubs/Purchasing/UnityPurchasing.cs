@@ -1,7 +1,12 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing): the store. Initialize answers at once with the
-// products added (none with a receipt); a purchase is declined unless a test approved it first;
+// products added (none with a receipt), each with its title, description and price from the store's
+// listings in Products.xml beside it; a purchase is declined unless a test approved it first;
 // restoring answers false.
 using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Xml;
 
 namespace UnityEngine.Purchasing
 {
@@ -16,9 +21,33 @@ namespace UnityEngine.Purchasing
 			approveNext = approve;
 		}
 
+		/// <summary>The store's listings (Products.xml, copied beside the program): metadata by store product id.</summary>
+		static Dictionary<string, ProductMetadata> Listings()
+		{
+			Dictionary<string, ProductMetadata> listings = new Dictionary<string, ProductMetadata>();
+			XmlDocument doc = new XmlDocument();
+			doc.Load(Path.Combine(AppContext.BaseDirectory, "Purchasing", "Products.xml"));
+			foreach (XmlElement e in doc.SelectNodes("products/product"))
+				listings[e.GetAttribute("id")] = new ProductMetadata(e.GetAttribute("priceString"), e.GetAttribute("title"),
+					e.GetAttribute("description"), decimal.Parse(e.GetAttribute("price"), CultureInfo.InvariantCulture));
+			return listings;
+		}
+
+		/// <summary>Gives each product its listing; one the store does not list stays blank and unavailable.</summary>
 		public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
 		{
-			if (builder.products.Count == 0)
+			Dictionary<string, ProductMetadata> listings = Listings();
+			int listed = 0;
+			foreach (Product p in builder.products)
+			{
+				ProductMetadata m;
+				p.availableToPurchase = listings.TryGetValue(p.definition.storeSpecificId, out m);
+				if (!p.availableToPurchase) continue;
+				p.metadata = m;
+				listed++;
+				Debug.Log("UnityPurchasing: " + p.definition.storeSpecificId + " '" + m.localizedTitle + "' " + m.localizedPriceString + ": " + m.localizedDescription);
+			}
+			if (listed == 0)
 			{
 				Debug.Log("UnityPurchasing: no products available");
 				listener.OnInitializeFailed(InitializationFailureReason.NoProductsAvailable);
