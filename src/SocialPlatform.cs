@@ -109,11 +109,7 @@ public static class SocialPlatform
 		isLoadingSuccess = false;
 		PlayGamesPlatform.LoadGame(GameConstants.CLOUD_FILENAME, (success, data) => {
 			if (!success) return;
-			try {
-				GameSaveData.ProcessCloudData(data);
-			} catch (Exception e) {
-				LogException(e);
-			}
+			GameSaveData.ProcessCloudData(data);
 
 			PlayGamesPlatform.LoadGame(QuestFileName, (questSuccess, questData) => {
 				// Without cloud quest data the placeholder from GameInit stays.

@@ -70,15 +70,12 @@ public static class SoundManager
 	/// </summary>
 	public static bool Audio
 	{
-		get { return audio; }
 		set { audio = value; }
 	}
 
 	public static void Initialize()
 	{
-		// The shared source is rebuilt if something destroyed it, so a later call still leaves
-		// a working manager.
-		if (isInitialized && sharedSource) return;
+		if (isInitialized) return;
 
 		string[] names = System.Enum.GetNames(typeof(SfxIndex));
 		clips = new AudioClip[names.Length];
@@ -95,7 +92,6 @@ public static class SoundManager
 
 	public static AudioClip Sfx(SfxIndex i)
 	{
-		if (clips == null) Initialize();
 		return clips[(int)i];
 	}
 
@@ -105,7 +101,6 @@ public static class SoundManager
 	public static void PlaySfx(SfxIndex i)
 	{
 		if (!audio) return;
-		if (!isInitialized || !sharedSource) Initialize();
 		sharedSource.PlayOneShot(clips[(int)i]);
 	}
 

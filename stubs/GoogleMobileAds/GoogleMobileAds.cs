@@ -2,7 +2,6 @@
 // interstitial AdEngine.cs uses. Loading always succeeds at once (OnAdLoaded; OnAdFailedToLoad is
 // never raised); Show, Hide and Destroy keep state and log; an interstitial is closed the frame after Show.
 using System;
-using System.Collections.Generic;
 using Debug = UnityEngine.Debug;
 
 namespace GoogleMobileAds.Api
@@ -22,11 +21,8 @@ namespace GoogleMobileAds.Api
 
 		public class Builder
 		{
-			readonly List<string> keywords = new List<string>();
-			readonly List<string> testDevices = new List<string>();
-
-			public Builder AddKeyword(string keyword) { keywords.Add(keyword); return this; }
-			public Builder AddTestDevice(string deviceId) { testDevices.Add(deviceId); return this; }
+			public Builder AddKeyword(string keyword) { return this; }
+			public Builder AddTestDevice(string deviceId) { return this; }
 			public AdRequest Build() { return new AdRequest(); }
 		}
 	}

@@ -65,10 +65,8 @@ namespace UnityEngine
 	public struct AnimatorStateInfo
 	{
 		internal string tag, name;
-		internal float time, length;
 		public bool IsTag(string t) { return tag == t; }
 		public bool IsName(string n) { return name == n; }
-		public float normalizedTime { get { return length > 0 ? time / length : time; } }
 	}
 
 	public class Animator : Behaviour
@@ -104,7 +102,7 @@ namespace UnityEngine
 			Ensure();
 			if (current == null || layerIndex >= current.Length || current[layerIndex] == null) return new AnimatorStateInfo { tag = "", name = "" };
 			AnimatorState s = current[layerIndex];
-			return new AnimatorStateInfo { tag = s.tag, name = s.name, time = times[layerIndex], length = s.length };
+			return new AnimatorStateInfo { tag = s.tag, name = s.name };
 		}
 
 		public void SetTrigger(string name) { if (name != null && !triggers.Contains(name)) triggers.Add(name); }
@@ -112,9 +110,7 @@ namespace UnityEngine
 		public void SetInteger(string name, int value) { parameters[name] = value; }
 		public int GetInteger(string name) { object v; return parameters.TryGetValue(name, out v) && v is int ? (int)v : 0; }
 		public void SetBool(string name, bool value) { parameters[name] = value; }
-		public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && v is bool && (bool)v; }
 		public void SetFloat(string name, float value) { parameters[name] = value; }
-		public float GetFloat(string name) { object v; return parameters.TryGetValue(name, out v) && v is float ? (float)v : 0f; }
 
 		void Enter(int layer, AnimatorState s)
 		{

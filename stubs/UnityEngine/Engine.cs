@@ -312,7 +312,6 @@ namespace UnityEngine
 			GameObject go = new GameObject(src.name, src.transformComponent is RectTransform ? new Type[] { typeof(RectTransform) } : new Type[0]);
 			go.activeSelfFlag = src.activeSelfFlag;
 			go.tagName = src.tagName;
-			go.layer = src.layer;
 			map[src] = go;
 			map[src.transformComponent] = go.transformComponent;
 			pairs.Add(new KeyValuePair<Component, Component>(src.transformComponent, go.transformComponent));
@@ -474,12 +473,6 @@ namespace UnityEngine
 			Advance(r);
 			if (!r.handle.done) coroutines.Add(r);
 			return r.handle;
-		}
-
-		internal static void StopCoroutines(MonoBehaviour owner)
-		{
-			foreach (Routine r in coroutines) if (r.owner == (object)owner) r.handle.done = true;
-			coroutines.RemoveAll(r => r.handle.done);
 		}
 
 		static void Advance(Routine r)

@@ -25,8 +25,6 @@ namespace UnityEngine
 			set { objectName = value; }
 		}
 
-		public int GetInstanceID() { return instanceId; }
-
 		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
 
 		public static bool operator ==(Object a, Object b)
@@ -86,8 +84,6 @@ namespace UnityEngine
 		internal bool keepOnLoad;
 		internal bool registered;
 
-		public int layer;
-
 		public GameObject() : this("New Game Object") { }
 
 		public GameObject(string name, params Type[] componentTypes)
@@ -126,7 +122,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return transformComponent; } }
-		public GameObject gameObject { get { return this; } }
 
 		public string tag
 		{
@@ -189,14 +184,6 @@ namespace UnityEngine
 			foreach (Component c in components)
 				if (type.IsInstanceOfType(c) && !c.destroyed) return c;
 			return null;
-		}
-
-		public T[] GetComponents<T>()
-		{
-			List<T> list = new List<T>();
-			foreach (Component c in components)
-				if (c is T && !c.destroyed) list.Add((T)(object)c);
-			return list.ToArray();
 		}
 
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
@@ -299,7 +286,6 @@ namespace UnityEngine
 		public bool CompareTag(string t) { return gameObjectRef.tag == t; }
 		public T GetComponent<T>() { return gameObjectRef.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return gameObjectRef.GetComponent(type); }
-		public T[] GetComponents<T>() { return gameObjectRef.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return gameObjectRef.GetComponentInChildren<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return gameObjectRef.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return gameObjectRef.GetComponentsInChildren<T>(); }
@@ -326,7 +312,6 @@ namespace UnityEngine
 		}
 
 		public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
-		public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
 		public Vector3 localScale { get { return localScl; } set { localScl = value; } }
 
 		public Vector3 lossyScale
@@ -339,8 +324,6 @@ namespace UnityEngine
 			get { return parentTransform == null ? localRot : parentTransform.rotation * localRot; }
 			set { localRot = parentTransform == null ? value : parentTransform.rotation.inverse * value; }
 		}
-
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 
 		public Vector3 position
 		{
@@ -398,7 +381,6 @@ namespace UnityEngine
 		}
 
 		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int i) { return children[i]; }
 
 		/// <summary>Finds a direct child by name (active or not).</summary>
 		public Transform Find(string n)
@@ -424,8 +406,6 @@ namespace UnityEngine
 				Engine.OnEnabledChanged(this);
 			}
 		}
-
-		public bool isActiveAndEnabled { get { return enabledFlag && gameObject.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -437,14 +417,10 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 
-		public void StopAllCoroutines() { Engine.StopCoroutines(this); }
-
 		public void InvokeRepeating(string methodName, float time, float repeatRate)
 		{
 			Engine.AddInvoke(this, methodName, time, repeatRate);
 		}
-
-		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
 
 		public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
 

@@ -54,7 +54,6 @@ namespace UnityEngine
 	public class Collider2D : Behaviour
 	{
 		public bool isTrigger;
-		public Vector2 offset;
 
 		public Rigidbody2D attachedRigidbody { get { return gameObject.GetComponentInParent<Rigidbody2D>(); } }
 
@@ -66,36 +65,18 @@ namespace UnityEngine
 			{
 				Vector3 s = transform.lossyScale;
 				Vector2 e = Extents;
-				Vector3 c = transform.TransformPoint(offset);
+				Vector3 c = transform.position;
 				return new Bounds(new Vector3(c.x, c.y, 0), new Vector3(Math.Abs(e.x * s.x) * 2, Math.Abs(e.y * s.y) * 2, 0));
 			}
 		}
 
-		internal virtual bool Overlaps(Collider2D other) { return bounds.Intersects(other.bounds); }
+		internal bool Overlaps(Collider2D other) { return bounds.Intersects(other.bounds); }
 	}
 
 	public class BoxCollider2D : Collider2D
 	{
 		public Vector2 size = new Vector2(1, 1);
 		internal override Vector2 Extents { get { return size / 2f; } }
-	}
-
-	public class CircleCollider2D : Collider2D
-	{
-		public float radius = 0.5f;
-		internal override Vector2 Extents { get { return new Vector2(radius, radius); } }
-
-		float WorldRadius { get { Vector3 s = transform.lossyScale; return radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y)); } }
-
-		internal override bool Overlaps(Collider2D other)
-		{
-			Vector3 c = bounds.center;
-			CircleCollider2D oc = other as CircleCollider2D;
-			if (oc != null) return Vector2.Distance(c, oc.bounds.center) <= WorldRadius + oc.WorldRadius;
-			Bounds b = other.bounds;
-			float nx = Mathf.Clamp(c.x, b.min.x, b.max.x), ny = Mathf.Clamp(c.y, b.min.y, b.max.y);
-			return Vector2.Distance(c, new Vector2(nx, ny)) <= WorldRadius;
-		}
 	}
 
 	public static class Physics2D

@@ -15,14 +15,12 @@ namespace UnityEngine
 		public static float deltaTime { get; internal set; }
 		public static float unscaledDeltaTime { get; internal set; }
 		public static float realtimeSinceStartup { get; internal set; }
-		public static int frameCount { get; internal set; }
 		static float scale = 1f;
 		public static float timeScale { get { return scale; } set { scale = value < 0 ? 0 : value; } }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 
 		internal static void BeginFrame(float dt)
 		{
-			frameCount++;
 			unscaledDeltaTime = dt;
 			realtimeSinceStartup += dt;
 			deltaTime = dt * scale;
@@ -31,7 +29,7 @@ namespace UnityEngine
 
 		internal static void ResetClock()
 		{
-			time = 0; deltaTime = 0; unscaledDeltaTime = 0; realtimeSinceStartup = 0; frameCount = 0;
+			time = 0; deltaTime = 0; unscaledDeltaTime = 0; realtimeSinceStartup = 0;
 			scale = 1f; fixedDeltaTime = 0.02f;
 		}
 	}
@@ -40,9 +38,7 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
-		public Vector2 deltaPosition;
 		public TouchPhase phase;
 	}
 
@@ -54,37 +50,29 @@ namespace UnityEngine
 		UpArrow = 273, DownArrow, RightArrow, LeftArrow
 	}
 
-	/// <summary>Input as the host sets it: touches, keys, buttons and axes for the next frame.</summary>
+	/// <summary>Input as the host sets it: touches and keys for the next frame. No gamepad here: its
+	/// buttons are never down and its axes rest at 0.</summary>
 	public static class Input
 	{
 		static Touch[] current = new Touch[0];
 		static Touch[] next = new Touch[0];
 		static readonly HashSet<KeyCode> keysDownNext = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
-		static readonly HashSet<string> buttonsDownNext = new HashSet<string>(), buttonsDown = new HashSet<string>(), buttonsUp = new HashSet<string>();
-		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
 		public static int touchCount { get { return current.Length; } }
 		public static Touch[] touches { get { return (Touch[])current.Clone(); } }
-		public static Touch GetTouch(int i) { return current[i]; }
 		public static bool GetKeyDown(KeyCode k) { return keysDown.Contains(k); }
 		public static bool GetKeyUp(KeyCode k) { return keysUp.Contains(k); }
-		public static bool GetButtonDown(string b) { return b != null && buttonsDown.Contains(b); }
-		public static bool GetButtonUp(string b) { return b != null && buttonsUp.Contains(b); }
-		public static float GetAxis(string a) { float v; return a != null && axes.TryGetValue(a, out v) ? v : 0f; }
+		public static bool GetButtonDown(string b) { return false; }
+		public static bool GetButtonUp(string b) { return false; }
+		public static float GetAxis(string a) { return 0f; }
 
-		/// <summary>Host-facing: the touches of the next frame (none after it unless set again).</summary>
-		public static void SetTouches(params Touch[] t) { next = t; }
-		/// <summary>Host-facing: one touch of the next frame.</summary>
+		/// <summary>Host-facing: one touch of the next frame (none after it unless set again).</summary>
 		public static void SetTouch(TouchPhase phase, Vector2 position)
 		{
 			next = new Touch[] { new Touch { phase = phase, position = position } };
 		}
 		/// <summary>Host-facing: a key pressed on the next frame (released the frame after).</summary>
 		public static void PressKey(KeyCode k) { keysDownNext.Add(k); }
-		/// <summary>Host-facing: a virtual button pressed on the next frame.</summary>
-		public static void PressButton(string b) { buttonsDownNext.Add(b); }
-		/// <summary>Host-facing: an axis value, kept until set again.</summary>
-		public static void SetAxis(string a, float v) { axes[a] = v; }
 
 		internal static void BeginFrame()
 		{
@@ -93,16 +81,12 @@ namespace UnityEngine
 			keysUp.Clear(); keysUp.UnionWith(keysDown);
 			keysDown.Clear(); keysDown.UnionWith(keysDownNext); keysDownNext.Clear();
 			keysUp.ExceptWith(keysDown);
-			buttonsUp.Clear(); buttonsUp.UnionWith(buttonsDown);
-			buttonsDown.Clear(); buttonsDown.UnionWith(buttonsDownNext); buttonsDownNext.Clear();
-			buttonsUp.ExceptWith(buttonsDown);
 		}
 
 		internal static void Reset()
 		{
 			current = new Touch[0]; next = new Touch[0];
 			keysDownNext.Clear(); keysDown.Clear(); keysUp.Clear();
-			buttonsDownNext.Clear(); buttonsDown.Clear(); buttonsUp.Clear(); axes.Clear();
 		}
 	}
 
@@ -114,7 +98,6 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public float orthographicSize = 5f;
 		public float nearClipPlane = 0.3f;
 
@@ -140,15 +123,6 @@ namespace UnityEngine
 		{
 			return ViewportToWorldPoint(new Vector3(s.x / Screen.width, s.y / Screen.height, s.z));
 		}
-
-		/// <summary>Host-facing: the screen point of a world point (to aim a touch at an object).</summary>
-		public Vector3 WorldToScreenPoint(Vector3 w)
-		{
-			Vector3 p = transform.position;
-			float vx = (w.x - p.x) / (2f * orthographicSize * Aspect) + 0.5f;
-			float vy = (w.y - p.y) / (2f * orthographicSize) + 0.5f;
-			return new Vector3(vx * Screen.width, vy * Screen.height, w.z - p.z);
-		}
 	}
 
 	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
@@ -163,7 +137,6 @@ namespace UnityEngine
 		public static void Quit() { Debug.Log("Application.Quit"); Engine.QuitRequested = true; }
 		public static void LoadLevel(int index) { Engine.RequestLoad(index); }
 		public static void LoadLevel(string name) { Engine.RequestLoad(name); }
-		public static int loadedLevel { get { return Engine.currentSceneIndex; } }
 		public static string loadedLevelName { get { return Engine.currentSceneName; } }
 	}
 
@@ -188,7 +161,6 @@ namespace UnityEngine
 					if (p.Length != 3) continue;
 					string key = Unescape(p[1]), val = Unescape(p[2]);
 					if (p[0] == "i") values[key] = int.Parse(val);
-					else if (p[0] == "f") values[key] = float.Parse(val, System.Globalization.CultureInfo.InvariantCulture);
 					else values[key] = val;
 				}
 			}
@@ -212,20 +184,15 @@ namespace UnityEngine
 			List<string> lines = new List<string>();
 			foreach (KeyValuePair<string, object> kv in values)
 			{
-				string type = kv.Value is int ? "i" : kv.Value is float ? "f" : "s";
-				string val = kv.Value is float ? ((float)kv.Value).ToString("R", System.Globalization.CultureInfo.InvariantCulture) : kv.Value.ToString();
-				lines.Add(type + "\t" + Escape(kv.Key) + "\t" + Escape(val));
+				lines.Add((kv.Value is int ? "i" : "s") + "\t" + Escape(kv.Key) + "\t" + Escape(kv.Value.ToString()));
 			}
 			File.WriteAllLines(file, lines);
 		}
 
 		public static void SetInt(string key, int value) { values[key] = value; Save(); }
-		public static void SetFloat(string key, float value) { values[key] = value; Save(); }
 		public static void SetString(string key, string value) { values[key] = value ?? ""; Save(); }
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { object v; return values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-		public static float GetFloat(string key, float defaultValue) { object v; return values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue; }
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { object v; return values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
 		public static bool HasKey(string key) { return values.ContainsKey(key); }
@@ -245,10 +212,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>A silent placeholder: no audio ships.</summary>
-	public class AudioClip : Object
-	{
-		public float length { get { return 1f; } }
-	}
+	public class AudioClip : Object { }
 
 	public static class Resources
 	{
@@ -287,7 +251,6 @@ namespace UnityEngine
 		public bool loop;
 		public float volume = 1f;
 		public float time;
-		public bool mute;
 		[NoCopy] bool playing;
 		public bool isPlaying { get { return playing; } }
 		public void Play() { playing = clip != null; time = 0; }
@@ -310,8 +273,7 @@ namespace UnityEngine
 
 	public class Material : Object
 	{
-		public Vector2 mainTextureOffset;
-		public void SetTextureOffset(string propertyName, Vector2 offset) { mainTextureOffset = offset; }
+		public void SetTextureOffset(string propertyName, Vector2 offset) { }
 	}
 
 	public class SpriteRenderer : Renderer
@@ -322,10 +284,7 @@ namespace UnityEngine
 
 	public class ParticleSystem : Component
 	{
-		[NoCopy] bool playing;
-		public bool isPlaying { get { return playing; } }
-		public void Play() { playing = true; }
-		public void Stop() { playing = false; }
+		public void Play() { }
 	}
 
 	public class TextMesh : Component
@@ -338,14 +297,11 @@ namespace UnityEngine
 	public class CanvasGroup : Component
 	{
 		public bool blocksRaycasts = true;
-		public bool interactable = true;
-		public float alpha = 1f;
 	}
 
 	public class RectTransform : Transform
 	{
 		public Vector2 sizeDelta = new Vector2(100, 100);
-		public Vector2 anchoredPosition;
 		public enum Axis { Horizontal, Vertical }
 		public Rect rect { get { return new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y); } }
 		public void SetSizeWithCurrentAnchors(Axis axis, float size)
@@ -359,7 +315,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Engine.Log(message == null ? "Null" : message.ToString()); }
-		public static void LogWarning(object message) { Engine.Log("Warning: " + message); }
 		public static void LogError(object message) { Engine.Log("Error: " + message); }
 	}
 
@@ -384,9 +339,7 @@ namespace UnityEngine
 	/// <summary>A web request answered from the replacement server's folder: Engine.WwwFolder/&lt;host&gt;/&lt;path&gt;; empty text when the file is missing.</summary>
 	public class WWW : CustomYieldInstruction
 	{
-		public string url { get; private set; }
 		public string text { get; private set; }
-		public string error { get; private set; }
 		readonly int frameMade;
 		/// <summary>A download takes a frame: done from the frame after the one it was made in.</summary>
 		public bool isDone { get { return Engine.FrameCount > frameMade; } }
@@ -394,7 +347,6 @@ namespace UnityEngine
 
 		public WWW(string url)
 		{
-			this.url = url;
 			frameMade = Engine.FrameCount;
 			text = "";
 			Uri u;
@@ -402,9 +354,7 @@ namespace UnityEngine
 			{
 				string f = Path.Combine(Engine.WwwFolder, u.Host, u.AbsolutePath.TrimStart('/'));
 				if (File.Exists(f)) text = File.ReadAllText(f);
-				else error = "404 Not Found";
 			}
-			else error = "Cannot resolve destination host";
 		}
 	}
 

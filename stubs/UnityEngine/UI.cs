@@ -7,8 +7,8 @@ using System.Reflection;
 
 namespace UnityEngine.Events
 {
-	/// <summary>An event with runtime listeners and persistent ones (a target object and a method name,
-	/// as a scene wires them; Instantiate remaps their targets into the clone).</summary>
+	/// <summary>An event with persistent listeners (a target object and a method name, as a scene wires
+	/// them; Instantiate remaps their targets into the clone).</summary>
 	public class UnityEventBase : ICopyable
 	{
 		internal struct Persistent { public Object target; public string method; public object arg; }
@@ -51,39 +51,18 @@ namespace UnityEngine.Events
 				Object t; 
 				copy.persistent.Add(new Persistent { target = map.TryGetValue(p.target, out t) ? t : p.target, method = p.method, arg = p.arg });
 			}
-			copy.ResetRuntime();
 			return copy;
 		}
-
-		internal virtual void ResetRuntime() { }
 	}
 
 	public class UnityEvent : UnityEventBase
 	{
-		List<Action> listeners = new List<Action>();
-		public void AddListener(Action a) { listeners.Add(a); }
-		public void RemoveListener(Action a) { listeners.Remove(a); }
-		public void RemoveAllListeners() { listeners.Clear(); }
-		public void Invoke()
-		{
-			InvokePersistent(null);
-			foreach (Action a in listeners.ToArray()) a();
-		}
-		internal override void ResetRuntime() { listeners = new List<Action>(); }
+		public void Invoke() { InvokePersistent(null); }
 	}
 
 	public class UnityEvent<T0> : UnityEventBase
 	{
-		List<Action<T0>> listeners = new List<Action<T0>>();
-		public void AddListener(Action<T0> a) { listeners.Add(a); }
-		public void RemoveListener(Action<T0> a) { listeners.Remove(a); }
-		public void RemoveAllListeners() { listeners.Clear(); }
-		public void Invoke(T0 arg)
-		{
-			InvokePersistent(arg);
-			foreach (Action<T0> a in listeners.ToArray()) a(arg);
-		}
-		internal override void ResetRuntime() { listeners = new List<Action<T0>>(); }
+		public void Invoke(T0 arg) { InvokePersistent(arg); }
 	}
 }
 
@@ -108,7 +87,6 @@ namespace UnityEngine.UI
 	public class Text : MaskableGraphic
 	{
 		public string text = "";
-		public int fontSize = 14;
 	}
 
 	public class Image : MaskableGraphic
@@ -125,11 +103,11 @@ namespace UnityEngine.UI
 		/// <summary>Whether a click reaches it: active, interactable, and no CanvasGroup above blocks it.</summary>
 		internal bool Clickable()
 		{
-			if (destroyed || !isActiveAndEnabled || !interactable) return false;
+			if (destroyed || !enabledFlag || !gameObject.activeInHierarchy || !interactable) return false;
 			for (Transform t = transform; t != null; t = t.parent)
 			{
 				CanvasGroup g = t.GetComponent<CanvasGroup>();
-				if (g != null && (!g.blocksRaycasts || !g.interactable)) return false;
+				if (g != null && !g.blocksRaycasts) return false;
 			}
 			return true;
 		}
