@@ -13,7 +13,7 @@ namespace Play
 	{
 		public readonly List<string> Log = new List<string>();
 
-		/// <summary>Fresh engine and statics; PlayerPrefs in the given file (null: in memory), online or not.</summary>
+		/// <summary>Fresh engine; PlayerPrefs in the given file (null: in memory), online or not.</summary>
 		public Host(string prefsFile = null, bool offline = false)
 		{
 			Engine.Reset();
@@ -23,7 +23,6 @@ namespace Play
 			Application.internetReachability = offline ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
 			PlayerPrefs.FilePath = prefsFile;
 			if (prefsFile == null) PlayerPrefs.DeleteAll();
-			GameStatics.Reset();
 			Scenes.RegisterAll();
 		}
 

@@ -12,14 +12,13 @@ public class AssistantTests
 	/// or not (a level-up wants it), then level1 up to its title.</summary>
 	static Host Level1(int level, long exp = 0, bool guideWanted = false)
 	{
-		Host host = new Host();
+		Host host = Launched.NewHost();
 		GameAssistant.AssistantWanted = guideWanted;
 		Launched.AtLevel(level);
 		GameManager.myGameSaveData.SetGameExp(exp);
 		GameManager.dateLastLaunched = DateTime.Now;
 		DailyChallenge.Initialize();
-		QuestManager.mapIndex = 1;
-		host.Load("level1");
+		Launched.Map(host, "level1");
 		Assert.True(host.WaitFor(() => GameManager.myState == GameManager.State.TITLE, 5));
 		return host;
 	}

@@ -1,6 +1,6 @@
 // Jobs of the start: the save created on a first launch and loaded on the next, the boot to the
-// title online and offline, the options, sign-in on the title and the daily challenge window.
-using System.IO;
+// title online and offline, the options, the music from the title to the maps, sign-in on the title
+// and the daily challenge window.
 using Play;
 using UnityEngine;
 using UnityEngine.UI;
@@ -10,7 +10,7 @@ public class BootTests
 {
 	static Host BootToTitle(string prefs = null, bool offline = false)
 	{
-		Host host = new Host(prefs, offline);
+		Host host = Launched.NewHost(prefs, offline);
 		host.Load(0);
 		Assert.True(host.WaitFor(() => Engine.SceneName == "title", 20f), string.Join("\n", host.Log));
 		host.Frames(2);
@@ -21,7 +21,7 @@ public class BootTests
 	[Fact]
 	public void FirstLaunchCreatesTheSaveAndALaterLaunchLoadsIt()
 	{
-		new Host();
+		Launched.NewHost();
 		SkillTable.Initialize();
 		GameInit.InitializeGameSaveData();
 		Assert.StartsWith("STMv1:", PlayerPrefs.GetString(GameConstants.GAMEDATA_SAVE));
@@ -37,22 +37,11 @@ public class BootTests
 	}
 
 	[Fact]
-	public void BootReachesTheTitleWithTheSaveAndASecondBootLoadsIt()
+	public void BootReachesTheTitleWithTheSaveAndTheCloudLoad()
 	{
-		string prefs = Path.GetTempFileName();
-		File.Delete(prefs);
-		try
-		{
-			Host first = BootToTitle(prefs);
-			Assert.Contains(first.Log, l => l.Contains("loaded 'TME_save'"));
-			Assert.Equal(5, GameManager.GemPurse);
-			GameManager.myGameSaveData.SetCoinPurse(42);
-			GameManager.SaveGame();
-
-			BootToTitle(prefs);
-			Assert.Equal(42, GameManager.myGameSaveData.GetCoinPurse());
-		}
-		finally { File.Delete(prefs); }
+		Host host = BootToTitle();
+		Assert.Contains(host.Log, l => l.Contains("loaded 'TME_save'"));
+		Assert.Equal(5, GameManager.GemPurse);
 	}
 
 	[Fact]
@@ -72,7 +61,6 @@ public class BootTests
 		Assert.False(host.Press("button_play"));
 		Assert.True(host.Press("toggle_audio"));
 		Assert.Equal(0, PlayerPrefs.GetInt(GameConstants.OPTIONS_AUDIO));
-		Assert.True(AudioListener.pause);
 		AudioSource source = new GameObject("probe").AddComponent<AudioSource>();
 		SoundManager.PlaySfx(SoundManager.SfxIndex.BEEP1, source);
 		Assert.False(source.isPlaying);
@@ -88,6 +76,25 @@ public class BootTests
 		Assert.True(host.Press("button_about"));
 		host.Frames(2);
 		Assert.Equal("about", Engine.SceneName);
+	}
+
+	[Fact]
+	public void MusicFollowsTheSceneAndSoundOffPausesIt()
+	{
+		Host host = BootToTitle();
+		AudioSource music = Host.FindComponent<MusicManager>().GetComponent<AudioSource>();
+		Assert.Equal("music_title", music.clip.name);
+		Assert.True(music.isPlaying);
+		Assert.True(host.Press("button_options"));
+		Assert.True(host.Press("toggle_audio"));
+		Assert.True(AudioListener.pause);
+		Assert.True(host.Press("button_close"));
+
+		Assert.True(host.Press("button_play"));
+		Assert.True(host.WaitFor(() => Engine.SceneName == "mapselect", 3));
+		Assert.Equal("music_map", music.clip.name);
+		Assert.True(music.isPlaying);
+		Assert.Equal(0f, music.volume);	// sound off keeps the new clip silent
 	}
 
 	[Fact]

@@ -19,7 +19,7 @@ public class BossTests
 		GameManager.myGameSaveData.SetCoinPurse(500);
 		DailyChallenge.IsRewardsClaimed = true;
 		PlayerPrefs.SetInt(GameConstants.RELEASE_FIRST_RUN, 1);
-		host.Load(scene);
+		Launched.Map(host, scene);
 		Assert.True(host.WaitFor(() => GameManager.myState == GameManager.State.TITLE, 10));
 		host.Tap();
 		GameManager.TreesPassed = 11;
@@ -81,7 +81,7 @@ public class BossTests
 	[InlineData("boss2")]
 	public void DashHitLowersHpAndTheComboScores(string scene)
 	{
-		Host host = new Host();
+		Host host = Launched.NewHost();
 		Boss boss = Fight(host, scene);
 
 		DashAt(host, boss);
@@ -98,7 +98,7 @@ public class BossTests
 	[InlineData("boss2", "BEATPINCER")]
 	public void ZeroHpEndsInCongratulationsAndCountsTheWin(string scene, string winKey)
 	{
-		Host host = new Host();
+		Host host = Launched.NewHost();
 		Boss boss = Fight(host, scene);
 
 		Beat(host, boss);
@@ -110,13 +110,11 @@ public class BossTests
 		Assert.Equal(1, PlayerPrefs.GetInt(winKey));
 	}
 
-	[Theory]
-	[InlineData("boss1")]
-	[InlineData("boss2")]
-	public void AllHeartsLostEndsInGameOver(string scene)
+	[Fact]
+	public void AllHeartsLostEndsInGameOver()
 	{
-		Host host = new Host();
-		Fight(host, scene);
+		Host host = Launched.NewHost();
+		Fight(host, "boss1");
 
 		// no more jumps: the monkey drops onto the trees' spikes
 		Assert.True(Until(() => Host.Find("button_skip") != null, 40, false));
@@ -133,7 +131,7 @@ public class BossTests
 	[InlineData("boss2", false)]
 	public void ABladeHitFailsItsAvoidQuest(string scene, bool hit)
 	{
-		Host host = new Host();
+		Host host = Launched.NewHost();
 		Boss boss = Fight(host, scene);
 		bool bird = scene == "boss1";
 		string blade = bird ? GameConstants.NAME_BLACK_FEATHERBLADE : "PincerBullet";

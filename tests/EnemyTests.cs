@@ -16,12 +16,7 @@ public class EnemyTests
 
 	static Host StartRun(int level = 1, int coins = 0)
 	{
-		Host host = new Host();
-		PlayerPrefs.SetInt("RELEASEFIRSTRUN", 1);
-		Launched.AtLevel(level);
-		GameManager.myGameSaveData.SetCoinPurse(coins);
-		DailyChallenge.IsRewardsClaimed = true;
-		Launched.Level1GuideDeclined(host);
+		Host host = Launched.Level1(level, coins);
 		host.Tap();
 		Assert.Equal(GameManager.State.NORMAL, GameManager.myState);
 		// an empty stage: no trees (nor their spikes), only the enemy a test brings

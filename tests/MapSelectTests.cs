@@ -9,7 +9,7 @@ public class MapSelectTests
 {
 	static Host MapSelect(int level)
 	{
-		Host host = new Host();
+		Host host = Launched.NewHost();
 		Launched.AtLevel(level);
 		host.Load("mapselect");
 		host.Frames(2);

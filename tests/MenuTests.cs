@@ -14,12 +14,7 @@ public class MenuTests
 	/// <summary>"level1" with a save at this level and purse, the assistant's prompt declined, paused.</summary>
 	static Host Paused(int level, int coins)
 	{
-		Host host = new Host();
-		PlayerPrefs.SetInt("RELEASEFIRSTRUN", 1);
-		Launched.AtLevel(level);
-		GameManager.myGameSaveData.SetCoinPurse(coins);
-		DailyChallenge.IsRewardsClaimed = true;
-		Launched.Level1GuideDeclined(host);
+		Host host = Launched.Level1(level, coins);
 		Assert.True(host.Press("button_pause"));
 		Assert.Equal("HELP", Host.GameState());
 		return host;

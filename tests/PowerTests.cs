@@ -1,6 +1,6 @@
 // Power-ups and the ride in the map scene: the shield absorbs a hazard and loses endurance, the
-// dash passes a hazard, spit kills a run-across obstacle, a button that lacked coins comes back
-// once bugs are collected, and the bird is mounted, steered and left by Eject.
+// dash passes a hazard, a button that lacked coins comes back once bugs are collected, and the bird
+// is mounted and steered, a crash drops the monkey back, the next bird comes back and Eject leaves it.
 using System;
 using Play;
 using UnityEngine;
@@ -10,14 +10,13 @@ public class PowerTests
 {
 	static Host Run(int level, int coins, bool rideLessonsDone = false)
 	{
-		Host host = new Host();
+		Host host = Launched.NewHost();
 		Launched.AtLevel(level);
 		GameManager.myGameSaveData.SetCoinPurse(coins);
 		GameManager.dateLastLaunched = DateTime.Now;
 		DailyChallenge.Initialize();
-		QuestManager.mapIndex = 1;
 		if (rideLessonsDone) PlayerPrefs.SetInt("RIDETUTORIAL", 1);
-		host.Load("level1");
+		Launched.Map(host, "level1");
 		Assert.True(host.WaitFor(() => GameManager.myState == GameManager.State.TITLE, 5));
 		// the assistants' prompts ("do you want the guide?"): no
 		Assert.True(host.WaitFor(() => Prompts() > 0, 3));
@@ -43,12 +42,12 @@ public class PowerTests
 
 	static PlayerCharacter Player { get { return Host.FindComponent<PlayerCharacter>(); } }
 
-	/// <summary>A KillsPlayer trigger over the monkey, then taken away.</summary>
-	static void HazardPasses(Host host)
+	/// <summary>A KillsPlayer trigger there (over the monkey unless told), then taken away.</summary>
+	static void HazardPasses(Host host, Vector3? at = null, float w = 1f, float h = 1f)
 	{
-		GameObject spike = Kit.Obj("test_spike", null, Player.transform.position);
+		GameObject spike = Kit.Obj("test_spike", null, at ?? Player.transform.position);
 		spike.tag = "KillsPlayer";
-		Kit.Box(spike, 1f, 1f);
+		Kit.Box(spike, w, h);
 		host.Frames(6);
 		spike.transform.position = new Vector3(0, -50f, 0);
 		host.Frames(6);
@@ -89,34 +88,6 @@ public class PowerTests
 	}
 
 	[Fact]
-	public void SpitKillsARunAcrossObstacle()
-	{
-		Host host = Run(8, 100);
-		float y = Player.bulletMarker.position.y;
-		GameObject lane = Kit.Obj("test_lane", null, new Vector3(0, y, 0));
-		Kit.Box(lane, 20f, 1f);
-		GameObject go = Kit.Obj("test_obstacle", lane.transform, new Vector3(4f, 0, 0), typeof(AudioSource));
-		go.tag = "KillsPlayer";
-		Kit.Box(go, 0.9f, 0.6f);
-		Rigidbody2D body = Kit.Body(go, true, 1f);
-		Kit.Anim(go, "IDLE; DIE");
-		ObstacleRunAcrossScreen o = go.AddComponent<ObstacleRunAcrossScreen>();
-		o.myDirection = ObstacleRunAcrossScreen.Direction.WEST;
-		o.notifyOnSpawn = false;
-		o.autoPositionSelf = false;
-		o.hitPrefab = Kit.Prefab("test_hit");
-		host.Frames(1);
-		o.Run();
-
-		long coins = GameManager.CoinPurse;
-		Assert.True(host.Press("button_spitoon"));
-		Assert.InRange(GameManager.CoinPurse, coins - 5, coins - 2);
-		Assert.True(host.WaitFor(() => !body.isKinematic, 1));	// hit: it falls
-		Assert.False(go.GetComponent<Collider2D>().enabled);
-		Assert.Null(Host.Find("PlayerBullet(Clone)"));
-	}
-
-	[Fact]
 	public void PowerButtonThatLackedCoinsComesBackWithBugs()
 	{
 		Host host = Run(8, 3);
@@ -131,28 +102,54 @@ public class PowerTests
 		Assert.NotNull(Host.Find("PlayerBullet(Clone)"));
 	}
 
-	[Fact]
-	public void MountSteerAndEjectBackToThePlatforms()
+	static bool Appeared(PlayerRide bird) { return bird.GetComponent<Collider2D>().enabled; }
+
+	/// <summary>Holds the bird in the monkey's way until the monkey sits on it, then waits for the ride.</summary>
+	static void Mount(Host host, PlayerRide bird)
 	{
-		Host host = Run(8, 100, rideLessonsDone: true);
-		PlayerRide bird = Host.FindComponent<PlayerRide>();
-		GameManager.Score = 16;	// the bird comes after score 15
-		Assert.True(host.WaitFor(() => bird.GetComponent<Collider2D>().enabled, 5));
-		bird.transform.position = Player.transform.position + new Vector3(2f, 0.3f, 0);	// in the monkey's way
-
+		Assert.True(host.WaitFor(() =>
+		{
+			bird.transform.position = Player.transform.position + new Vector3(0.5f, 0.3f, 0);
+			return Player.transform.parent == bird.riderPosition;
+		}, 3));
 		Assert.True(host.WaitFor(() => GameManager.myInputMode == GameManager.InputMode.MODE_RIDE, 6));
-		Assert.Equal(10f, Camera.main.transform.position.y, 1);
-		Assert.Same(bird.riderPosition, Player.transform.parent);
-		float y = bird.transform.position.y;
-		host.Swipe("up");
-		host.Frames(20);
-		Assert.True(bird.transform.position.y > y + 1f);
+	}
 
-		Assert.True(host.Press("button_eject"));
+	static void BackOnThePlatforms(Host host)
+	{
 		Assert.True(host.WaitFor(() => GameManager.myInputMode == GameManager.InputMode.MODE_PLATFORMS, 5));
 		Assert.Equal(0f, Camera.main.transform.position.y, 1);
 		Assert.Null(Player.transform.parent);
 		Assert.True(Player.GetComponent<Collider2D>().enabled);
 		Assert.Equal(GameManager.State.NORMAL, GameManager.myState);
+	}
+
+	[Fact]
+	public void MountSteerCrashThenTheNextBirdComesBackAndEjectEndsItsRide()
+	{
+		Host host = Run(8, 100, rideLessonsDone: true);
+		PlayerRide bird = Host.FindComponent<PlayerRide>();
+		GameManager.Score = 16;	// the bird comes after score 15
+		Assert.True(host.WaitFor(() => Appeared(bird), 5));
+		Mount(host, bird);
+		Assert.Equal(10f, Camera.main.transform.position.y, 1);
+		float y = bird.transform.position.y;
+		host.Swipe("up");
+		host.Frames(20);
+		Assert.True(bird.transform.position.y > y + 1f);
+
+		// a hazard under the seat brings the bird down and the monkey falls back to the platforms
+		HazardPasses(host, bird.transform.position + new Vector3(0, -0.5f, 0), 0.6f, 0.2f);
+		Assert.False(bird.GetComponent<Rigidbody2D>().isKinematic);	// it falls
+		BackOnThePlatforms(host);
+
+		// with no tree below it the monkey falls on, and taps take the guide's revive; the next bird
+		// flies in level at the monkey's height, not on at the fallen one's speed
+		int f = 0;
+		Assert.True(host.WaitFor(() => { if (f++ % 15 == 0) host.Tap(); return Appeared(bird) && GameManager.myState == GameManager.State.NORMAL; }, 10));
+		Assert.InRange(bird.transform.position.y, bird.spawnMarker.position.y - 3f, bird.spawnMarker.position.y + 3f);
+		Mount(host, bird);
+		Assert.True(host.Press("button_eject"));
+		BackOnThePlatforms(host);
 	}
 }

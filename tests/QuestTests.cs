@@ -17,7 +17,7 @@ public class QuestTests
 	/// </summary>
 	static Host Level1(GameSaveData save, string prefsFile = null)
 	{
-		Host host = new Host(prefsFile);
+		Host host = Launched.NewHost(prefsFile);
 		PlayerPrefs.SetInt("RELEASEFIRSTRUN", 1);
 		StringTable.Initialize();
 		SoundManager.Initialize();
@@ -25,7 +25,6 @@ public class QuestTests
 		GameManager.myGameSaveData = save ?? GameSaveData.LoadFromPlayerPref();
 		GameManager.dateLastLaunched = GameManager.myGameSaveData.GetDateLastLaunched();
 		DailyChallenge.Initialize();
-		QuestManager.mapIndex = 1;
 		Launched.Level1GuideDeclined(host);
 		return host;
 	}

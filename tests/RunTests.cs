@@ -13,13 +13,7 @@ public class RunTests
 	/// </summary>
 	static Host StartRun(int level, long exp = 0, long gems = 0)
 	{
-		Host host = new Host();
-		PlayerPrefs.SetInt("RELEASEFIRSTRUN", 1);
-		Launched.AtLevel(level);
-		GameManager.myGameSaveData.SetGameExp(exp);
-		GameManager.myGameSaveData.SetGemPurse(gems);
-		DailyChallenge.IsRewardsClaimed = true;
-		Launched.Level1GuideDeclined(host);
+		Host host = Launched.Level1(level, 0, gems, exp);
 		host.Tap();
 		Assert.Equal("NORMAL", Host.GameState());
 		return host;

@@ -11,7 +11,7 @@ public class SocialTests
 {
 	static Host Boot(bool offline = false)
 	{
-		Host host = new Host(null, offline);
+		Host host = Launched.NewHost(null, offline);
 		PlayGamesPlatform.Reset();
 		return host;
 	}
@@ -28,7 +28,7 @@ public class SocialTests
 	static void PlayToGameOver(Host host)
 	{
 		GameManager.myGameSaveData.SetGameLevel(10);
-		host.Load("level1");
+		Launched.Map(host, "level1");
 		Assert.True(host.WaitFor(() => Host.Find("button_no") != null, 10f));
 		Assert.True(host.Press("button_no"));
 		Assert.True(host.WaitFor(() => GameManager.listenToInput, 3f));
@@ -56,7 +56,7 @@ public class SocialTests
 		Assert.Equal(GameManager.CoinPurse, GameSaveData.FromBytes(slot).GetCoinPurse());
 
 		Assert.True(host.Press("button_share"));
-		Assert.Contains(host.Log, l => l.StartsWith("Facebook: shared 'Tiny Monkey Escape'"));
+		Assert.Contains(host.Log, l => l.StartsWith("Facebook: shared '") && l.Contains(" " + GameManager.Score + "!\""));	// the run's score
 		Assert.True(host.WaitFor(() => Host.Find("button_quest_next") != null, 10f));
 		Assert.Equal("Share the game on Facebook.", Regex.Replace(Host.Text("text_quest_complete"), @"\s+", " ").Trim());
 		Assert.True(host.Press("button_quest_next"));
@@ -84,7 +84,7 @@ public class SocialTests
 		save.SetIsNoAds(true);
 		GameSaveData.SaveToPlayerPref(save);
 		ToTitle(host);
-		host.Load("level1");
+		Launched.Map(host, "level1");
 		Assert.True(host.WaitFor(() => GameManager.myState == GameManager.State.TITLE, 5f));
 		Assert.Contains(host.Log, l => l == "Ads disabled");
 		Assert.DoesNotContain(host.Log, l => l.StartsWith("Ads: "));

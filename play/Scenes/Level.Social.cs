@@ -140,7 +140,7 @@ namespace Play
 			UIScrollableList list = credits.AddComponent<UIScrollableList>();
 			list.buttonUp = Kit.UIButton("button_up", hud.transform);
 			list.buttonDown = Kit.UIButton("button_down", hud.transform);
-			string[] lines = { "Tiny Monkey Escape", "Design", "Programming", "Art", "Music", "Thanks for playing" };
+			string[] lines = { "Credits", "Design", "Programming", "Art", "Music", "Thanks for playing" };
 			for (int i = 0; i < lines.Length; i++)
 				Kit.Text("credit" + i, credits.transform, lines[i]).transform.localPosition = new Vector3(0, -1.5f * i, 0);
 			list.itemCount = lines.Length;

@@ -111,13 +111,9 @@ namespace Play
 			AddSocial(p);
 		}
 
-		/// <summary>
-		/// What every run scene holds, GameManager last so the buttons start before it. A scene
-		/// loaded directly (QuestManager.mapIndex still 0) takes this map's slot.
-		/// </summary>
+		/// <summary>What every run scene holds, GameManager last so the buttons start before it.</summary>
 		internal static LevelParts BuildRunScene(int mapIndex, bool bossBattle, string music)
 		{
-			if (QuestManager.mapIndex == 0) QuestManager.mapIndex = mapIndex;
 			LevelParts p = new LevelParts { MapIndex = mapIndex, BossBattle = bossBattle };
 			p.Camera = Kit.MainCamera(music);
 			Kit.Obj("FPS", null, typeof(FPS));
