@@ -1,6 +1,6 @@
 // Jobs of the start: the save created on a first launch and loaded on the next, the boot to the
-// title online and offline with its loading screen, the options, sign-in on the title, the daily
-// challenge window and the about screen.
+// title online and offline with its loading screen, the options, the music from the title to the
+// maps and back after sound on, sign-in on the title, the daily challenge window and the about screen.
 using System.IO;
 using Play;
 using UnityEngine;
@@ -11,7 +11,7 @@ public class BootTests
 {
 	static Host BootToTitle(string prefs = null, bool offline = false)
 	{
-		Host host = new Host(prefs, offline);
+		Host host = Launched.NewHost(prefs, offline);
 		host.Load(0);
 		Assert.True(host.WaitFor(() => Engine.SceneName == "title", 20f), string.Join("\n", host.Log));
 		host.Frames(2);
@@ -22,7 +22,7 @@ public class BootTests
 	[Fact]
 	public void FirstLaunchCreatesTheSaveAndALaterLaunchLoadsIt()
 	{
-		new Host();
+		Launched.NewHost();
 		SkillTable.Initialize();
 		GameInit.InitializeGameSaveData();
 		Assert.StartsWith("STMv1:", PlayerPrefs.GetString(GameConstants.GAMEDATA_SAVE));
@@ -38,28 +38,17 @@ public class BootTests
 	}
 
 	[Fact]
-	public void BootReachesTheTitleWithTheSaveAndASecondBootLoadsIt()
+	public void BootReachesTheTitleWithTheSaveAndTheCloudLoad()
 	{
-		string prefs = Path.GetTempFileName();
-		File.Delete(prefs);
-		try
-		{
-			Host first = BootToTitle(prefs);
-			Assert.Contains(first.Log, l => l.Contains("loaded 'TME_save'"));
-			Assert.Equal(5, GameManager.GemPurse);
-			GameManager.myGameSaveData.SetCoinPurse(42);
-			GameManager.SaveGame();
-
-			BootToTitle(prefs);
-			Assert.Equal(42, GameManager.myGameSaveData.GetCoinPurse());
-		}
-		finally { File.Delete(prefs); }
+		Host host = BootToTitle();
+		Assert.Contains(host.Log, l => l.Contains("loaded '" + GameConstants.CLOUD_FILENAME + "'"));
+		Assert.Equal(5, GameManager.GemPurse);
 	}
 
 	[Fact]
 	public void BootShowsTheLoadingScreenWhileSignInAndTheCloudLoadRun()
 	{
-		Host host = new Host();
+		Host host = Launched.NewHost();
 		host.Load(0);
 		GameInit init = Host.FindComponent<GameInit>();
 		SpriteRenderer face = init.monkeyFace.GetComponent<SpriteRenderer>();
@@ -73,7 +62,7 @@ public class BootTests
 	public void OfflineBootReachesTheTitleWithoutACloudLoad()
 	{
 		Host host = BootToTitle(null, true);
-		Assert.DoesNotContain(host.Log, l => l.Contains("loaded 'TME_save'"));
+		Assert.DoesNotContain(host.Log, l => l.Contains("loaded '" + GameConstants.CLOUD_FILENAME + "'"));
 		Assert.False(SocialPlatform.IsOnline);
 		Assert.NotNull(Host.Find("button_signin"));
 	}
@@ -86,7 +75,6 @@ public class BootTests
 		Assert.False(host.Press("button_play"));
 		Assert.True(host.Press("toggle_audio"));
 		Assert.Equal(0, PlayerPrefs.GetInt(GameConstants.OPTIONS_AUDIO));
-		Assert.True(AudioListener.pause);
 		AudioSource source = new GameObject("probe").AddComponent<AudioSource>();
 		SoundManager.PlaySfx(SoundManager.SfxIndex.BEEP1, source);
 		Assert.False(source.isPlaying);
@@ -140,6 +128,25 @@ public class BootTests
 		Assert.True(host.Press("button_about"));
 		host.Key("Escape");
 		Assert.Equal("title", Engine.SceneName);
+	}
+
+	[Fact]
+	public void MusicFollowsTheSceneAndSoundOffPausesIt()
+	{
+		Host host = BootToTitle();
+		AudioSource music = Host.FindComponent<MusicManager>().GetComponent<AudioSource>();
+		Assert.Equal("music_title", music.clip.name);
+		Assert.True(music.isPlaying);
+		Assert.True(host.Press("button_options"));
+		Assert.True(host.Press("toggle_audio"));
+		Assert.True(AudioListener.pause);
+		Assert.True(host.Press("button_close"));
+
+		Assert.True(host.Press("button_play"));
+		Assert.True(host.WaitFor(() => Engine.SceneName == "mapselect", 3));
+		Assert.Equal("music_map", music.clip.name);
+		Assert.True(music.isPlaying);
+		Assert.Equal(0f, music.volume);	// sound off keeps the new clip silent
 	}
 
 	[Fact]

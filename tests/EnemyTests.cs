@@ -16,12 +16,7 @@ public class EnemyTests
 
 	static Host StartRun(int level = 1, int coins = 0)
 	{
-		Host host = new Host();
-		PlayerPrefs.SetInt("RELEASEFIRSTRUN", 1);
-		Launched.AtLevel(level);
-		GameManager.myGameSaveData.SetCoinPurse(coins);
-		DailyChallenge.IsRewardsClaimed = true;
-		Launched.Level1GuideDeclined(host);
+		Host host = Launched.Level1(level, coins);
 		host.Tap();
 		Assert.Equal(GameManager.State.NORMAL, GameManager.myState);
 		// an empty stage: no trees (nor their spikes), only the enemy a test brings
@@ -93,6 +88,9 @@ public class EnemyTests
 		float y = eagle.transform.position.y;
 		host.Wait(0.5f);
 		Assert.True(eagle == null || eagle.transform.position.y < y);	// falls away
+		// the spit meter runs its cooldown, and meanwhile no spit is taken
+		Assert.True(Host.Find("button_spitoon").GetComponent<ButtonPowerUp>().cooldownMeter.fillAmount > 0.5f);
+		Assert.False(host.Press("button_spitoon"));
 	}
 
 	[Fact]

@@ -14,12 +14,7 @@ public class MenuTests
 	/// <summary>"level1" with a save at this level and purse, the assistant's prompt declined, paused.</summary>
 	static Host Paused(int level, int coins)
 	{
-		Host host = new Host();
-		PlayerPrefs.SetInt("RELEASEFIRSTRUN", 1);
-		Launched.AtLevel(level);
-		GameManager.myGameSaveData.SetCoinPurse(coins);
-		DailyChallenge.IsRewardsClaimed = true;
-		Launched.Level1GuideDeclined(host);
+		Host host = Launched.Level1(level, coins);
 		Assert.True(host.Press("button_pause"));
 		Assert.Equal("HELP", Host.GameState());
 		return host;
@@ -70,12 +65,13 @@ public class MenuTests
 		Assert.True(host.Press("button_shop"));
 		host.Wait(0.5f);
 		List<MenuShopListItem> rows = Rows<MenuShopListItem>();
-		Assert.Equal(new[] { "gem_1usd", "gem_2usd", "gem_3usd", "coin_1usd", "coin_2usd", "no_ads" },
+		Assert.Equal(new[] { "20 Butterflies", "50 Butterflies", "80 Butterflies", "6000 Golden Bugs", "13000 Golden Bugs", "No Ads" },
 			rows.ConvertAll(r => r.textItemName.text).ToArray());
+		Assert.Equal(new[] { "0.99", "1.99", "2.99", "0.99", "1.99", "1.49" }, rows.ConvertAll(r => r.textItemCost.text).ToArray());
 		Assert.Equal("20%", rows[2].textItemDiscount.text);
 
 		Assert.True(host.Press("shop_row3"));
-		Assert.Equal("Product gem_3usd", Host.Text("text_shop_description"));
+		Assert.Equal("A cloud of 80 butterflies to revive and keep escaping.", Host.Text("text_shop_description"));
 		Assert.True(host.Press("button_buy"));
 		Assert.Equal("PURCHASE FAILED (PaymentDeclined)", Host.Text("text_message"));
 		Assert.Equal(0, GameManager.GemPurse);
