@@ -1,4 +1,5 @@
-// A run in a map scene: the first tap starts it and landings score, a hazard brings the continue
+// A run in a map scene: the first tap starts it and landings score, a tap on each landing reaches the
+// next tree and the ground bounces a dropped monkey back up, a hazard brings the continue
 // prompt, Continue spends a gem and revives, Skip ends in the game over window and the save, a
 // level-up's unlock notification waits for a tap, pause and Play resume after the countdown.
 using Play;
@@ -51,6 +52,28 @@ public class RunTests
 		Assert.True(host.WaitFor(() => GameManager.Score == 1, 2));
 		Assert.Equal("1", Host.Text("text_score"));
 		Assert.True(startTree.position.x < x - 2f);
+	}
+
+	[Fact]
+	public void ATapOnEachLandingReachesTheNextTreeAndTheGroundBouncesTheMonkeyBackUp()
+	{
+		Host host = StartRun(1);
+		PlayerCharacter pc = Host.FindComponent<PlayerCharacter>();
+		GameObject missed = null;
+		float lowest = 0f;
+
+		// a tap as the monkey lands on each tree, but for the first tree without a spike past the
+		// fifth: the monkey drops to the ground, bounces back onto a tree and goes on from there
+		Assert.True(host.WaitFor(() =>
+		{
+			Assert.Equal("NORMAL", Host.GameState());
+			lowest = Mathf.Min(lowest, pc.transform.position.y);
+			if (missed == null && GameManager.Score >= 5 && pc.clearForJump && !pc.CurrentPlatform.GetComponentInParent<GameTree>().treeSpike.activeSelf)
+				missed = pc.CurrentPlatform;
+			if (pc.clearForJump && pc.CurrentPlatform != missed) host.Tap();
+			return GameManager.Score >= 14;
+		}, 25));
+		Assert.True(lowest < -3f, "lowest " + lowest);
 	}
 
 	[Fact]

@@ -73,8 +73,9 @@ namespace Play
 
 		/// <summary>Where the monkey stands: its x stays, the world scrolls past.</summary>
 		static readonly Vector3 PlayerSpot = new Vector3(-4f, -1.5f, 0f);
-		/// <summary>Cells are 20 wide, pivot at their right end, five trees 4 apart.</summary>
-		const float CellWidth = 20f, TreeGap = 4f;
+		/// <summary>Five trees a cell, pivot at its right end; trees are as far apart as a jump tapped on a
+		/// landing carries the monkey, so a tap on each landing reaches the next tree.</summary>
+		const float TreeGap = 4.55f, CellWidth = 5 * TreeGap;
 
 		static void Level1() { BuildLevel(1); }
 		static void Level2() { BuildLevel(3); }
@@ -130,7 +131,7 @@ namespace Play
 			BuildWindowCanvas(p);
 			BuildQuestManager(p);
 			p.Cells = Kit.Obj("CellGenerator", p.World, typeof(CellGenerator)).GetComponent<CellGenerator>();
-			p.Cells.spawnMarker = Kit.Obj("cellSpawn", p.World, new Vector3(12f + CellWidth, 0, 0)).transform;
+			p.Cells.spawnMarker = Kit.Obj("cellSpawn", p.World, new Vector3(-8f + 2 * CellWidth, 0, 0)).transform;
 			p.Cells.vanishMarker = Kit.Obj("cellVanish", p.World, new Vector3(-8f, 0, 0)).transform;
 			p.ParallaxLayer = Kit.Obj("parallaxBackgroundLayer", null);
 			AddPowersBeforeGameManager(p);
@@ -468,9 +469,9 @@ namespace Play
 				if (bugs && i < 4)
 				{
 					// an arc over the gap, where a jump from the tree passes
-					Bug(go.transform, x + 1f, PlayerSpot.y + 1.2f);
-					Bug(go.transform, x + 2f, PlayerSpot.y + 1.65f);
-					Bug(go.transform, x + 3f, PlayerSpot.y + 1.4f);
+					Bug(go.transform, x + TreeGap / 4, PlayerSpot.y + 1.2f);
+					Bug(go.transform, x + TreeGap / 2, PlayerSpot.y + 1.65f);
+					Bug(go.transform, x + TreeGap * 3 / 4, PlayerSpot.y + 1.4f);
 				}
 			}
 			return cell;
@@ -514,7 +515,8 @@ namespace Play
 		}
 
 		/// <summary>The bug generator: shapes of pooled bugs between ground and roof once the score
-		/// passes 10.</summary>
+		/// passes 10. The ground is the floor too: a monkey that drops onto it jumps off, as high as the
+		/// platforms (a jump rises 1.7).</summary>
 		static void BuildCollectibles(LevelParts p)
 		{
 			CollectibleGenerator g = Kit.Obj("CollectibleGenerator", p.World).AddComponent<CollectibleGenerator>();
@@ -524,8 +526,9 @@ namespace Play
 			g.vanishMarker = Kit.Obj("bugVanish", p.World, new Vector3(-11f, 0, 0));
 			g.playerMarker = p.PlayerMarker;
 			g.roofMarker = Kit.Obj("roof", p.World, new Vector3(0, 5f, 0));
-			g.groundMarker = Kit.Obj("ground", p.World, new Vector3(0, -5f, 0));
+			g.groundMarker = Kit.Obj("ground", p.World, new Vector3(0, -4.2f, 0));
 			g.groundMarker.tag = "GroundMarker";
+			Kit.Box(g.groundMarker, 40f, 1f);
 			p.Gm.collectibleGenerator = g;
 		}
 
