@@ -1,7 +1,8 @@
 // The boss fights ("boss1" Razor Wings, "boss2" the Crab King Pincer): a dash hit lowers the HP and
-// scores, zero HP ends in "Congratulations" with the win counted, five lost hearts end in game over,
-// and a blade (a water bullet for the Pincer) that hits fails its avoid quest while a fight without
-// one passes it.
+// scores, a fight won with dashes passes every phase and its escape ends in "Congratulations" with
+// the win counted, a monkey thrown up past the screen's top falls back, five lost hearts end in game
+// over, and a blade (a water bullet for the Pincer) that hits fails its avoid quest while a fight
+// without one passes it.
 using System;
 using Play;
 using UnityEngine;
@@ -39,8 +40,9 @@ public class BossTests
 	}
 
 	/// <summary>Frames until the condition holds, the monkey tapping to jump (unless told not to);
-	/// objects named <paramref name="missing"/> are taken away as they come (they miss the monkey).</summary>
-	static bool Until(Func<bool> condition, float seconds, bool jump = true, string missing = null)
+	/// objects named <paramref name="missing"/> are taken away as they come (they miss the monkey), or
+	/// with <paramref name="hit"/> put on the monkey.</summary>
+	static bool Until(Func<bool> condition, float seconds, bool jump = true, string missing = null, bool hit = false)
 	{
 		Vector2 centre = new Vector2(Screen.width / 2f, Screen.height / 2f);
 		for (int f = 0; f < seconds * 60; f++)
@@ -48,31 +50,62 @@ public class BossTests
 			if (condition()) return true;
 			if (missing != null)
 				foreach (GameObject go in Engine.AllObjects())
-					if (go.activeInHierarchy && go.name.StartsWith(missing)) { go.SetActive(false); UnityEngine.Object.Destroy(go); }
+					if (go.activeInHierarchy && go.name.StartsWith(missing))
+					{
+						if (hit) go.transform.position = Host.Find("Player").transform.position;
+						else { go.SetActive(false); UnityEngine.Object.Destroy(go); }
+					}
 			if (jump && f % 15 < 2) Input.SetTouch(f % 15 == 0 ? TouchPhase.Began : TouchPhase.Ended, centre);
 			Engine.Step();
 		}
 		return condition();
 	}
 
-	/// <summary>A power dash once the boss is in reach and the monkey at the weak spot's height.</summary>
+	/// <summary>What the boss shoots in its second phase: black blades, water bullets.</summary>
+	static string Blade(string scene)
+	{
+		return scene == "boss1" ? GameConstants.NAME_BLACK_FEATHERBLADE : "PincerBullet";
+	}
+
+	/// <summary>A power dash once the boss is in reach and the monkey at the weak spot's height (off the
+	/// bird to ride, where the dash button is).</summary>
 	static void DashAt(Host host, Boss boss, string missing = null)
 	{
 		PlayerCharacter pc = Host.FindComponent<PlayerCharacter>();
-		ButtonPowerUp dash = Host.Find("button_dash").GetComponent<ButtonPowerUp>();
-		Assert.True(Until(() => AtPost(boss) && pc.transform.position.y > -0.3f && dash.GetState() == UIButton.State.ENABLED, 15, true, missing));
+		Assert.True(Until(() =>
+		{
+			if (pc.myState == PlayerCharacter.State.RIDE_IDLE) host.Press("button_eject");
+			GameObject dash = Host.Find("button_dash");
+			return AtPost(boss) && pc.transform.position.y > -0.3f && dash != null && dash.GetComponent<ButtonPowerUp>().GetState() == UIButton.State.ENABLED;
+		}, 20, true, missing));
 		Assert.True(host.Press("button_dash"));
+	}
+
+	/// <summary>HP one over the given, then dashes until it is no more (a dash cut short by the bird to
+	/// ride takes none).</summary>
+	static void DashTo(Host host, Boss boss, int hp, string missing)
+	{
+		boss.HP = hp + 1;
+		for (int i = 0; i < 3 && boss.HP > hp; i++)
+		{
+			DashAt(host, boss, missing);
+			Until(() => boss.HP <= hp, 1.5f, true, missing);
+		}
+	}
+
+	/// <summary>HP just over a phase's lower bound, then a dash: the boss shows the next phase within
+	/// the time given. Its shots (blades; water bullets and bombs) miss the monkey.</summary>
+	static void DashIntoNextPhase(Host host, Boss boss, float bound, Func<bool> shown, float seconds)
+	{
+		string shots = boss is BossBird ? "BossBirdProjectile" : "PincerB";
+		DashTo(host, boss, (int)(boss.maxHP * bound), shots);
+		Assert.True(Until(shown, seconds, true, shots));
 	}
 
 	/// <summary>HP down to one, then dashes until it falls: the escape starts.</summary>
 	static void Beat(Host host, Boss boss, string missing = null)
 	{
-		boss.HP = 1;
-		for (int i = 0; i < 3 && boss.HP > 0; i++)
-		{
-			DashAt(host, boss, missing);
-			Until(() => boss.HP <= 0, 1.5f, true, missing);
-		}
+		DashTo(host, boss, 0, missing);
 		Assert.True(Until(() => GameManager.myState == GameManager.State.ESCAPE_SPECIAL, 5, false, missing));
 	}
 
@@ -96,18 +129,50 @@ public class BossTests
 	[Theory]
 	[InlineData("boss1", "BEATRAZORWINGS")]
 	[InlineData("boss2", "BEATPINCER")]
-	public void ZeroHpEndsInCongratulationsAndCountsTheWin(string scene, string winKey)
+	public void AFightWonWithDashesPassesEveryPhaseAndEndsInCongratulations(string scene, string winKey)
 	{
 		Host host = new Host();
 		Boss boss = Fight(host, scene);
 
+		// no dash takes the boss past a phase: Razor Wings moves to a phase 2 post (its first one is
+		// held 30 s), then casts whirlpools; the Pincer walks to the left for phase 3, brings the bird
+		// to ride a minute on, and spits acid in phase 5
+		BossBird bird = boss as BossBird;
+		BossPincer crab = boss as BossPincer;
+		if (bird != null)
+		{
+			DashIntoNextPhase(host, boss, 0.75f, () => Array.Exists(bird.positionsPhase2, m => bird.transform.position == m.position), 40);
+			DashIntoNextPhase(host, boss, 0.3f, () => Host.Find(GameConstants.NAME_WHIRLPOOL + "(Clone)") != null, 30);
+		}
+		else
+		{
+			DashIntoNextPhase(host, boss, 0.6f, () => crab.transform.position == crab.phase3Position.position, 15);
+			Assert.True(Until(() => crab.playerRide.gameObject.activeSelf, 70, true, "PincerB"));
+			DashIntoNextPhase(host, boss, 0.2f, () => Host.Find("AcidSpit(Clone)") != null, 30);
+		}
 		Beat(host, boss);
 
-		// jumps until the monkey lands on a tree and kicks off; a tap in that flight would turn it into a glide
+		// left alone, the monkey drops onto a tree and kicks off, from tree to tree, past the screen's edge
 		PlayerCharacter pc = Host.FindComponent<PlayerCharacter>();
-		Assert.True(Until(() => pc.myState == PlayerCharacter.State.ESCAPE_SPECIAL_START, 20));
-		Assert.True(Until(() => Host.Text("text_gameover") == "Congratulations!", 20, false));
+		Assert.True(Until(() => pc.myState == PlayerCharacter.State.ESCAPE_SPECIAL_START, 10, false));
+		Assert.True(Until(() => pc.myState != PlayerCharacter.State.ESCAPE_SPECIAL_START && pc.myState != PlayerCharacter.State.ESCAPE_SPECIAL_TRAVEL, 4, false));
+		Assert.Equal(PlayerCharacter.State.GAMEOVER, pc.myState);
+		Assert.True(pc.transform.position.x > pc.CameraBoundsX + 1f);
+		Assert.True(Until(() => Host.Text("text_gameover") == "Congratulations!", 30, false));
 		Assert.Equal(1, PlayerPrefs.GetInt(winKey));
+	}
+
+	[Fact]
+	public void AMonkeyThrownUpIntoTheNorthBoundFallsBackOnScreen()
+	{
+		Host host = new Host();
+		Fight(host, "boss1");
+		PlayerCharacter pc = Host.FindComponent<PlayerCharacter>();
+		pc.transform.position = new Vector3(pc.transform.position.x, 4.2f, 0);
+		pc.GetComponent<Rigidbody2D>().velocity = new Vector2(0, 6f);
+
+		Assert.True(host.WaitFor(() => pc.transform.position.y > 5f, 1));
+		Assert.True(host.WaitFor(() => pc.transform.position.y < 4f, 3));
 	}
 
 	[Theory]
@@ -116,10 +181,11 @@ public class BossTests
 	public void AllHeartsLostEndsInGameOver(string scene)
 	{
 		Host host = new Host();
-		Fight(host, scene);
+		Boss boss = Fight(host, scene);
 
-		// no more jumps: the monkey drops onto the trees' spikes
-		Assert.True(Until(() => Host.Find("button_skip") != null, 40, false));
+		// the second phase's volleys: every blade (water bullet) meets the monkey
+		boss.HP = boss.maxHP * 7 / 10;
+		Assert.True(Until(() => Host.Find("button_skip") != null, 60, true, Blade(scene), true));
 		Assert.Null(Host.Find("heart1"));
 		Assert.True(host.Press("button_skip"));
 
@@ -135,9 +201,8 @@ public class BossTests
 	{
 		Host host = new Host();
 		Boss boss = Fight(host, scene);
-		bool bird = scene == "boss1";
-		string blade = bird ? GameConstants.NAME_BLACK_FEATHERBLADE : "PincerBullet";
-		ID quest = bird ? ID.AVOIDATTACK_BLACKFEATHERBLADES : ID.AVOIDATTACK_WATERBULLET;
+		string blade = Blade(scene);
+		ID quest = scene == "boss1" ? ID.AVOIDATTACK_BLACKFEATHERBLADES : ID.AVOIDATTACK_WATERBULLET;
 
 		boss.HP = boss.maxHP * 7 / 10;	// the second phase: volleys
 		Assert.True(Until(() => Host.Find(blade + "(Clone)") != null, 40, true, hit ? null : blade));

@@ -66,13 +66,17 @@ namespace Play
 
 		// ---------------------------------------------------------------- shared parts
 
-		/// <summary>Bounds just outside the screen, named by side: the whirlpools bounce off them and a
-		/// falling monkey jumps off the south one.</summary>
+		/// <summary>
+		/// Bounds outside the screen, named by side: the whirlpools bounce off them and a monkey that
+		/// meets one jumps. The north one reaches far up, so a monkey jumping into it stays inside until
+		/// it falls back out (a thin one would jump it again each time it drops onto it); the east one
+		/// starts past where an escape ends (1 beyond the screen's edge at 8.9).
+		/// </summary>
 		static void BuildBounds()
 		{
-			Bound("bounds_north", new Vector3(0, 5.5f, 0), 20f, 1f, GameBounds.Direction.NORTH);
+			Bound("bounds_north", new Vector3(0, 15f, 0), 20f, 20f, GameBounds.Direction.NORTH);
 			Bound("bounds_south", new Vector3(0, -5.5f, 0), 20f, 1f, GameBounds.Direction.SOUTH);
-			Bound("bounds_east", new Vector3(9.4f, 0, 0), 1f, 12f, GameBounds.Direction.EAST);
+			Bound("bounds_east", new Vector3(11.5f, 0, 0), 1f, 12f, GameBounds.Direction.EAST);
 			Bound("bounds_west", new Vector3(-9.4f, 0, 0), 1f, 12f, GameBounds.Direction.WEST);
 		}
 
@@ -175,7 +179,7 @@ namespace Play
 		/// </summary>
 		static BossBird RazorWings(LevelParts p, HPBar bar, ComboManager combo)
 		{
-			BossBird b = BossObject<BossBird>("RazorWings", new Vector3(12f, 3f, 0), RazorWingsController, p, bar, combo, 150);
+			BossBird b = BossObject<BossBird>("RazorWings", new Vector3(12f, 3f, 0), RazorWingsController, p, bar, combo, 300);
 			Transform t = b.transform;
 			Part("body_upper", t, new Vector3(0.5f, 1.6f, 0), 3f, 2.6f);
 			Part("body_lower", t, new Vector3(0.5f, -1.6f, 0), 3f, 2.6f);
@@ -227,7 +231,7 @@ namespace Play
 		static BossPincer Pincer(LevelParts p, HPBar bar, ComboManager combo)
 		{
 			const float sand = -3.5f;
-			BossPincer b = BossObject<BossPincer>("Pincer", new Vector3(14f, sand, 0), PincerController, p, bar, combo, 200);
+			BossPincer b = BossObject<BossPincer>("Pincer", new Vector3(14f, sand, 0), PincerController, p, bar, combo, 500);
 			Transform t = b.transform;
 			Part("body", t, new Vector3(1.5f, 0.75f, 0), 3f, 1.5f);
 			BossHitArea claw = Part("claw", t, new Vector3(-0.5f, 0.5f, 0), 1.5f, 1f).AddComponent<BossHitArea>();
