@@ -75,7 +75,8 @@ namespace Play
 			Frames(4);
 		}
 
-		public void Swipe(string direction)
+		/// <summary>A swipe up, down, left or right; false (and no touch) for any other direction.</summary>
+		public bool Swipe(string direction)
 		{
 			Vector2 d;
 			switch (direction)
@@ -84,7 +85,7 @@ namespace Play
 				case "down": d = new Vector2(0, -1); break;
 				case "left": d = new Vector2(-1, 0); break;
 				case "right": d = new Vector2(1, 0); break;
-				default: throw new ArgumentException("swipe up|down|left|right, not " + direction);
+				default: return false;
 			}
 			Vector2 end = Center + d * (Screen.height * 0.3f);
 			Input.SetTouch(TouchPhase.Began, Center); Engine.Step();
@@ -92,13 +93,18 @@ namespace Play
 			Input.SetTouch(TouchPhase.Moved, end); Engine.Step();
 			Input.SetTouch(TouchPhase.Ended, end); Engine.Step();
 			Frames(4);
+			return true;
 		}
 
-		public void Key(string name)
+		/// <summary>A key press by KeyCode name; false (and no press) for a name that is none.</summary>
+		public bool Key(string name)
 		{
-			Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), name, true));
+			KeyCode k;
+			if (!Enum.TryParse(name, true, out k)) return false;
+			Input.PressKey(k);
 			Engine.Step();
 			Frames(2);
+			return true;
 		}
 
 		/// <summary>Finds an active object by name: the last one made, so a window on top wins.</summary>
@@ -110,12 +116,22 @@ namespace Play
 			return found;
 		}
 
-		/// <summary>Clicks the active button (or toggle) of that name; false when there is none or it ignores the click.</summary>
+		/// <summary>Whether a button waits off-screen under the virtual button set's parking spot, out of a
+		/// finger's reach.</summary>
+		static bool Parked(GameObject go)
+		{
+			for (Transform t = go.transform.parent; t != null; t = t.parent)
+				if (t.name == "button_parking") return true;
+			return false;
+		}
+
+		/// <summary>Clicks the active button (or toggle) of that name; false when there is none on the screen
+		/// or it ignores the click.</summary>
 		public bool Press(string name)
 		{
 			Engine.Step(); // a click lands in a frame, after that frame's Start calls
 			GameObject go = Find(name);
-			if (go == null) { Log.Add("(no active button " + name + ")"); return false; }
+			if (go == null || Parked(go)) { Log.Add("(no active button " + name + ")"); return false; }
 			bool clicked = false;
 			Button b = go.GetComponent<Button>();
 			Toggle t = go.GetComponent<Toggle>();
@@ -141,11 +157,31 @@ namespace Play
 		public static string Text(string name)
 		{
 			GameObject go = Find(name);
-			if (go == null) return null;
+			return go == null ? null : TextOf(go);
+		}
+
+		static string TextOf(GameObject go)
+		{
 			Text t = go.GetComponent<Text>();
 			if (t != null) return t.text;
 			TextMesh m = go.GetComponent<TextMesh>();
 			return m != null ? m.text : null;
+		}
+
+		/// <summary>What the screen shows: "name: text" for every active Text and TextMesh with text, then
+		/// the buttons (and toggles) that take a click now.</summary>
+		public void ShowScreen()
+		{
+			List<string> buttons = new List<string>();
+			foreach (GameObject go in Engine.AllObjects())
+			{
+				if (!go.activeInHierarchy) continue;
+				string text = TextOf(go);
+				if (!string.IsNullOrEmpty(text)) Log.Add(go.name + ": " + text.Replace("\n", " / "));
+				Selectable b = go.GetComponent<Selectable>();
+				if (b != null && b.Clickable() && !Parked(go)) buttons.Add(go.name);
+			}
+			Log.Add("buttons: " + string.Join(", ", buttons));
 		}
 
 		public static T FindComponent<T>() where T : class
@@ -176,25 +212,34 @@ namespace Play
 				run ? GameManager.Level : save.GetGameLevel());
 		}
 
-		/// <summary>Runs one typed command; false for quit.</summary>
+		public const string Usage = "usage: tap | hold | swipe up|down|left|right | press NAME | key NAME | send OBJECT METHOD ARG | wait SECONDS | screen | status | quit";
+
+		/// <summary>Runs one typed command (a line it can't read gets the usage line); false for quit.</summary>
 		public bool Execute(string line)
 		{
 			string[] w = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
 			if (w.Length == 0) return true;
 			string arg = w.Length > 1 ? w[1].Trim() : "";
+			bool read = true;
+			float seconds;
 			switch (w[0].ToLowerInvariant())
 			{
 				case "tap": Tap(); break;
 				case "hold": Hold(); break;
-				case "swipe": Swipe(arg.ToLowerInvariant()); break;
+				case "swipe": read = Swipe(arg.ToLowerInvariant()); break;
 				case "press": Press(arg); break;
-				case "key": Key(arg); break;
+				case "key": read = Key(arg); break;
 				case "send": Send(arg); break;
-				case "wait": Wait(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture)); break;
+				case "wait":
+					read = float.TryParse(arg, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds);
+					if (read) Wait(seconds);
+					break;
+				case "screen": ShowScreen(); break;
 				case "status": break;
 				case "quit": return false;
-				default: Log.Add("unknown command: " + w[0] + " (tap, hold, swipe DIR, press NAME, key NAME, send OBJECT METHOD ARG, wait SECONDS, status, quit)"); break;
+				default: read = false; break;
 			}
+			if (!read) Log.Add("can't read \"" + line.Trim() + "\"; " + Usage);
 			return !Engine.QuitRequested;
 		}
 	}

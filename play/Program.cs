@@ -1,6 +1,6 @@
 // The start: `dotnet run --project play [--offline] [--prefs FILE]`, then commands one a line on
 // standard input (tap, hold, swipe up|down|left|right, press NAME, key NAME, send OBJECT METHOD ARG, wait SECONDS,
-// status, quit).
+// screen, status, quit).
 using System;
 using System.IO;
 using UnityEngine;

@@ -1,5 +1,6 @@
 // Jobs of the start: the save created on a first launch and loaded on the next, the boot to the
-// title online and offline, the options, sign-in on the title and the daily challenge window.
+// title online and offline, the options, sign-in on the title and the daily challenge window (also as
+// the console's `screen` shows it).
 using System.IO;
 using Play;
 using UnityEngine;
@@ -111,6 +112,10 @@ public class BootTests
 		Host host = BootToTitle();
 		Assert.Equal("20", Host.Text("challengePoints"));
 		Assert.Equal("50", Host.Text("rewardTextCoins"));
+		host.Log.Clear();
+		Assert.True(host.Execute("screen"));	// the console shows it too, with the buttons to press
+		Assert.Contains("challengePoints: 20", host.Log);
+		Assert.Contains(host.Log, l => l.StartsWith("buttons: ") && l.Contains("button_ok"));
 		Assert.True(host.Press("button_ok"));
 		host.Wait(1f);
 		Assert.Null(Host.Find("WindowDailyChallenge"));

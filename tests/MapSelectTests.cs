@@ -1,5 +1,5 @@
 // Map select and comics: choosing a map plays its comic and loads the map, a locked map's window,
-// the character window.
+// the character window; a typed mistake on the console.
 using Play;
 using UnityEngine;
 using UnityEngine.UI;
@@ -14,6 +14,17 @@ public class MapSelectTests
 		host.Load("mapselect");
 		host.Frames(2);
 		return host;
+	}
+
+	[Fact]
+	public void ATypedMistakePrintsTheUsageAndTheConsoleGoesOn()
+	{
+		Host host = MapSelect(1);
+		foreach (string line in new[] { "wait abc", "key Foo", "swipe sideways", "send MapSelection OnClick_Map x" })
+			Assert.True(host.Execute(line));
+		Assert.Equal(3, host.Log.FindAll(l => l.EndsWith(Host.Usage)).Count);
+		Assert.Contains(host.Log, l => l.StartsWith("Error: MapSelection.OnClick_Map"));	// as a message that doesn't fit
+		Assert.True(host.Press("button_map1"));
 	}
 
 	[Fact]

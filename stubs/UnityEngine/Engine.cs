@@ -422,15 +422,15 @@ namespace UnityEngine
 			if (m == null) return false;
 			ParameterInfo[] ps = m.GetParameters();
 			object[] callArgs = new object[ps.Length];
-			for (int i = 0; i < ps.Length; i++)
-			{
-				object a = args != null && i < args.Length ? args[i] : null;
-				if (a != null && ps[i].ParameterType.IsEnum && !(ps[i].ParameterType.IsInstanceOfType(a)))
-					a = a is string ? Enum.Parse(ps[i].ParameterType, (string)a) : Enum.ToObject(ps[i].ParameterType, a);
-				callArgs[i] = a;
-			}
 			try
 			{
+				for (int i = 0; i < ps.Length; i++)
+				{
+					object a = args != null && i < args.Length ? args[i] : null;
+					if (a != null && ps[i].ParameterType.IsEnum && !(ps[i].ParameterType.IsInstanceOfType(a)))
+						a = a is string ? Enum.Parse(ps[i].ParameterType, (string)a) : Enum.ToObject(ps[i].ParameterType, a);
+					callArgs[i] = a;
+				}
 				object r = m.Invoke(mb, callArgs);
 				if (r is IEnumerator && (name == "Start")) StartCoroutine(mb, (IEnumerator)r);
 			}
@@ -441,6 +441,11 @@ namespace UnityEngine
 				Exceptions.Add(inner);
 				string at = inner.StackTrace == null ? "" : inner.StackTrace.Split('\n')[0].Trim();
 				Log("Exception: " + inner.GetType().Name + ": " + inner.Message + " " + at);
+			}
+			catch (ArgumentException e)
+			{
+				// As Unity's SendMessage: an argument that doesn't fit the method is an error, the frame goes on.
+				Log("Error: " + mb.GetType().Name + "." + name + " can't take that argument: " + e.Message);
 			}
 			return true;
 		}

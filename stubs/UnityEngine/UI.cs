@@ -123,7 +123,7 @@ namespace UnityEngine.UI
 		public bool interactable = true;
 
 		/// <summary>Whether a click reaches it: active, interactable, and no CanvasGroup above blocks it.</summary>
-		internal bool Clickable()
+		public bool Clickable()
 		{
 			if (destroyed || !isActiveAndEnabled || !interactable) return false;
 			for (Transform t = transform; t != null; t = t.parent)
