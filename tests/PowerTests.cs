@@ -1,6 +1,7 @@
 // Power-ups and the ride in the map scene: the shield absorbs a hazard and loses endurance, the
 // dash passes a hazard, spit kills a run-across obstacle, a button that lacked coins comes back
-// once bugs are collected, and the bird is mounted, steered and left by Eject.
+// once bugs are collected, and the bird is mounted, steered and left by Eject (whose button then
+// waits out of reach).
 using System;
 using Play;
 using UnityEngine;
@@ -154,5 +155,6 @@ public class PowerTests
 		Assert.Null(Player.transform.parent);
 		Assert.True(Player.GetComponent<Collider2D>().enabled);
 		Assert.Equal(GameManager.State.NORMAL, GameManager.myState);
+		Assert.False(host.Press("button_eject"));	// parked off-screen again, out of a finger's reach
 	}
 }

@@ -106,6 +106,10 @@ public class QuestTests
 		Assert.True(host.Press("button_questlog_locked"));
 		Assert.Contains("Glide 5 times in one run. | LEVEL2", Rows());
 		Assert.DoesNotContain(Rows(), r => r.EndsWith("LEVEL1"));
+		Func<string, float> tint = row => Host.Find(row).GetComponent<WindowQuestDescription>().darkTint.GetComponent<UnityEngine.UI.Image>().color.a;
+		Assert.True(host.Press("quest_row2"));	// rows are named by place; a click lights the row up
+		Assert.Equal(0f, tint("quest_row2"));
+		Assert.NotEqual(0f, tint("quest_row1"));
 
 		Assert.True(host.Press("button_questlog_back"));
 		Assert.True(host.WaitFor(() => Host.FindComponent<MenuQuestLog>() == null, 3));

@@ -7,8 +7,8 @@ using UnityEngine.UI;
 
 namespace Play
 {
-	/// <summary>Host-side: names a list row after its place ("upgrade_row1".."upgrade_row5"), so `press`
-	/// can choose one; rows are clones of one prefab and would all share a name.</summary>
+	/// <summary>Host-side: names a list row after its place ("upgrade_row1".."upgrade_row5", "shop_row1"..,
+	/// "quest_row1"..), so `press` can choose one; rows are clones of one prefab and would all share a name.</summary>
 	public class RowName : MonoBehaviour
 	{
 		public string prefix = "";

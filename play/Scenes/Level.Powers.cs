@@ -65,10 +65,11 @@ namespace Play
 			ride.vanishMarker = Kit.Obj("rideVanish", null, new Vector3(-14f, PlayerSpot.y + 1f, 0)).transform;
 			ride.vanishMarkerSky = Kit.Obj("rideVanishSky", null, skyExit).transform;
 			ride.rideStartMarker = Kit.Obj("rideStart", null, PlayerSpot + new Vector3(0, up, 0)).transform;
-			// shifting: the camera follows an ejected monkey down once it falls past the upper level's
-			// middle, so it comes down at the platforms' height when its collider returns; not
-			// shifting: the ride ends when the bird falls below the screen (or reaches the sky exit)
-			ride.cameraShiftMarker = Kit.Obj("cameraShift", null, new Vector3(0, shiftCamera ? up : -5.5f, 0)).transform;
+			// shifting: the ride ends once an ejected monkey, back from its jump off the seat, falls
+			// past a line just under where it sat (the bird flies off meanwhile); the camera then
+			// follows it down, so it comes down at the platforms' height when its collider returns;
+			// not shifting: the ride ends when the bird falls below the screen (or reaches the sky exit)
+			ride.cameraShiftMarker = Kit.Obj("cameraShift", null, new Vector3(0, shiftCamera ? up + PlayerSpot.y + 1f : -5.5f, 0)).transform;
 			ride.skyObjects = BuildSkyObjects(up);
 			return ride;
 		}

@@ -196,13 +196,14 @@ namespace Play
 			return w;
 		}
 
-		/// <summary>One row of the log: description, level, lock/check indicator, a dark tint when not
-		/// selected; a click selects it.</summary>
+		/// <summary>One row of the log ("quest_row1".. by place): description, level, lock/check indicator,
+		/// a dark tint when not selected; a click selects it.</summary>
 		static GameObject QuestRowPrefab()
 		{
 			GameObject r = Kit.Prefab("quest_row", typeof(Image), typeof(Button));
 			WindowQuestDescription d = r.AddComponent<WindowQuestDescription>();
 			r.GetComponent<Button>().onClick.AddPersistentListener(d, "Press");
+			r.AddComponent<RowName>().prefix = "quest_row";
 			d.textQuestDescription = Kit.Text("text_quest_description", r.transform);
 			d.textLevelRequirement = Kit.Text("text_quest_level", r.transform);
 			d.indicatorBackground = Kit.Image("quest_indicator_bg", r.transform);
@@ -243,7 +244,7 @@ namespace Play
 					b.Append(" | selected: exp " + log.textRewardExp.text + ", coins " + log.textRewardCoin.text + ", gems " + log.textRewardGem.text);
 				else
 					b.Append(" " + log.textListIsEmpty.text);
-				t = b + " [quest_row, button_questlog_active / _locked / _completed / _back]";
+				t = b + " [quest_row1.., button_questlog_active / _locked / _completed / _back]";
 			}
 			else if (challenge != null && challenge.challengePoints.text.Length > 0)
 				t = "daily challenge done: score " + challenge.challengePoints.text + " | coins " + challenge.rewardTextCoins.text
