@@ -1,6 +1,7 @@
 // Jobs of the start: the save created on a first launch and loaded on the next, the boot to the
 // title online and offline with its loading screen, the options, the music from the title to the
-// maps and back after sound on, sign-in on the title, the daily challenge window and the about screen.
+// maps and back after sound on, sign-in on the title, the daily challenge window (also as the
+// console's `screen` shows it) and the about screen.
 using System.IO;
 using Play;
 using UnityEngine;
@@ -170,6 +171,10 @@ public class BootTests
 		Host host = BootToTitle();
 		Assert.Equal("20", Host.Text("challengePoints"));
 		Assert.Equal("50", Host.Text("rewardTextCoins"));
+		host.Log.Clear();
+		Assert.True(host.Execute("screen"));	// the console shows it too, with the buttons to press
+		Assert.Contains("challengePoints: 20", host.Log);
+		Assert.Contains(host.Log, l => l.StartsWith("buttons: ") && l.Contains("button_ok"));
 		Assert.True(host.Press("button_ok"));
 		host.Wait(1f);
 		Assert.Null(Host.Find("WindowDailyChallenge"));

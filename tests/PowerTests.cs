@@ -1,6 +1,7 @@
 // Power-ups and the ride in the map scene: the shield absorbs a hazard and loses endurance, the
 // dash passes a hazard, a button that lacked coins comes back once bugs are collected, and the bird
-// is mounted and steered, a crash drops the monkey back, the next bird comes back and Eject leaves it.
+// is mounted and steered, a crash drops the monkey back, the next bird comes back and Eject leaves it
+// (whose button then waits out of reach).
 using System;
 using Play;
 using UnityEngine;
@@ -122,6 +123,7 @@ public class PowerTests
 		Assert.Null(Player.transform.parent);
 		Assert.True(Player.GetComponent<Collider2D>().enabled);
 		Assert.Equal(GameManager.State.NORMAL, GameManager.myState);
+		Assert.False(host.Press("button_eject"));	// parked off-screen again, out of a finger's reach
 	}
 
 	[Fact]
