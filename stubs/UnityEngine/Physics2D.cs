@@ -69,8 +69,6 @@ namespace UnityEngine
 				return new Bounds(new Vector3(c.x, c.y, 0), new Vector3(Math.Abs(e.x * s.x) * 2, Math.Abs(e.y * s.y) * 2, 0));
 			}
 		}
-
-		internal bool Overlaps(Collider2D other) { return bounds.Intersects(other.bounds); }
 	}
 
 	public class BoxCollider2D : Collider2D
@@ -105,19 +103,28 @@ namespace UnityEngine
 			foreach (Collider2D c in Engine.colliders) if (Usable(c)) all.Add(c);
 			Dictionary<Collider2D, Rigidbody2D> body = new Dictionary<Collider2D, Rigidbody2D>();
 			foreach (Collider2D c in all) body[c] = c.attachedRigidbody;
+			Bounds[] box = new Bounds[all.Count];	// each collider's world box, once a step
+			for (int i = 0; i < all.Count; i++) box[i] = all[i].bounds;
 
+			// a pair needs a body: a collider without one is only paired with those that have one
+			List<int> bodied = new List<int>();
+			for (int j = 0; j < all.Count; j++) if (body[all[j]] != null) bodied.Add(j);
 			HashSet<Pair> now = new HashSet<Pair>();
 			for (int i = 0; i < all.Count; i++)
 			{
 				Collider2D a = all[i];
-				for (int j = i + 1; j < all.Count; j++)
+				bool aBodied = body[a] != null;
+				int k = aBodied ? i + 1 : bodied.BinarySearch(i + 1);
+				if (k < 0) k = ~k;
+				for (; aBodied ? k < all.Count : k < bodied.Count; k++)
 				{
+					int j = aBodied ? k : bodied[k];
 					Collider2D b = all[j];
 					if (!a.isTrigger && !b.isTrigger) continue;
 					Rigidbody2D ra = body[a], rb = body[b];
 					if (ra == null && rb == null) continue;
 					if (ra != null && ReferenceEquals(ra, rb)) continue;
-					if (!a.Overlaps(b)) continue;
+					if (!box[i].Intersects(box[j])) continue;
 					Pair p = a.instanceId < b.instanceId ? new Pair { a = a, b = b } : new Pair { a = b, b = a };
 					now.Add(p);
 				}
