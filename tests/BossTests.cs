@@ -1,8 +1,9 @@
 // The boss fights ("boss1" Razor Wings, "boss2" the Crab King Pincer): a dash hit lowers the HP and
-// scores, a fight won with dashes passes every phase and its escape ends in "Congratulations" with
-// the win counted, a monkey thrown up past the screen's top falls back, five lost hearts end in game
-// over, and a blade (a water bullet for the Pincer) that hits fails its avoid quest while a fight
-// without one passes it.
+// scores, a fight won with dashes passes every phase and its escape, tapped on past the cells' trees,
+// ends in "Congratulations" with the win counted, a monkey thrown up past the screen's top falls back,
+// five lost hearts end in game over, a blade (a water bullet for the Pincer) that hits fails its avoid
+// quest while a fight without one passes it, and a monkey revived in the Pincer's third phase still
+// reaches its weak spot.
 using System;
 using Play;
 using UnityEngine;
@@ -18,6 +19,7 @@ public class BossTests
 	{
 		Launched.AtLevel(scene == "boss1" ? 11 : 21);
 		GameManager.myGameSaveData.SetCoinPurse(500);
+		GameManager.myGameSaveData.SetGemPurse(20);	// for a continue
 		DailyChallenge.IsRewardsClaimed = true;
 		PlayerPrefs.SetInt(GameConstants.RELEASE_FIRST_RUN, 1);
 		Launched.Map(host, scene);
@@ -30,13 +32,13 @@ public class BossTests
 	}
 
 	/// <summary>Where a dash can reach it: the bird idle at its post (it flies at a dashing monkey),
-	/// the crab standing at its spot (its weak spot over the monkey's jump).</summary>
+	/// the crab standing at its phase 1 or phase 3 spot (its weak spot over the monkey's jump).</summary>
 	static bool AtPost(Boss boss)
 	{
 		BossBird bird = boss as BossBird;
 		if (bird != null) return bird.myState == BossBird.State.IDLE;
 		BossPincer crab = (BossPincer)boss;
-		return crab.transform.position == crab.phase1Position.position && crab.GetComponent<Animator>().GetCurrentAnimatorStateInfo(2).IsTag("IDLE");
+		return (crab.transform.position == crab.phase1Position.position || crab.transform.position == crab.phase3Position.position) && crab.GetComponent<Animator>().GetCurrentAnimatorStateInfo(2).IsTag("IDLE");
 	}
 
 	/// <summary>Frames until the condition holds, the monkey tapping to jump (unless told not to);
@@ -152,8 +154,11 @@ public class BossTests
 		}
 		Beat(host, boss);
 
-		// left alone, the monkey drops onto a tree and kicks off, from tree to tree, past the screen's edge
+		// taps going on after the fall carry the monkey on past the cells' trees, down under the
+		// platforms (where play left it after 16 more); left alone, it bounces up onto a tree of the
+		// escape's path and kicks off, from tree to tree, past the screen's edge
 		PlayerCharacter pc = Host.FindComponent<PlayerCharacter>();
+		pc.transform.position = new Vector3(68f, -3.3f, 0);
 		Assert.True(Until(() => pc.myState == PlayerCharacter.State.ESCAPE_SPECIAL_START, 10, false));
 		Assert.True(Until(() => pc.myState != PlayerCharacter.State.ESCAPE_SPECIAL_START && pc.myState != PlayerCharacter.State.ESCAPE_SPECIAL_TRAVEL, 4, false));
 		Assert.Equal(PlayerCharacter.State.GAMEOVER, pc.myState);
@@ -208,5 +213,25 @@ public class BossTests
 		Beat(host, boss, hit ? null : blade);
 
 		Assert.Equal(!hit, QuestManager.GetQuestData(quest).status);
+	}
+
+	[Fact]
+	public void ContinueAfterADeathInThePincersThirdPhaseStillReachesItsWeakSpot()
+	{
+		Host host = Launched.NewHost();
+		BossPincer crab = (BossPincer)Fight(host, "boss2");
+		DashIntoNextPhase(host, crab, 0.6f, () => crab.transform.position == crab.phase3Position.position, 15);
+
+		// under 40 % the crab stays on the left, its eye over the monkey's spot 6 to the right; down
+		// to its last heart, the monkey meets a water bomb
+		crab.HP = crab.maxHP * 35 / 100;
+		Host.FindComponent<PlayerCharacter>().life = 1;
+		Assert.True(Until(() => Host.Find("button_continue") != null, 30, true, "PincerB", true));
+		Assert.True(host.Press("button_continue"));
+		Assert.True(host.WaitFor(() => GameManager.myState == GameManager.State.NORMAL, 10));
+
+		int hp = crab.HP;
+		DashAt(host, crab, "PincerB");
+		Assert.True(Until(() => crab.HP < hp, 1.5f, true, "PincerB"));
 	}
 }

@@ -1,8 +1,9 @@
 // Scenes "boss1" (map 2, Razor Wings, BossBird) and "boss2" (map 4, the Crab King Pincer, BossPincer):
 // the run scene of Level.cs with GameManager.bossBattle on, five hearts (UIPlayerLife), trees to jump,
-// bugs, bounds the whirlpools bounce on, then the boss with its colliders, positions, projectile
-// prefabs (named as the scripts compare them), HP bar, combo counter, the reminder assistant and the
-// boss's quests. The Pincer brings the bird to ride (Level.Powers' BuildRide) in its fourth phase.
+// bugs, bounds the whirlpools bounce on, the escape's path on to the right, then the boss with its
+// colliders, positions, projectile prefabs (named as the scripts compare them), HP bar, combo
+// counter, the reminder assistant and the boss's quests. The Pincer brings the bird to ride
+// (Level.Powers' BuildRide) in its fourth phase.
 using UnityEngine;
 using UnityEngine.UI;
 using ID = QuestManager.QUEST_ID;
@@ -43,6 +44,9 @@ namespace Play
 		const string BombController = "APPEAR,0.3,IDLE; IDLE; EXPLODE,0.4,INVISIBLE,?IDLE:LIFETIME=0; INVISIBLE";
 		const string AcidController = "IDLE; EXPLODE,0.4,INVISIBLE; INVISIBLE";
 
+		/// <summary>How many trees the escape path holds: some 100 s of tapping on.</summary>
+		const int EscapeTrees = 100;
+
 		static void Boss1() { BuildBossScene(2); }
 		static void Boss2() { BuildBossScene(4); }
 
@@ -54,6 +58,7 @@ namespace Play
 			BuildCollectibles(p);
 			BuildParallax(p);
 			BuildBounds();
+			BuildEscapePath(p);
 			p.Gm.uiPlayerLife = Hearts(p);
 			HPBar bar = HpBar(p.Hud);
 			ComboManager combo = Combo(p.Hud);
@@ -78,6 +83,28 @@ namespace Play
 			Bound("bounds_south", new Vector3(0, -5.5f, 0), 20f, 1f, GameBounds.Direction.SOUTH);
 			Bound("bounds_east", new Vector3(11.5f, 0, 0), 1f, 12f, GameBounds.Direction.EAST);
 			Bound("bounds_west", new Vector3(-9.4f, 0, 0), 1f, 12f, GameBounds.Direction.WEST);
+		}
+
+		/// <summary>
+		/// Trees and ground going on to the right along the escape's path: the escape walks the monkey
+		/// right, each tap a glide, until it lands on a tree, so wherever the taps stop it drops to the
+		/// ground, bounces up as high as the platforms and meets one. The trees (their platforms, all of
+		/// a tree the escape touches) stand past where the cells' trees can reach, the ground goes on
+		/// from the end of the bug generator's 40-wide one; nothing of them shows during the fight.
+		/// </summary>
+		static void BuildEscapePath(LevelParts p)
+		{
+			Transform path = Kit.Obj("escape_path", p.World).transform;
+			float start = p.Cells.spawnMarker.position.x + 2f, end = start + EscapeTrees * TreeGap;
+			for (int i = 0; i < EscapeTrees; i++)
+			{
+				GameObject platform = Kit.Obj("escape_tree" + (i + 1), path, new Vector3(start + i * TreeGap, PlayerSpot.y, 0), typeof(SpriteRenderer));
+				platform.tag = "JumpPlatform";
+				Kit.Box(platform, 2f, 1f);
+			}
+			GameObject ground = Kit.Obj("escape_ground", path, new Vector3((20f + end) / 2, -4.2f, 0));
+			ground.tag = "GroundMarker";
+			Kit.Box(ground, end - 20f, 1f);
 		}
 
 		static void Bound(string name, Vector3 at, float w, float h, GameBounds.Direction d)
@@ -226,7 +253,9 @@ namespace Play
 		/// (scale 1) its body, claw (armored) and claw tip (BossMelee) sit low in front of it, and its
 		/// eye on a stalk, the weak spot (tagged Boss: harmless to touch), leans over the monkey's path
 		/// at the top of a jump. In phase 3 it crosses to the left and faces east (scale -1) while the
-		/// monkey moves 6 right; in phase 4 it goes back and the bird to ride comes.
+		/// monkey moves 6 right; in phase 4 it goes back and the bird to ride comes. The monkey's spot
+		/// it moves (playerPosition) is the scene's playerMarker, where a revive puts the monkey, so
+		/// one revived in phase 3 stands under the eye too.
 		/// </summary>
 		static BossPincer Pincer(LevelParts p, HPBar bar, ComboManager combo)
 		{
@@ -251,7 +280,7 @@ namespace Play
 			b.phase1Position = Marker("pincer_phase1", new Vector3(1.5f, sand, 0));
 			b.phase2Position = Marker("pincer_phase2", new Vector3(1.5f, sand, 0));
 			b.phase3Position = Marker("pincer_phase3", new Vector3(-3.5f, sand, 0));
-			b.playerPosition = Marker("pincer_player_position", new Vector3(PlayerSpot.x, 1.5f, 0));
+			b.playerPosition = p.PlayerMarker.transform;
 			b.projectileSource1 = Marker("bullet_source1", new Vector3(-2.5f, 1.2f, 0), t);
 			b.projectileSource2 = Marker("bullet_source2", new Vector3(-2.5f, 0.4f, 0), t);
 			b.acidSpitSource = Marker("acid_source", new Vector3(-1f, 1.6f, 0), t);
