@@ -1,7 +1,8 @@
 // A run in a map scene: the first tap starts it and landings score, a tap on each landing reaches the
 // next tree and the ground bounces a dropped monkey back up, a hazard brings the continue
 // prompt, Continue spends a gem and revives, Skip ends in the game over window and the save, a
-// level-up's unlock notification waits for a tap, pause and Play resume after the countdown.
+// level-up's unlock notification waits for a tap, pause hides the power buttons and Play resumes after
+// the countdown.
 using Play;
 using UnityEngine;
 using Xunit;
@@ -136,15 +137,20 @@ public class RunTests
 	[Fact]
 	public void PauseThenPlayResumesAfterTheCountdown()
 	{
-		Host host = StartRun(1);
+		Host host = Launched.Level1(6, 100);
+		host.Tap();
 		host.Wait(0.3f);
 
 		Assert.True(host.Press("button_pause"));
 		Assert.Equal("HELP", Host.GameState());
 		Assert.Equal(0f, Time.timeScale);
-		float y = Host.FindComponent<PlayerCharacter>().transform.position.y;
+		// the power buttons hide with the pause: they take no click
+		Assert.False(host.Press("button_shield"));
+		Assert.False(host.Press("button_spitoon"));
+		PlayerCharacter pc = Host.FindComponent<PlayerCharacter>();
+		float y = pc.transform.position.y;
 		host.Wait(1);
-		Assert.Equal(y, Host.FindComponent<PlayerCharacter>().transform.position.y);
+		Assert.Equal(y, pc.transform.position.y);
 
 		Assert.True(host.Press("button_play"));
 		Assert.Equal("COUNTDOWN_RESUME", Host.GameState());
@@ -153,5 +159,8 @@ public class RunTests
 		Assert.Equal("COUNTDOWN_RESUME", Host.GameState());
 		Assert.True(host.WaitFor(() => Host.GameState() == "NORMAL", 1.5f));
 		Assert.Equal(1f, Time.timeScale);
+		host.Frames(5);
+		Assert.Equal(PlayerCharacter.PowerUp.NONE, pc.ActivePower);
+		Assert.True(GameManager.CoinPurse >= 100, "no power bought: " + GameManager.CoinPurse);	// bugs may add
 	}
 }

@@ -41,8 +41,9 @@ namespace Play
 	}
 
 	/// <summary>
-	/// Shows a panel only while its animator is out of the INVISIBLE state, as the menu's clips
-	/// scale it away in the game: a hidden menu's buttons can't be pressed.
+	/// Shows a panel only while its animator is out of the INVISIBLE and DISAPPEAR states, as the
+	/// clips scale it away in the game: the buttons of a hidden (or leaving) menu or button set can't
+	/// be pressed.
 	/// </summary>
 	public class VisibleWhileShown : MonoBehaviour
 	{
@@ -51,7 +52,8 @@ namespace Play
 
 		void Update()
 		{
-			bool show = !animator.GetCurrentAnimatorStateInfo(0).IsTag("INVISIBLE");
+			AnimatorStateInfo state = animator.GetCurrentAnimatorStateInfo(0);
+			bool show = !state.IsTag("INVISIBLE") && !state.IsTag("DISAPPEAR");
 			if (panel.activeSelf != show) panel.SetActive(show);
 		}
 	}
@@ -225,16 +227,20 @@ namespace Play
 			p.Menu = m;
 		}
 
-		/// <summary>The virtual button set (slots A, B, X, Y), the three power buttons, eject and the
-		/// quest notification button.</summary>
+		/// <summary>The virtual button set (slots A, B, X, Y on a panel shown only while the set is, so a
+		/// hidden set can't be pressed), the three power buttons, eject and the quest notification button.</summary>
 		static void BuildPowerButtons(LevelParts p)
 		{
 			GameObject go = Kit.Ui("virtual_buttons", p.Hud);
-			Kit.Anim(go, Controllers.Window, true);
+			Animator anim = Kit.Anim(go, Controllers.Window, true);
 			UIVirtualButtonSet set = go.AddComponent<UIVirtualButtonSet>();
+			GameObject panel = Kit.Ui("virtual_buttons_panel", go.transform);
 			foreach (string slot in new[] { "slot_a", "slot_b", "slot_x", "slot_y" })
-				set.ButtonMarker.Add(Kit.Ui(slot, go.transform).transform);
-			set.tempPosition = Kit.Ui("button_parking", go.transform).transform;
+				set.ButtonMarker.Add(Kit.Ui(slot, panel.transform).transform);
+			set.tempPosition = Kit.Ui("button_parking", panel.transform).transform;
+			VisibleWhileShown v = go.AddComponent<VisibleWhileShown>();
+			v.animator = anim;
+			v.panel = panel;
 			p.ButtonSet = set;
 			p.ShieldButton = PowerButton("button_shield", set.tempPosition);
 			p.DashButton = PowerButton("button_dash", set.tempPosition);
