@@ -1,7 +1,7 @@
 // Power-ups and the ride in the map scene: the shield absorbs a hazard and loses endurance, the
 // dash passes a hazard, a button that lacked coins comes back once bugs are collected, and the bird
-// is mounted and steered, a crash drops the monkey back, the next bird comes back and Eject leaves it
-// (whose button then waits out of reach).
+// is mounted and steered, a crash drops the monkey back, the next bird comes back and Eject, after
+// steering down, leaves it flying off (the eject button then waits out of reach).
 using System;
 using Play;
 using UnityEngine;
@@ -151,7 +151,10 @@ public class PowerTests
 		Assert.True(host.WaitFor(() => { if (f++ % 15 == 0) host.Tap(); return Appeared(bird) && GameManager.myState == GameManager.State.NORMAL; }, 10));
 		Assert.InRange(bird.transform.position.y, bird.spawnMarker.position.y - 3f, bird.spawnMarker.position.y + 3f);
 		Mount(host, bird);
+		host.Swipe("down");	// steered down, the ejected monkey still leaves the bird flying off
 		Assert.True(host.Press("button_eject"));
+		host.Frames(10);
+		Assert.NotEqual(bird.vanishMarkerSky.position, bird.transform.position);
 		BackOnThePlatforms(host);
 	}
 }

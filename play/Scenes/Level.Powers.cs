@@ -66,10 +66,11 @@ namespace Play
 			ride.vanishMarkerSky = Kit.Obj("rideVanishSky", null, skyExit).transform;
 			ride.rideStartMarker = Kit.Obj("rideStart", null, PlayerSpot + new Vector3(0, up, 0)).transform;
 			// shifting: the ride ends once an ejected monkey, back from its jump off the seat, falls
-			// past a line just under where it sat (the bird flies off meanwhile); the camera then
-			// follows it down, so it comes down at the platforms' height when its collider returns;
+			// past the bottom of the upper screen, under any height a steered rider reaches (the bird
+			// flies off meanwhile); the camera then follows it down, the monkey dropping on to the
+			// screen's floor, which throws it back up to the platforms once its collider returns;
 			// not shifting: the ride ends when the bird falls below the screen (or reaches the sky exit)
-			ride.cameraShiftMarker = Kit.Obj("cameraShift", null, new Vector3(0, shiftCamera ? up + PlayerSpot.y + 1f : -5.5f, 0)).transform;
+			ride.cameraShiftMarker = Kit.Obj("cameraShift", null, new Vector3(0, shiftCamera ? up - p.Camera.orthographicSize : -5.5f, 0)).transform;
 			ride.skyObjects = BuildSkyObjects(up);
 			return ride;
 		}
