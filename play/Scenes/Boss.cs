@@ -90,21 +90,20 @@ namespace Play
 		/// right, each tap a glide, until it lands on a tree, so wherever the taps stop it drops to the
 		/// ground, bounces up as high as the platforms and meets one. The trees (their platforms, all of
 		/// a tree the escape touches) stand past where the cells' trees can reach, the ground goes on
-		/// from the end of the bug generator's 40-wide one; nothing of them shows during the fight.
+		/// from the end of the bug generator's one; nothing of them shows during the fight.
 		/// </summary>
 		static void BuildEscapePath(LevelParts p)
 		{
 			Transform path = Kit.Obj("escape_path", p.World).transform;
 			float start = p.Cells.spawnMarker.position.x + 2f, end = start + EscapeTrees * TreeGap;
 			for (int i = 0; i < EscapeTrees; i++)
-			{
-				GameObject platform = Kit.Obj("escape_tree" + (i + 1), path, new Vector3(start + i * TreeGap, PlayerSpot.y, 0), typeof(SpriteRenderer));
-				platform.tag = "JumpPlatform";
-				Kit.Box(platform, 2f, 1f);
-			}
-			GameObject ground = Kit.Obj("escape_ground", path, new Vector3((20f + end) / 2, -4.2f, 0));
-			ground.tag = "GroundMarker";
-			Kit.Box(ground, end - 20f, 1f);
+				Platform(path, "escape_tree" + (i + 1), start + i * TreeGap);
+			GameObject floor = p.Gm.collectibleGenerator.groundMarker;
+			BoxCollider2D floorBox = floor.GetComponent<BoxCollider2D>();
+			float from = floor.transform.position.x + floorBox.size.x / 2;
+			GameObject ground = Kit.Obj("escape_ground", path, new Vector3((from + end) / 2, floor.transform.position.y, 0));
+			ground.tag = floor.tag;
+			Kit.Box(ground, end - from, floorBox.size.y);
 		}
 
 		static void Bound(string name, Vector3 at, float w, float h, GameBounds.Direction d)

@@ -486,9 +486,7 @@ namespace Play
 		{
 			GameObject go = Kit.Obj(name, cell, new Vector3(x, 0, 0), typeof(SpriteRenderer));
 			GameTree t = go.AddComponent<GameTree>();
-			GameObject platform = Kit.Obj("platform", go.transform, new Vector3(0, PlayerSpot.y, 0), typeof(SpriteRenderer));	// tinted by the assistant
-			platform.tag = "JumpPlatform";
-			Kit.Box(platform, 2f, 1f);
+			GameObject platform = Platform(go.transform, "platform", 0);	// tinted by the assistant
 			t.treeSpike = Kit.Obj("spike", go.transform, new Vector3(0, -3.8f, 0), typeof(SpriteRenderer));
 			t.treeSpike.tag = "KillsPlayer";
 			Kit.Box(t.treeSpike, 0.6f, 1f);
@@ -506,6 +504,15 @@ namespace Play
 			t.TreeLeaves = Kit.Obj("leaves", go.transform, new Vector3(0, PlayerSpot.y + 1.5f, 0), typeof(SpriteRenderer));
 			Kit.Anim(t.TreeLeaves, RustleController);
 			return platform.AddComponent<Platform>();
+		}
+
+		/// <summary>A tree's platform, the JumpPlatform trigger the monkey lands on, at the player's height.</summary>
+		static GameObject Platform(Transform parent, string name, float x)
+		{
+			GameObject platform = Kit.Obj(name, parent, new Vector3(x, PlayerSpot.y, 0), typeof(SpriteRenderer));
+			platform.tag = "JumpPlatform";
+			Kit.Box(platform, 2f, 1f);
+			return platform;
 		}
 
 		static void Bug(Transform parent, float x, float y)

@@ -122,7 +122,6 @@ namespace UnityEngine
 					Collider2D b = all[j];
 					if (!a.isTrigger && !b.isTrigger) continue;
 					Rigidbody2D ra = body[a], rb = body[b];
-					if (ra == null && rb == null) continue;
 					if (ra != null && ReferenceEquals(ra, rb)) continue;
 					if (!box[i].Intersects(box[j])) continue;
 					Pair p = a.instanceId < b.instanceId ? new Pair { a = a, b = b } : new Pair { a = b, b = a };
