@@ -409,7 +409,8 @@ public class PlayerRide : UIInputListener {
 				    player.myState == PlayerCharacter.State.INVISIBLE ||
 				    player.myState == PlayerCharacter.State.HOLD ||
 				    player.myState == PlayerCharacter.State.ESCAPE_SPECIAL_START ||
-				    player.myState == PlayerCharacter.State.ESCAPE_SPECIAL_TRAVEL) {
+				    player.myState == PlayerCharacter.State.ESCAPE_SPECIAL_TRAVEL ||
+				    player.EscapeSequenceInitiated) {
 					return;
 				}
 				if (player.ActivePower != PlayerCharacter.PowerUp.NONE) {

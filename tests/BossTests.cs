@@ -1,9 +1,9 @@
 // The boss fights ("boss1" Razor Wings, "boss2" the Crab King Pincer): a dash hit lowers the HP and
-// scores, a fight won with dashes passes every phase and its escape, tapped on past the cells' trees,
-// ends in "Congratulations" with the win counted, a monkey thrown up past the screen's top falls back,
-// five lost hearts end in game over, a blade (a water bullet for the Pincer) that hits fails its avoid
-// quest while a fight without one passes it, and a monkey revived in the Pincer's third phase still
-// reaches its weak spot.
+// scores, a fight won with dashes passes every phase and its escape (no bird to ride takes the monkey
+// then), tapped on past the cells' trees, ends in "Congratulations" with the win counted, a monkey
+// thrown up past the screen's top falls back, five lost hearts end in game over, a blade (a water
+// bullet for the Pincer) that hits fails its avoid quest while a fight without one passes it, and a
+// monkey revived in the Pincer's third phase still reaches its weak spot.
 using System;
 using Play;
 using UnityEngine;
@@ -153,11 +153,20 @@ public class BossTests
 			DashIntoNextPhase(host, boss, 0.2f, () => Host.Find("AcidSpit(Clone)") != null, 30);
 		}
 		Beat(host, boss);
+		PlayerCharacter pc = Host.FindComponent<PlayerCharacter>();
+		if (crab != null)
+		{
+			// the bird to ride, coming in again, meets the monkey jumping off: the escape has begun,
+			// so it takes no rider
+			PlayerRide ride = crab.playerRide;
+			Assert.True(Until(() => ride.GetComponentInChildren<Collider2D>().enabled && (pc.myState == PlayerCharacter.State.JUMP_TRAVEL || pc.myState == PlayerCharacter.State.GLIDE), 10));
+			Until(() => { ride.transform.position = pc.transform.position; return pc.GetRideMode(); }, 1);
+			Assert.False(pc.GetRideMode());
+		}
 
 		// taps going on after the fall carry the monkey on past the cells' trees, down under the
 		// platforms (where play left it after 16 more); left alone, it bounces up onto a tree of the
 		// escape's path and kicks off, from tree to tree, past the screen's edge
-		PlayerCharacter pc = Host.FindComponent<PlayerCharacter>();
 		pc.transform.position = new Vector3(68f, -3.3f, 0);
 		Assert.True(Until(() => pc.myState == PlayerCharacter.State.ESCAPE_SPECIAL_START, 10, false));
 		Assert.True(Until(() => pc.myState != PlayerCharacter.State.ESCAPE_SPECIAL_START && pc.myState != PlayerCharacter.State.ESCAPE_SPECIAL_TRAVEL, 4, false));
