@@ -3,6 +3,7 @@
 // Exit2D. There is no collision response: the scripts use triggers only.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -106,19 +107,17 @@ namespace UnityEngine
 			Bounds[] box = new Bounds[all.Count];	// each collider's world box, once a step
 			for (int i = 0; i < all.Count; i++) box[i] = all[i].bounds;
 
-			// a pair needs a body: a collider without one is only paired with those that have one
+			// a pair needs a body: a collider with one meets every later collider, one without only
+			// the later ones with a body
 			List<int> bodied = new List<int>();
 			for (int j = 0; j < all.Count; j++) if (body[all[j]] != null) bodied.Add(j);
 			HashSet<Pair> now = new HashSet<Pair>();
 			for (int i = 0; i < all.Count; i++)
 			{
 				Collider2D a = all[i];
-				bool aBodied = body[a] != null;
-				int k = aBodied ? i + 1 : bodied.BinarySearch(i + 1);
-				if (k < 0) k = ~k;
-				for (; aBodied ? k < all.Count : k < bodied.Count; k++)
+				IEnumerable<int> partners = body[a] != null ? Enumerable.Range(i + 1, all.Count - i - 1) : bodied.Where(j => j > i);
+				foreach (int j in partners)
 				{
-					int j = aBodied ? k : bodied[k];
 					Collider2D b = all[j];
 					if (!a.isTrigger && !b.isTrigger) continue;
 					Rigidbody2D ra = body[a], rb = body[b];
