@@ -113,8 +113,10 @@ public class AdEngine
 		
 		Debug.Log("+++++LoadAdInterstitial+++++");
 		
-		// Handlers are added on every load call, so repeated loads attach the same handler more
-		// than once.
+		// Each load asks on a new interstitial, as one closed or failed is destroyed and loads no
+		// more; its handlers are added once.
+		myAd[ (int)type].interstitial.Destroy();
+		myAd[ (int)type].interstitial = new InterstitialAd(adUnitID_Interstitial_GameOver);
 		myAd[ (int)type].interstitial.OnAdClosed += myAd[ (int)type].HandleInterstitialClosed;
 		myAd[ (int)type].interstitial.OnAdFailedToLoad += myAd[ (int)type].HandleInterstitialFailedToLoad;
 	
@@ -187,6 +189,10 @@ public class AdEngine
 		
 		Debug.Log("+++++LoadAdBanner+++++");
 		
+		// Each load asks on a new banner view, as one failed or destroyed at a game's end loads no
+		// more; its handlers are added once.
+		myAd[ (int)type].bannerView.Destroy();
+		myAd[ (int)type].bannerView = new BannerView(adUnitID_Banner_GameOver, AdSize.Banner, AdPosition.Bottom);
 		myAd[ (int)type].bannerView.OnAdLoaded += myAd[ (int)type].HandleBannerLoaded;
 		myAd[ (int)type].bannerView.OnAdFailedToLoad += myAd[ (int)type].HandleBannerFailedToLoad;
 		myAd[ (int)type].bannerView.LoadAd(adRequest);

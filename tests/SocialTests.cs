@@ -1,7 +1,8 @@
 // Jobs of the social part: the cloud save merged on an online boot, the Pokkt offerwall's free
 // coins, and at a run's game over the leaderboard post, the Facebook share (hidden offline)
-// and the ads (none with the save's no-ads flag).
+// and the ads (none with the save's no-ads flag; each loads again after a failed load).
 using System.Text.RegularExpressions;
+using GoogleMobileAds.Api;
 using GooglePlayGames;
 using Play;
 using UnityEngine;
@@ -88,6 +89,23 @@ public class SocialTests
 		Assert.True(host.WaitFor(() => GameManager.myState == GameManager.State.TITLE, 5f));
 		Assert.Contains(host.Log, l => l == "Ads disabled");
 		Assert.DoesNotContain(host.Log, l => l.StartsWith("Ads: "));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void AfterAFailedLoadTheNextRunsInterstitialAndTheBannerAreShown()
+	{
+		Host host = Boot();
+		ToTitle(host);
+		AdRequest.FailNextLoadForTest();	// the first run's interstitial
+		PlayToGameOver(host);
+		Assert.DoesNotContain(host.Log, l => l.StartsWith("Ads: interstitial") && l.EndsWith(" shown"));
+		PlayToGameOver(host);
+		Assert.Contains(host.Log, l => l.StartsWith("Ads: interstitial") && l.EndsWith(" shown"));
+		host.Wait(1.5f);	// closed, and its time kept
+		AdRequest.FailNextLoadForTest();	// the third run's banner, an interstitial having been shown
+		PlayToGameOver(host);
+		Assert.Matches(" shown$", host.Log.FindLast(l => l.StartsWith("Ads: banner")));
 		Assert.Empty(Engine.Exceptions);
 	}
 

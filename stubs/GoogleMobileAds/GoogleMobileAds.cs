@@ -1,6 +1,7 @@
 // Stand-in for the Google Mobile Ads Unity plugin (GoogleMobileAds.Api): the banner and the
-// interstitial AdEngine.cs uses. Loading always succeeds at once (OnAdLoaded; OnAdFailedToLoad is
-// never raised); Show, Hide and Destroy keep state and log; an interstitial is closed the frame after Show.
+// interstitial AdEngine.cs uses. Loading succeeds at once (OnAdLoaded) unless a test made the next load
+// fail (AdRequest.FailNextLoadForTest: OnAdFailedToLoad); Show, Hide and Destroy keep state and log; a
+// destroyed ad loads no more, as on a phone; an interstitial is closed the frame after Show.
 using System;
 using Debug = UnityEngine.Debug;
 
@@ -17,7 +18,16 @@ namespace GoogleMobileAds.Api
 
 	public class AdRequest
 	{
+		static bool failNext;
+
 		AdRequest() { }
+
+		/// <summary>Test-facing: the next ad load fails, as with no network for a moment. Nothing in the game
+		/// or the host calls this.</summary>
+		public static void FailNextLoadForTest() { failNext = true; }
+
+		/// <summary>Whether this load is the one a test made fail.</summary>
+		internal static bool Fails() { bool f = failNext; failNext = false; return f; }
 
 		public class Builder
 		{
@@ -43,9 +53,14 @@ namespace GoogleMobileAds.Api
 		/// <summary>Loads and shows the banner, as the plugin does.</summary>
 		public void LoadAd(AdRequest request)
 		{
+			if (destroyed || AdRequest.Fails())
+			{
+				Debug.Log("Ads: banner " + adUnitId + " failed to load" + (destroyed ? " (destroyed)" : ""));
+				if (!destroyed && OnAdFailedToLoad != null) OnAdFailedToLoad(this, new AdFailedToLoadEventArgs());
+				return;
+			}
 			loaded = true;
 			shown = true;
-			destroyed = false;
 			Debug.Log("Ads: banner " + adUnitId + " loaded");
 			if (OnAdLoaded != null) OnAdLoaded(this, EventArgs.Empty);
 		}
@@ -73,7 +88,7 @@ namespace GoogleMobileAds.Api
 	public class InterstitialAd
 	{
 		readonly string adUnitId;
-		bool loaded;
+		bool loaded, destroyed;
 
 		public event EventHandler<EventArgs> OnAdClosed;
 		public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
@@ -87,6 +102,12 @@ namespace GoogleMobileAds.Api
 
 		public void LoadAd(AdRequest request)
 		{
+			if (destroyed || AdRequest.Fails())
+			{
+				Debug.Log("Ads: interstitial " + adUnitId + " failed to load" + (destroyed ? " (destroyed)" : ""));
+				if (!destroyed && OnAdFailedToLoad != null) OnAdFailedToLoad(this, new AdFailedToLoadEventArgs());
+				return;
+			}
 			loaded = true;
 			Debug.Log("Ads: interstitial " + adUnitId + " loaded");
 		}
@@ -112,6 +133,7 @@ namespace GoogleMobileAds.Api
 		public void Destroy()
 		{
 			loaded = false;
+			destroyed = true;
 			Debug.Log("Ads: interstitial " + adUnitId + " destroyed");
 		}
 	}
