@@ -284,9 +284,9 @@ public class Purchaser : MonoBehaviour, IStoreListener
         // load localized string from myStruct (from xml) to products
         for (int i = 0; i < myStruct.Count; i++)
         {
-            myStruct[i].price = m_StoreController.products.all[i].metadata.localizedPrice.ToString();
-            myStruct[i].name = m_StoreController.products.all[i].metadata.localizedTitle;
-            myStruct[i].description = m_StoreController.products.all[i].metadata.localizedDescription;
+            myStruct[i].price = m_StoreController.products.WithID(myStruct[i].product_id).metadata.localizedPrice.ToString();
+            myStruct[i].name = m_StoreController.products.WithID(myStruct[i].product_id).metadata.localizedTitle;
+            myStruct[i].description = m_StoreController.products.WithID(myStruct[i].product_id).metadata.localizedDescription;
 
             var string1 = "(Tiny Monkey Escape)";
             myStruct[i].name = myStruct[i].name.Replace(string1, string.Empty);

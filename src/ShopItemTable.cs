@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Xml;
 
 /// <summary>
-/// Builds the shop list by index: the XML node n is paired with store product n, so both must be in
-/// the same order and hold at least itemCount entries.
+/// Builds the shop list by index: the XML node n is paired with the store product of its id, and the
+/// XML must hold at least itemCount entries.
 /// </summary>
 public class ShopItemTable
 {
@@ -28,7 +28,7 @@ public class ShopItemTable
 	};
 
     /// <summary>
-    /// Never assigned here, so GetItemCount returns 0 unless set elsewhere.
+    /// The item count Initialize was given, as GetItemCount returns it.
     /// </summary>
     private static int itemCount;
 
@@ -45,6 +45,7 @@ public class ShopItemTable
         // The array is allocated before the store check, so the getters return empty entries if
         // the store is not ready.
         myStruct = new ShopStruct[itemCount];
+        ShopItemTable.itemCount = itemCount;
 
         Debug.Log("ShopItemTable 3");
         // Returns without setting initialized, so a later call retries once the store controller
@@ -64,9 +65,10 @@ public class ShopItemTable
         for (int n = 0; n < itemCount; ++n)
         {
             myStruct[n].icon = db.ChildNodes[n].ChildNodes[0].InnerText;
-            myStruct[n].price = Purchaser.m_StoreController.products.all[n].metadata.localizedPrice.ToString();
-            myStruct[n].name = Purchaser.m_StoreController.products.all[n].metadata.localizedTitle;
-            myStruct[n].description =Purchaser.m_StoreController.products.all[n].metadata.localizedDescription;
+            var product = Purchaser.m_StoreController.products.WithID(db.ChildNodes[n].ChildNodes[ItemProperty.PRODUCT_ID.GetHashCode()].InnerText);
+            myStruct[n].price = product.metadata.localizedPrice.ToString();
+            myStruct[n].name = product.metadata.localizedTitle;
+            myStruct[n].description =product.metadata.localizedDescription;
 
             string removeAppName = @"(Tiny Monkey Escape)";
             myStruct[n].name = myStruct[n].name.Replace(removeAppName, string.Empty);

@@ -62,6 +62,7 @@ public class MenuTests
 	public void ShopListsTheCatalogueAndAPurchaseFailsUnpaid()
 	{
 		Host host = Paused(18, 0);
+		UnityPurchasing.ListInReverseOrderForTest();	// a store need not keep the catalogue's order
 		Assert.True(host.Press("button_shop"));
 		host.Wait(0.5f);
 		List<MenuShopListItem> rows = Rows<MenuShopListItem>();

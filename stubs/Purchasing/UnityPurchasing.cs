@@ -1,7 +1,7 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing): the store. Initialize answers at once with the
-// products added (none with a receipt), each with its title, description and price from the store's
-// listings in Products.xml beside it; a purchase is declined unless a test approved it first;
-// restoring answers false.
+// products added, in that order unless a test asked for the reverse (none with a receipt), each with
+// its title, description and price from the store's listings in Products.xml beside it; a purchase is
+// declined unless a test approved it first; restoring answers false.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -12,13 +12,20 @@ namespace UnityEngine.Purchasing
 {
 	public static class UnityPurchasing
 	{
-		static bool approveNext;
+		static bool approveNext, reverseOrder;
 
 		/// <summary>Test-facing: the next InitiatePurchase goes through to ProcessPurchase (false withdraws it).
 		/// Nothing in the game or the host calls this.</summary>
 		public static void ApproveNextPurchaseForTest(bool approve = true)
 		{
 			approveNext = approve;
+		}
+
+		/// <summary>Test-facing: the store lists its products in the reverse of the order added, as a store
+		/// need not keep that order. Nothing in the game or the host calls this.</summary>
+		public static void ListInReverseOrderForTest()
+		{
+			reverseOrder = true;
 		}
 
 		/// <summary>The store's listings (Products.xml, copied beside the program): metadata by store product id.</summary>
@@ -54,7 +61,9 @@ namespace UnityEngine.Purchasing
 				return;
 			}
 			Debug.Log("UnityPurchasing: initialized with " + builder.products.Count + " products");
-			listener.OnInitialized(new StoreController(listener, builder.products.ToArray()), new ExtensionProvider());
+			Product[] all = builder.products.ToArray();
+			if (reverseOrder) Array.Reverse(all);
+			listener.OnInitialized(new StoreController(listener, all), new ExtensionProvider());
 		}
 
 		class StoreController : IStoreController
