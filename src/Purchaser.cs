@@ -104,9 +104,17 @@ public class Purchaser : MonoBehaviour, IStoreListener
         {
             xmlDoc = new XmlDocument();
             xmlDoc.XmlResolver = null;
-            xmlDoc.LoadXml(www.text);
+            try
+            {
+                xmlDoc.LoadXml(www.text);
+            }
+            catch (XmlException)
+            {
+                // An error page in place of the catalogue is left empty and fails below as no catalogue does.
+                xmlDoc.RemoveAll();
+            }
         }
-        else
+        if (www.text.Length == 0 || xmlDoc.SelectSingleNode("database") == null)
         {
             CloseMessageWindow();
             OnInitializeFailed(InitializationFailureReason.NoProductsAvailable);
@@ -316,6 +324,7 @@ public class Purchaser : MonoBehaviour, IStoreListener
     {
         // Purchasing set-up has not succeeded. Check error for reason. Consider sharing this reason with the user.
         Debug.Log("OnInitializeFailed InitializationFailureReason:" + error);
+        CloseMessageWindow();
         ShowMessageWindow("UNAVAILABLE", "STORE UNAVAILABLE AT THIS TIME.");
     }
 

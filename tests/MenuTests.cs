@@ -1,6 +1,6 @@
 // The pause menu's windows in a map scene: skill upgrades bought with coins and saved, the shop's
-// catalogue and its unpaid store, a test-approved purchase, the missing catalogue, the continue
-// window's gem button (shop, then back to the prompt), Quit to the maps.
+// catalogue and its unpaid store, a test-approved purchase, a catalogue missing, unreadable or not
+// sold by the store, the continue window's gem button (shop, then back to the prompt), Quit to the maps.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -94,23 +94,29 @@ public class MenuTests
 		Assert.Equal(20, GameSaveData.LoadFromPlayerPref().GetGemPurse());
 	}
 
-	[Fact]
-	public void MissingCatalogueShowsTheStoreUnavailableAndBackCloses()
+	[Theory]
+	[InlineData(null)]
+	[InlineData("<html><head><title>404 Not Found</title></head><body><h1>Not Found</h1><hr></body></html>")]	// the server's error page
+	[InlineData("<database><item><icon>gem9</icon><name>TXT_SHOP_NAME_BUTTERFLY_1</name><desc>TXT_SHOP_DESCRIPTION_BUTTERFLY</desc>" +
+		"<discount>0</discount><id>gem_9usd</id><cat>0</cat><ver>1.0</ver></item></database>")]	// an item the store doesn't sell
+	public void WithoutACatalogueTheStoreIsUnavailableAndClosingThatLeavesNoWindow(string catalogue)
 	{
 		Host host = Paused(18, 0);
-		string empty = Path.Combine(Path.GetTempPath(), "www-empty-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(empty);
-		Engine.WwwFolder = empty;
+		string www = Path.Combine(Path.GetTempPath(), "www-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(Path.Combine(www, "shop.example", "store"));
+		if (catalogue != null) File.WriteAllText(Path.Combine(www, "shop.example", "store", "ShopItems.xml"), catalogue);
+		Engine.WwwFolder = www;
 		try
 		{
 			Assert.True(host.Press("button_shop"));
-		host.Wait(0.5f);
+			host.Wait(0.5f);
 			Assert.Equal("STORE UNAVAILABLE AT THIS TIME.", Host.Text("text_message"));
 			Assert.True(host.Press("button_message_close"));
+			Assert.Null(Host.Text("text_message"));	// no "LOADING STORE..." left
 			Assert.True(host.Press("button_shop_back"));
 			Assert.Equal("HELP", Host.GameState());
 		}
-		finally { Directory.Delete(empty); }
+		finally { Directory.Delete(www, true); }
 	}
 
 	[Fact]
