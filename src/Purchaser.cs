@@ -104,9 +104,17 @@ public class Purchaser : MonoBehaviour, IStoreListener
         {
             xmlDoc = new XmlDocument();
             xmlDoc.XmlResolver = null;
-            xmlDoc.LoadXml(www.text);
+            try
+            {
+                xmlDoc.LoadXml(www.text);
+            }
+            catch (XmlException)
+            {
+                // An error page in place of the catalogue is left empty and fails below as no catalogue does.
+                xmlDoc.RemoveAll();
+            }
         }
-        else
+        if (www.text.Length == 0 || xmlDoc.SelectSingleNode("database") == null)
         {
             CloseMessageWindow();
             OnInitializeFailed(InitializationFailureReason.NoProductsAvailable);
@@ -284,9 +292,9 @@ public class Purchaser : MonoBehaviour, IStoreListener
         // load localized string from myStruct (from xml) to products
         for (int i = 0; i < myStruct.Count; i++)
         {
-            myStruct[i].price = m_StoreController.products.all[i].metadata.localizedPrice.ToString();
-            myStruct[i].name = m_StoreController.products.all[i].metadata.localizedTitle;
-            myStruct[i].description = m_StoreController.products.all[i].metadata.localizedDescription;
+            myStruct[i].price = m_StoreController.products.WithID(myStruct[i].product_id).metadata.localizedPrice.ToString();
+            myStruct[i].name = m_StoreController.products.WithID(myStruct[i].product_id).metadata.localizedTitle;
+            myStruct[i].description = m_StoreController.products.WithID(myStruct[i].product_id).metadata.localizedDescription;
 
             var string1 = "(Tiny Monkey Escape)";
             myStruct[i].name = myStruct[i].name.Replace(string1, string.Empty);
@@ -316,6 +324,7 @@ public class Purchaser : MonoBehaviour, IStoreListener
     {
         // Purchasing set-up has not succeeded. Check error for reason. Consider sharing this reason with the user.
         Debug.Log("OnInitializeFailed InitializationFailureReason:" + error);
+        CloseMessageWindow();
         ShowMessageWindow("UNAVAILABLE", "STORE UNAVAILABLE AT THIS TIME.");
     }
 
