@@ -144,7 +144,7 @@ public class UIButton : MonoBehaviour {
 			} else {
 				Disable ();
 			}
-		} else {
+		} else if (myState != State.DISABLED) {
 			Enable();
 		}
 	}

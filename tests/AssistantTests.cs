@@ -1,5 +1,6 @@
 // The game assistant in level1: the guide prompt at the title, a walkthrough step that waits for its
-// tap or its swipe, the revive offer at game over, and the enough-experience ending.
+// tap or its swipe, the upgrade walkthrough through the pause menu (the other buttons off meanwhile),
+// the revive offer at game over, and the enough-experience ending.
 using System;
 using System.Text.RegularExpressions;
 using Play;
@@ -76,6 +77,33 @@ public class AssistantTests
 		host.Swipe("right");
 		Assert.True(step == null);
 		Assert.False(GameManager.Paused);
+	}
+
+	[Fact]
+	public void UpgradeWalkthroughLeavesOnlyTheButtonItAsksForUntilItEnds()
+	{
+		Host host = Level1(9, 0, true);
+		int f = 0;
+		Assert.True(host.WaitFor(() => { if (f++ % 60 == 0) host.Tap(); return Line() == "You can now upgrade your skills!"; }, 15));
+		Assert.True(Shows(host, "You can now upgrade your skills!"));
+		host.Tap();
+		Assert.True(Shows(host, "Tap the Pause button."));
+		Assert.True(host.Press("button_pause"));
+		Assert.True(Shows(host, "Now tap the Upgrade button."));
+		Assert.False(host.Press("button_shop"));
+		Assert.True(host.Press("button_upgrade"));
+		Assert.True(Shows(host, "Here you can spend golden bugs on upgrades."));
+		Assert.False(host.Press("button_back"));
+		host.Tap();
+		Assert.True(Shows(host, "Each upgrade makes a skill stronger or last longer."));
+		host.Tap();
+		Assert.True(Shows(host, "Come back whenever you have enough golden bugs!"));
+		host.Tap();
+
+		Assert.True(host.WaitFor(() => Host.Find("button_pause") != null && Window() == null, 5));
+		Assert.True(host.Press("button_pause"));
+		Assert.True(host.Press("button_shop"));
+		Assert.Equal("SHOP_MENU", Host.GameState());
 	}
 
 	[Fact]
