@@ -31,6 +31,7 @@ public class UITitleScreenEvents : MonoBehaviour
     private UI_State myUIState;
 
     private bool isSigningOut;
+    private bool waitForSignIn;
 
     // Use this for initialization
     void Start ()
@@ -38,13 +39,14 @@ public class UITitleScreenEvents : MonoBehaviour
         debugText.text = string.Empty;
         myUIState = UI_State.NORMAL;
 
-        // While a sign-in is already in progress the account buttons stay hidden; they are shown
-        // again only when ToggleSignIn runs from a sign-in callback.
+        // While a sign-in is already in progress the account buttons stay hidden; Update shows
+        // them again once it has ended.
         if (SocialPlatform.isSigningIn)
         {
             signInButton.gameObject.SetActive(false);
             signOutButton.gameObject.SetActive(false);
             signInLabel.gameObject.SetActive(false);
+            waitForSignIn = true;
         } else
             ToggleSignIn();
     }
@@ -56,6 +58,12 @@ public class UITitleScreenEvents : MonoBehaviour
         {
             HUDCanvasGroup.blocksRaycasts = true;
             myUIState = UI_State.NORMAL;
+        }
+        if (waitForSignIn && !SocialPlatform.isSigningIn)
+        {
+            waitForSignIn = false;
+            signInLabel.gameObject.SetActive(true);
+            ToggleSignIn();
         }
     }
     void Log(string message)

@@ -1,7 +1,7 @@
 // Jobs of the start: the save created on a first launch and loaded on the next, the boot to the
 // title online and offline with its loading screen, the options, the music from the title to the
-// maps and back after sound on, sign-in on the title, the daily challenge window (also as the
-// console's `screen` shows it) and the about screen.
+// maps and back after sound on, sign-in on the title (also one still running as it loads), the
+// daily challenge window (also as the console's `screen` shows it) and the about screen.
 using System.IO;
 using Play;
 using UnityEngine;
@@ -162,6 +162,16 @@ public class BootTests
 		Assert.Null(Host.Find("welcomeText"));
 		Assert.True(host.Press("button_signin"));
 		Assert.NotNull(Host.Find("button_signout"));
+		Assert.Equal("Sign Out", Host.Text("signInLabel"));
+
+		// a title loaded while a sign-in started elsewhere runs shows the buttons once it ends
+		Assert.True(host.Press("button_signout"));
+		SocialPlatform.ProcessSignIn(null);
+		host.Load("title");
+		host.Frames(1);
+		Assert.Null(Host.Find("button_signin"));
+		Assert.True(host.WaitFor(() => Host.Find("button_signout") != null, 1));
+		Assert.NotNull(Host.Find("button_achievements"));
 		Assert.Equal("Sign Out", Host.Text("signInLabel"));
 	}
 
