@@ -45,7 +45,7 @@ public class UIScrollableList : UIInputListener {
 			// Clamped to 0 through scrollItemPosIncrement * (itemCount - 2). An increment of 1.5
 			// with 6 items gives a top of 6.
 			if (targetPos.y > scrollItemPosIncrement * (itemCount - 2)){
-				targetPos = Vector3.up * (scrollItemPosIncrement * (itemCount - 2));
+				targetPos = new Vector3(transform.localPosition.x, scrollItemPosIncrement * (itemCount - 2), transform.localPosition.z);
 			}
 			// Moves 5% of the remaining gap each frame and snaps once within 0.1 units.
 			transform.localPosition = Vector3.Lerp(transform.localPosition, targetPos, 0.05f);

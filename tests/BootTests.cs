@@ -120,9 +120,13 @@ public class BootTests
 		Host host = BootToTitle();
 		Assert.True(host.Press("button_about"));
 		Transform credits = Host.Find("credits").transform;
+		credits.localPosition = new Vector3(2f, 0, 0);	// a column right of the canvas centre
 		host.Swipe("up");
 		host.Frames(30);
 		Assert.True(credits.localPosition.y > 1f);
+		for (int i = 0; i < 4; i++) host.Swipe("up");	// past the last line: held there, in its column
+		host.Frames(120);
+		Assert.Equal(new Vector3(2f, 6f, 0), credits.localPosition);
 		Assert.True(host.Press("button_back"));
 		Assert.Equal("title", Engine.SceneName);
 
