@@ -46,8 +46,7 @@ public class GameAssistantPlayerRide : GameAssistant {
 		messageLevel = 0;
         AssistantAsk = true;
 
-        // With no save data the tutorial always runs; note that completing it later writes to
-        // myGameSaveData without this check.
+        // With no save data the tutorial always runs, and completing it records nothing.
         if (GameManager.myGameSaveData != null)
             assistNeeded = !GameManager.myGameSaveData.IsRideTutorialCompleted();
         else
@@ -192,7 +191,8 @@ public class GameAssistantPlayerRide : GameAssistant {
                     PlayerRide.tutorialActive = false;
                     skyObstacles.SetActive(true);
 					// Marks completion in the save data so Start skips the tutorial next time.
-					GameManager.myGameSaveData.SetRideTutorialCompleted();
+					if (GameManager.myGameSaveData != null)
+						GameManager.myGameSaveData.SetRideTutorialCompleted();
                 }
             }
             break;

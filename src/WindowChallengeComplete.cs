@@ -91,6 +91,7 @@ public class WindowChallengeComplete : MonoBehaviour
 			// GetMessage consumes CLOSE and resets it to NONE, and if that happens first, the
 			// panel stays in INVISIBLE.
 			myAnim.SetTrigger(ANIM_STRING_INVISIBLE);
+			isClosed = true;
 
 			if (Value == Message.CLOSE)
 			{

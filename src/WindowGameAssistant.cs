@@ -95,6 +95,7 @@ public class WindowGameAssistant : UIInputListener
 	
 	private float inputTimer;
 	private float durationTimer;
+	private float slowmoTimer;
 	private float duration;
 	
 	private string animTag;
@@ -191,8 +192,8 @@ public class WindowGameAssistant : UIInputListener
 		{
 			GameManager.UnPause();
 			
-			curTime = Time.time;
-			timer = curTime - inputTimer;
+			curTime = Time.realtimeSinceStartup;
+			timer = curTime - slowmoTimer;
 			
 			// Slow motion lasts 0.5 seconds of real time after the assistant appears, then
 			// switches to RESTORE. RESTORE only rescales the physics step and does not reset
@@ -251,6 +252,7 @@ public class WindowGameAssistant : UIInputListener
 					Status = InputStatus.RELEASED;
 					inputTimer = Time.time;
 					durationTimer = GameManager.GameTimer;
+					slowmoTimer = Time.realtimeSinceStartup;
 				}
 				break;
 			}

@@ -74,6 +74,8 @@ public class WindowGameOver : MonoBehaviour
 		playStarSfx2			= true;
 		playStarSfx3			= true;
 		IsSuccessful			= false;
+		starsCount				= 1;
+		GameManager.questStarsCount = 1;
 		scoreText.text			= "0";
 		highscoreText.text		= "0";
 	}

@@ -25,18 +25,18 @@ public class WindowQuestDescription : UIWindowListItem
 		if(t == Type.COMPLETED)
 		{
 			indicatorBackground.enabled = true;
+			indicatorIcon.enabled		= true;
 			indicatorIcon.sprite 		= iconCheck;
 		}
 		else if(t == Type.LOCKED)
 		{
 			indicatorBackground.enabled = true;
+			indicatorIcon.enabled		= true;
 			indicatorIcon.sprite 		= iconLock;
 		}
 		else
 		{
 			indicatorBackground.enabled = false;
-			// Only the ACTIVE branch disables the icon and nothing here enables it again, so a
-			// reused row keeps it hidden.
 			indicatorIcon.enabled		= false;
 		}
 	}
