@@ -38,9 +38,9 @@ public class FPS : MonoBehaviour
     public void Update()
     {
         timeleft -= Time.deltaTime;
-        // Dividing timeScale by deltaTime gives this frame's rate scaled by game speed, so slow
-        // motion lowers the reading; zero timeScale adds zero.
-        accum += Time.timeScale / Time.deltaTime;
+        // Dividing timeScale by the real frame time gives this frame's rate scaled by game speed,
+        // so slow motion lowers the reading; zero timeScale adds zero.
+        accum += Time.timeScale / Time.unscaledDeltaTime;
         ++frames;
 
         // Interval ended - update text and start new interval

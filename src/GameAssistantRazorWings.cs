@@ -85,9 +85,9 @@ public class GameAssistantRazorWings : GameAssistant {
 					HideAssistant(true);
                     // Every close counts as one reminder, including the melee prompt; after three
                     // the reminders stop until re-armed, and then the index stays at 3 or higher
-                    // so only the melee prompt can show.
+                    // so only the melee prompt can show, once per re-arming.
                     weakspotMessageIndex++;
-                    if (weakspotMessageIndex == 3)
+                    if (weakspotMessageIndex >= 3)
                         remindWeakSpot = false;
                     isActive = false;
 					myState = State.IDLE;

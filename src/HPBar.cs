@@ -40,6 +40,7 @@ public class HPBar : MonoBehaviour
 				
 			case State.APPEAR:
 				{
+				myAnim.enabled = true;
 				if(!stateInfo.IsTag(GameConstants.ANIM_STRING_APPEAR))
 					myAnim.SetTrigger(GameConstants.ANIM_STRING_APPEAR);
 

@@ -74,12 +74,9 @@ public class WindowNotification : UIInputListener
 		}
 	}
 	
-	/// <summary>
-	/// This turns on the hint button, not the next button.
-	/// </summary>
 	public	void ShowNextButton()
 	{
-		hintButton.SetActive(true);
+		nextButton.SetActive(true);
 	}
 	
 	public	void Initialize()
