@@ -238,14 +238,14 @@ public class QuestManager : MonoBehaviour {
 
 
 	/// <summary>
-	/// The map is only built when the slot is empty. For example, 5 quests give "00000". A saved
-	/// map is never resized when quests are added later.
+	/// The map is built when the slot is empty, or lengthened with "0"s when it holds fewer quests
+	/// than the map now has. For example, 5 quests give "00000", and a saved "01" becomes "01000".
 	/// </summary>
 	public void CreateQuestStatusForMap(int mapIndex, int totalQuest)
 	{
-		if (GameManager.myGameSaveData.GetQuestMap (mapIndex).Length == 0) {
-			string map = string.Empty;
-			for (int i = 0; i < totalQuest; i++) {
+		if (GameManager.myGameSaveData.GetQuestMap (mapIndex).Length < totalQuest) {
+			string map = GameManager.myGameSaveData.GetQuestMap (mapIndex);
+			for (int i = map.Length; i < totalQuest; i++) {
 				map+= "0";
 			}
 			GameManager.myGameSaveData.SetQuestMap (mapIndex, map);

@@ -1,5 +1,6 @@
 // Quests of map 1 and the daily challenge: a quest completed in a run is announced, then rewarded at
-// game over and saved; the quest log's pages; the daily reward claimed once a day.
+// game over and saved; the quest log's pages, from a save made when the map had fewer quests; the
+// daily reward claimed once a day.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -89,7 +90,7 @@ public class QuestTests
 	public void QuestLogListsTheSavedQuestUnderCompletedAndAHigherLevelOneUnderLocked()
 	{
 		GameSaveData save = new GameSaveData();
-		save.SetQuestMap(0, "0001".PadRight(64, '0'));	// TOUCHBUSH done in an earlier run
+		save.SetQuestMap(0, "0001");	// TOUCHBUSH done in an earlier run, saved when map 1 had four quests
 		Host host = Level1(save);
 		Assert.True(host.Press("button_pause"));
 		Assert.True(host.Press("button_quest"));
