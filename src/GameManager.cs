@@ -1487,7 +1487,7 @@ public class GameManager : UIInputListener {
 					trigger = true;
 				}
 			}
-			if(Time.time - countDownTimer > 10f) {	// timeout
+			if(Time.realtimeSinceStartup - countDownTimer > 10f) {	// timeout
 				trigger = true;
 			}
 			
@@ -1550,7 +1550,7 @@ public class GameManager : UIInputListener {
 	
 	public void Quit() {
 		screenTint.SetTrigger(GameConstants.ANIM_STRING_SCREENTINT_FADE_IN_BLACK);
-		countDownTimer = Time.time;
+		countDownTimer = Time.realtimeSinceStartup;
 		Instantiate(DataSaveIndicatorPrefab);
 		myState = State.QUIT;
 	}

@@ -1,6 +1,7 @@
 // The pause menu's windows in a map scene: skill upgrades bought with coins and saved, the shop's
 // catalogue and its unpaid store, a test-approved purchase, the missing catalogue, the continue
-// window's gem button (shop, then back to the prompt), Quit to the maps.
+// window's gem button (shop, then back to the prompt), Quit to the maps (also while a cloud save
+// never succeeds).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -129,9 +130,16 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void QuitReachesTheMaps()
+	public void QuitReachesTheMapsAlsoWhenTheCloudTakesNoSave()
 	{
-		Host host = Paused(18, 0);
+		Host host = Paused(18, 150);
+		// signed in, but the cloud service has dropped the player: an upgrade's cloud save never succeeds
+		SocialPlatform.IsOnline = true;
+		Assert.True(host.Press("button_upgrade"));
+		host.Wait(0.5f);
+		Assert.True(host.Press("button_buy_coin"));
+		Assert.True(host.Press("button_back"));
+		Assert.True(host.WaitFor(() => Host.GameState() == "HELP", 2));
 		Assert.True(host.Press("button_quit"));
 		Assert.True(host.WaitFor(() => Engine.SceneName == "mapselect", 11));
 	}
