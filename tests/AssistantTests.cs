@@ -1,5 +1,5 @@
 // The game assistant in level1: the guide prompt at the title, a walkthrough step that waits for its
-// tap or its swipe, the revive offer at game over, and the enough-experience ending.
+// tap or its swipe, the revive offer at game over, and the enough-experience ending with its level-up.
 using System;
 using System.Text.RegularExpressions;
 using Play;
@@ -107,9 +107,9 @@ public class AssistantTests
 	}
 
 	[Fact]
-	public void EnoughExperienceEndsTheRunThroughTheEscape()
+	public void EnoughExperienceEndsTheRunThroughTheEscapeAndTheLevelUp()
 	{
-		Host host = Level1(2, 149);	// one tree short of level 3
+		Host host = Level1(3, 149);	// one tree short of level 4
 		DeclineAndStart(host);
 		Assert.True(Shows(host, "Great run! You have enough experience to level up."));
 		host.Tap();
@@ -117,5 +117,15 @@ public class AssistantTests
 		host.Tap();	// also glides the monkey on to the next tree
 
 		Assert.True(host.WaitFor(() => GameManager.myState == GameManager.State.GAME_OVER, 10));
+		// the unlock notification tapped away, the experience counted past the new level fills the
+		// bar toward level 4's requirement
+		Assert.True(host.WaitFor(() =>
+		{
+			if (Host.Find("button_notification_next") != null) host.Tap();
+			return GameManager.myState == GameManager.State.GAME_OVER_WAIT;
+		}, 15));
+		Assert.Equal(4, GameManager.Level);
+		Assert.True(GameManager.Exp > 0);
+		Assert.Equal((float)GameManager.Exp / GameConstants.EXP_REQ_TUTORIAL_2, Host.Find("exp_bar").GetComponent<UnityEngine.UI.Image>().fillAmount);
 	}
 }
