@@ -60,6 +60,7 @@ public class GameSaveData
 		offerwallTimerGems = 0;
 		dateLastLaunched = DateTime.Now;
 		dailyChallengeCompleted = 'N';
+		mLoadedTime = DateTime.Now;
 
 		if(PlayerPrefs.HasKey(GameConstants.DATETIME_LASTLAUNCHED))
 			{
@@ -463,6 +464,10 @@ public class GameSaveData
 			data.IsBetaPlayer = Convert.ToChar(fields[20]);
 		if(fields.Length > 21)
 			data.IsNoAds = Convert.ToChar(fields[21]);
+		if(fields.Length > 22)
+			data.HighScore = Convert.ToInt64(fields[22]);
+		if(fields.Length > 23)
+			data.mPlayingTime = TimeSpan.FromTicks(Convert.ToInt64(fields[23]));
 
 		Debug.Log("GameSaveData after loading" + data.ToString());
 		return data;
@@ -508,6 +513,8 @@ public class GameSaveData
 		sb.Append(':').Append(data.dailyChallengeCompleted);
 		sb.Append(':').Append(data.IsBetaPlayer);
 		sb.Append(':').Append(data.IsNoAds);
+		sb.Append(':').Append(data.HighScore);
+		sb.Append(':').Append(data.TotalPlayingTime.Ticks);
 
 		string result = sb.ToString();
 		Debug.Log("TOSTRING: " + result);
