@@ -191,6 +191,9 @@ public class GameInit : MonoBehaviour
 			
 			// Set before ad setup so this state only runs for one frame.
 			myState = State.TRANSIT;
+			// This launch is stored once loading is done, so every save read until now (the
+			// local one, the cloud one) still sees the last launch.
+			GameManager.myGameSaveData.SetDateLastLaunched ();
 
 			if (GameManager.myGameSaveData.GetIsNoAds () == 'Y') {
 				AdEngine.DisableAds ();

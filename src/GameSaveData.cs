@@ -66,12 +66,10 @@ public class GameSaveData
 			{
 			long stored = Convert.ToInt64(PlayerPrefs.GetString(GameConstants.DATETIME_LASTLAUNCHED));
 			dateLastLaunched = DateTime.FromBinary(stored);
-			SetDateLastLaunched();
 			}
 		else
 			{
 			dateLastLaunched = DateTime.Now;
-			SetDateLastLaunched();
 			}
 
 		dailyChallengeLevel = 1;
