@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The 2-minute quest completes on either condition. A timer under the limit is enough by itself,
-/// even with no kill.
+/// The 2-minute quest completes when the boss's HP reaches 0 while the game timer is still under
+/// the limit.
 /// </summary>
 public class QuestBeatTheBoss : Quest {
 
@@ -32,7 +32,7 @@ public class QuestBeatTheBoss : Quest {
 					//beat the boss in required time
 					else if (QuestID == QuestManager.QUEST_ID.BEATTHEBOSS_IN2MINS)
 					{
-						if ( GameManager.GameTimer < requiredTimeToKill || boss.DieCount >= numOfKills)
+						if (boss.HP <= 0 && GameManager.GameTimer < requiredTimeToKill)
 						{
 							status = true;
 						}
