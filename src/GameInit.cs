@@ -218,11 +218,10 @@ public class GameInit : MonoBehaviour
 	}
 	
 	public static void CheckQuestRevision() {
-		// Ordinal string comparison, not numeric: a stored "2.0" sorts before "10.0" only by
-		// character order. A missing key reads as empty, which sorts below any non-empty save
-		// version.
-		if (String.Compare (PlayerPrefs.GetString (GameConstants.QUEST_VER, String.Empty), 
-		                    GameManager.myGameSaveData.GetQuestVersion ()) < 0) {
+		// Versions compare by number, part by part, so a stored "2.0" sorts before "10.0". A
+		// missing key reads as "0.0", which sorts below any save version.
+		if (new Version (PlayerPrefs.GetString (GameConstants.QUEST_VER, "0.0")).CompareTo (
+		                    new Version (GameManager.myGameSaveData.GetQuestVersion ())) < 0) {
 			QuestManager.DeleteQuestFromCloud();
 			PlayerPrefs.SetString (GameConstants.QUEST_VER, GameManager.myGameSaveData.GetQuestVersion ());
 			

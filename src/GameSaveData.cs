@@ -570,7 +570,7 @@ public class GameSaveData
 				local.PremiumApp = cloud.PremiumApp;
 			if(local.GemPurse < cloud.GemPurse)
 				local.GemPurse = cloud.GemPurse;
-			if(string.Compare(local.QuestVersion, cloud.QuestVersion) < 0)
+			if(new Version(local.QuestVersion).CompareTo(new Version(cloud.QuestVersion)) < 0)
 				local.QuestVersion = cloud.QuestVersion;
 
 			for(int i = 0; i < cloud.CompletedQuestCount.Count; i++)
