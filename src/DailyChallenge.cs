@@ -70,14 +70,13 @@ public class DailyChallenge
         ChallengeLevel = GameManager.myGameSaveData.GetDailyChallengeLevel();
         IsRewardsClaimed = isChallengeCompleted;
 
-        // Only the day of the year is compared, so the same date a year later counts as the same
-        // day.
         int lastDayOfYear = lastDate.DayOfYear;
         int currentDayOfYear = System.DateTime.Now.DayOfYear;        
 
         Debug.Log ("last day: " + lastDayOfYear + ", today: " + currentDayOfYear);
         Debug.Log ("completed? " + isChallengeCompleted);
-        if (lastDayOfYear != currentDayOfYear || GameInit.firstRunEver == true)
+        // The whole date is compared, so the same day of the year in a later year is a new day.
+        if (lastDate.Date != System.DateTime.Now.Date || GameInit.firstRunEver == true)
         {
 
             Debug.Log ("New challenge!");
