@@ -13,9 +13,9 @@ public class QuestPowDashKillEagle : Quest {
 	void Update () {
 
 		if (GameManager.myState == GameManager.State.NORMAL  && !GameManager.Paused) {
-			// The kill count must equal requiredEagle exactly. A higher count never completes the
-			// quest.
-			if (PlayerCharacter.questpowDashKillEagle == requiredEagle) {
+			// The quest completes once the kill count reaches requiredEagle, also when it passes
+			// it unobserved.
+			if (PlayerCharacter.questpowDashKillEagle >= requiredEagle) {
 				status = true;
 			}
 		}
