@@ -315,10 +315,10 @@ public class GameManager : UIInputListener {
 		}
 		UIControlsOverlay.MaxPage = (Level < 9)? Level: 8;	// Appear page
 		
-		// interstitialTimerStart is static and survives scene reloads, but GameTimer is reset to
-		// zero above, so the difference is never positive after the first show; the zero check
+		// interstitialTimerStart is static and survives scene reloads, so it is measured on
+		// Time.time, which runs on across scenes (GameTimer is reset to zero above); the zero check
 		// covers the first session.
-		if((GameTimer - interstitialTimerStart) >= interstitialInterval || interstitialTimerStart == 0.0f) {
+		if((Time.time - interstitialTimerStart) >= interstitialInterval || interstitialTimerStart == 0.0f) {
 			showBannerAd = false;
 			showInterstitialAd = true;
 		}
@@ -1690,7 +1690,7 @@ public class GameManager : UIInputListener {
 			while(!AdEngine.CheckAdInterstitialIsClosed(AdEngine.AdType.INTERSTITIAL_GAME_OVER)) {
 				yield return new WaitForSeconds(1f);
 			}
-			interstitialTimerStart = GameTimer;
+			interstitialTimerStart = Time.time;
 			
 			AdEngine.DestroyAdInterstitial(AdEngine.AdType.INTERSTITIAL_GAME_OVER);
 		}
