@@ -60,17 +60,16 @@ public class GameSaveData
 		offerwallTimerGems = 0;
 		dateLastLaunched = DateTime.Now;
 		dailyChallengeCompleted = 'N';
+		mLoadedTime = DateTime.Now;
 
 		if(PlayerPrefs.HasKey(GameConstants.DATETIME_LASTLAUNCHED))
 			{
 			long stored = Convert.ToInt64(PlayerPrefs.GetString(GameConstants.DATETIME_LASTLAUNCHED));
 			dateLastLaunched = DateTime.FromBinary(stored);
-			SetDateLastLaunched();
 			}
 		else
 			{
 			dateLastLaunched = DateTime.Now;
-			SetDateLastLaunched();
 			}
 
 		dailyChallengeLevel = 1;
@@ -463,6 +462,10 @@ public class GameSaveData
 			data.IsBetaPlayer = Convert.ToChar(fields[20]);
 		if(fields.Length > 21)
 			data.IsNoAds = Convert.ToChar(fields[21]);
+		if(fields.Length > 22)
+			data.HighScore = Convert.ToInt64(fields[22]);
+		if(fields.Length > 23)
+			data.mPlayingTime = TimeSpan.FromTicks(Convert.ToInt64(fields[23]));
 
 		Debug.Log("GameSaveData after loading" + data.ToString());
 		return data;
@@ -508,6 +511,8 @@ public class GameSaveData
 		sb.Append(':').Append(data.dailyChallengeCompleted);
 		sb.Append(':').Append(data.IsBetaPlayer);
 		sb.Append(':').Append(data.IsNoAds);
+		sb.Append(':').Append(data.HighScore);
+		sb.Append(':').Append(data.TotalPlayingTime.Ticks);
 
 		string result = sb.ToString();
 		Debug.Log("TOSTRING: " + result);
@@ -565,7 +570,7 @@ public class GameSaveData
 				local.PremiumApp = cloud.PremiumApp;
 			if(local.GemPurse < cloud.GemPurse)
 				local.GemPurse = cloud.GemPurse;
-			if(string.Compare(local.QuestVersion, cloud.QuestVersion) < 0)
+			if(new Version(local.QuestVersion).CompareTo(new Version(cloud.QuestVersion)) < 0)
 				local.QuestVersion = cloud.QuestVersion;
 
 			for(int i = 0; i < cloud.CompletedQuestCount.Count; i++)
