@@ -48,7 +48,7 @@ public class CellGenerator : MonoBehaviour {
 			if(activeCount > 1){	
 				//FIX: sometimes waterfall cell pops-up before next cell.
 				//solution: giving time lapse for next cell to spawn.
-				if(activeCellList[0].transform.position.x <= vanishMarker.transform.position.x){ 
+				if(activeCellList[0].transform.position.x <= vanishMarker.transform.position.x && cellQueuePool.Count > 0){ 
 					Spawncell();
 				}
 			}

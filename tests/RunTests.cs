@@ -1,5 +1,6 @@
 // A run in a map scene: the first tap starts it and landings score, a tap on each landing reaches the
-// next tree and the ground bounces a dropped monkey back up, a hazard brings the continue
+// next tree and the ground bounces a dropped monkey back up, passed cells go though none is left to
+// come, a hazard brings the continue
 // prompt, Continue spends a gem and revives, Skip ends in the game over window and the save, a
 // level-up's unlock notification waits for a tap, pause hides the power buttons and Play resumes after
 // the countdown.
@@ -69,6 +70,28 @@ public class RunTests
 			return GameManager.Score >= 14;
 		}, 25));
 		Assert.True(lowest < -3f, "lowest " + lowest);
+	}
+
+	[Fact]
+	public void WithEveryUsedCellOnCooldownThePassedCellsStillGo()
+	{
+		Host host = StartRun(1);
+		CellGenerator cells = Host.FindComponent<CellGenerator>();
+		foreach (Cell c in cells.GetComponentsInChildren<Cell>(true)) c.cooldown = 100000;	// a used cell waits out the run
+
+		// while the world scrolls, each first cell in turn past the vanish marker (moved on as the
+		// scroll would): the two queued cells come in, then none is left to come, and the passed
+		// cells still go
+		for (int i = 0; i < 3; i++)
+		{
+			Assert.True(host.WaitFor(() => GameManager.ScrollSpeed > 0, 1));
+			Cell passing = cells.activeCellList[0];
+			float dx = passing.transform.position.x - cells.vanishMarker.position.x + 0.5f;
+			foreach (Cell c in cells.activeCellList) c.transform.position += Vector3.left * dx;
+			host.Frames(2);
+			Assert.DoesNotContain(passing, cells.activeCellList);
+		}
+		Assert.Empty(Engine.Exceptions);
 	}
 
 	[Fact]
