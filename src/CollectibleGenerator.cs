@@ -271,10 +271,15 @@ public class CollectibleGenerator : MonoBehaviour {
 			
 			if(lastSpawnTypeCynerel)
             {
-                // After CynerelDuration seconds the list is cleared, so those coins are no longer
-                // moved or checked here, and a normal shape spawns at once.
+                // After CynerelDuration seconds the pattern's own coins are destroyed and the list
+                // is cleared, so those coins are no longer moved or checked here, and a normal
+                // shape spawns at once.
                 if(GameManager.GameTimer - CynerelTimer > CynerelDuration)
                 {
+                    foreach(GameObject c in collectibleList){
+                        if(c != null && !collectiblePool.Contains(c))
+                            Destroy(c);
+                    }
                     collectibleList.Clear();
                     SpawnCollectible(GetSpawnType(), spawnMarker.transform.position);
                     lastSpawnTypeCynerel = false;
@@ -309,6 +314,9 @@ public class CollectibleGenerator : MonoBehaviour {
 	                    collectibleList.RemoveAt(i);
 	                    c.SetActive(false);
 	                    c.transform.position = new Vector3(30, 0, 0);
+	                    // A pattern's own coin has no pool slot to go back to.
+	                    if(!collectiblePool.Contains(c))
+	                        Destroy(c);
 	                }
 	            }
 			}

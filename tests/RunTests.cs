@@ -1,9 +1,10 @@
 // A run in a map scene: the first tap starts it and landings score, a tap on each landing reaches the
 // next tree and the ground bounces a dropped monkey back up, passed cells go though none is left to
-// come, a hazard brings the continue
+// come, the large bug pattern goes when its time is up, a hazard brings the continue
 // prompt, Continue spends a gem and revives, Skip ends in the game over window and the save, a
 // level-up's unlock notification waits for a tap, pause hides the power buttons and Play resumes after
 // the countdown.
+using System.Linq;
 using Play;
 using UnityEngine;
 using Xunit;
@@ -92,6 +93,26 @@ public class RunTests
 			Assert.DoesNotContain(passing, cells.activeCellList);
 		}
 		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void TheLargeBugPatternGoesWhenItsTimeIsUp()
+	{
+		Host host = StartRun(1);
+		CollectibleGenerator bugs = Host.FindComponent<CollectibleGenerator>();
+		bugs.preferredSpawn = CollectibleGenerator.SpawnType.CYNEREL;
+		// no trees: the monkey bounces on the ground and the world scrolls on
+		CellGenerator cells = Host.FindComponent<CellGenerator>();
+		cells.enabled = false;
+		foreach (Cell c in cells.activeCellList) c.gameObject.SetActive(false);
+		GameManager.Score = 11;	// bugs come past 10
+
+		Assert.True(host.WaitFor(() => bugs.collectibleList.Count > 0, 1));
+		GameObject first = bugs.collectibleList[0];
+		string name = first.name;
+		host.Wait(13);	// its 12 s are up and the next pattern has come
+		Assert.True(first == null);
+		Assert.Equal(bugs.collectibleList.Count, Engine.AllObjects().Count(go => go.name == name));
 	}
 
 	[Fact]
