@@ -56,7 +56,7 @@ public class Cell : MonoBehaviour {
 
     public void Activate(){
         foreach(Platform p in platformList){
-            p.resetFlag = true;
+            p.resetCount++;
             p.active = true;
         }
         

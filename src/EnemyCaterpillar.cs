@@ -38,6 +38,7 @@ public class EnemyCaterpillar : MonoBehaviour
     private Platform parentPlatform;
     private Collider2D[] myColliders;
     private PlayerCharacter player;
+    private int resetsSeen;
     // Use this for initialization
 	void Start () 
     {
@@ -61,11 +62,12 @@ public class EnemyCaterpillar : MonoBehaviour
         aInfo = myAnim.GetCurrentAnimatorStateInfo(0);
         if (GameManager.Paused == true)
             return;
-        // The platform's flag is cleared here, so only one enemy reading it sees each reset.
-        if (parentPlatform.resetFlag == true)
+        // Each enemy keeps the platform's reset count it last saw, so every enemy on the platform
+        // sees each reset.
+        if (parentPlatform.resetCount != resetsSeen)
         {
             currentState = State.RESET;
-            parentPlatform.resetFlag = false;
+            resetsSeen = parentPlatform.resetCount;
         }
         switch (currentState)
         {

@@ -40,6 +40,7 @@ public class EnemyCrab : MonoBehaviour {
     private Collider2D[] myColliders;
     private PlayerCharacter player;
     private float aiTimer;
+    private int resetsSeen;
 	// Use this for initialization
 	void Start () 
     {
@@ -65,10 +66,10 @@ public class EnemyCrab : MonoBehaviour {
 
         if (GameManager.Paused == true)
             return;
-        if (parentPlatform.resetFlag == true)
+        if (parentPlatform.resetCount != resetsSeen)
         {
             currentState = State.RESET;
-            parentPlatform.resetFlag = false;
+            resetsSeen = parentPlatform.resetCount;
         }
         switch (currentState)
         {

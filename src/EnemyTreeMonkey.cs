@@ -46,6 +46,7 @@ public class EnemyTreeMonkey : MonoBehaviour
     Vector3 targetPos;
     PlayerCharacter player;
     Platform parentPlatform;
+    int resetsSeen;
 
     Vector3 originalPosition;
     int tempArmor;
@@ -114,11 +115,11 @@ public class EnemyTreeMonkey : MonoBehaviour
             EnemyTreeMonkeyMonitor.deadCountTotal++;
         }
 
-        // A platform reset overrides any state, including a death, and the flag is cleared so it
+        // A platform reset overrides any state, including a death; the count seen is kept so it
         // triggers only once.
-        if (parentPlatform.resetFlag) {
+        if (parentPlatform.resetCount != resetsSeen) {
             myState = State.RESET;
-            parentPlatform.resetFlag = false;
+            resetsSeen = parentPlatform.resetCount;
         }
 
         switch(myState) {

@@ -6,7 +6,11 @@ public class Platform : MonoBehaviour {
 	/// True while the player's collider overlaps this trigger; a rider tag does not count.
 	/// </summary>
 	public bool collision { get; set; }
-	public bool resetFlag { get; set; }
+	/// <summary>
+	/// Raised at each reset of its cell; every enemy on the platform compares it with the count it
+	/// last saw, so each of them sees each reset.
+	/// </summary>
+	public int resetCount { get; set; }
 	public bool active { get; set; }
 
 

@@ -1,6 +1,7 @@
 // Jobs of the map scenes' dangers: eagles warn, cross and kill, and drop bugs when shot; the falling
 // nut kills only once it falls; caterpillar, crab and tree monkeys (whack and throw) kill on contact
-// and die to a power dash, monkeys counted by type; the net poacher's swing catches (the run ends)
+// and die to a power dash, monkeys counted by type, and are all back when their cell comes round
+// again; the net poacher's swing catches (the run ends)
 // or misses (he gets mad); the tree poacher's grab misses (counted) or holds (the run ends).
 // The stage is emptied (no trees, no spikes) and the enemy brought to the monkey (its cell moved, as
 // the scroll would bring it), so each contact happens at a known frame.
@@ -148,12 +149,16 @@ public class EnemyTests
 	}
 
 	[Fact]
-	public void PowerDashKillsCaterpillarCrabAndMonkeyCountingTheMonkey()
+	public void PowerDashKillsCaterpillarCrabAndMonkeyCountingTheMonkeyAndTheCellsResetBringsThemBack()
 	{
 		Host host = StartRun(8, 100);
+		// a second caterpillar on the first one's platform
+		GameObject first = Obj("Caterpillar");
+		UnityEngine.Object.Instantiate(first).transform.SetParent(first.transform.parent, false);
 		Assert.True(host.Press("button_dash"));
 		Assert.True(host.WaitFor(() => Pc.myState == PlayerCharacter.State.POWERDASH_TRAVEL, 1));
-		foreach (string name in new[] { "Caterpillar", "Crab", "MonkeyOrange" })
+		string[] names = { "Caterpillar", "Caterpillar(Clone)", "Crab", "MonkeyOrange" };
+		foreach (string name in names)
 		{
 			GameObject enemy = Obj(name);
 			Assert.True(Hold(host, enemy, Vector3.zero, () => !enemy.GetComponent<Collider2D>().enabled, 0.3f), name);
@@ -162,6 +167,22 @@ public class EnemyTests
 		Assert.NotEqual(PlayerCharacter.State.GAMEOVER, Pc.myState);
 		Assert.Equal(new[] { 0, 0, 1 }, EnemyTreeMonkeyMonitor.deadCountPerType);
 		Assert.Equal(1, EnemyTreeMonkeyMonitor.deadCountTotal);
+
+		// the cells come round again, ahead of the monkey: every enemy is back on its platform, both
+		// caterpillars too
+		foreach (Cell cell in names.Select(n => CellOf(Obj(n)).GetComponent<Cell>()).Distinct())
+		{
+			cell.Deactivate();
+			cell.transform.position += new Vector3(30f, 0, 0);
+			cell.active = true;
+			cell.Activate();
+		}
+		host.Frames(2);
+		foreach (string name in names)
+		{
+			Assert.True(Obj(name).GetComponent<Collider2D>().enabled, name);
+			Assert.True(Obj(name).GetComponent<Rigidbody2D>().isKinematic, name);
+		}
 	}
 
 	/// <summary>A run at score 40: the net poacher has walked in (he stops 1.8 short of his marker on
