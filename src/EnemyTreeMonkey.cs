@@ -225,10 +225,10 @@ public class EnemyTreeMonkey : MonoBehaviour
 
             case State.DIE:
 
-                // Runs once, while the DIE animation has not yet started: gravity takes over, an
-                // upward impulse lifts the body, and colliders are turned off so it falls through
-                // everything.
-                if (!anim0.IsTag(ANIM_STRING_DIE)) {
+                // Runs once, on the first DIE frame (damage is still listened to until just below):
+                // gravity takes over, an upward impulse lifts the body, and colliders are turned
+                // off so it falls through everything.
+                if (listenToDamage) {
                     myAnim.SetTrigger(ANIM_STRING_DIE);
                     GetComponent<Rigidbody2D>().isKinematic = false;
                     GetComponent<Rigidbody2D>().AddForce(Vector2.up * 1.5f, ForceMode2D.Impulse);
