@@ -196,10 +196,13 @@ public class ObstacleRunAcrossScreen : ObstacleBase
         if (GameManager.Paused)
         {
             myAnim.enabled = false;
+            // Velocity is saved on the pause's first frame, before Sleep zeroes it, and restored on
+            // wake-up, so a falling body resumes its motion.
+            if (!myRigidBody.IsSleeping())
+            {
+                saveVelocity = myRigidBody.velocity;
+            }
             myRigidBody.Sleep();
-            // Velocity is saved each paused frame and restored on wake-up, so a falling body
-            // resumes its motion.
-            saveVelocity = myRigidBody.velocity;
             return;
         }
 
@@ -208,6 +211,7 @@ public class ObstacleRunAcrossScreen : ObstacleBase
             myRigidBody.WakeUp();
 
             myRigidBody.velocity = saveVelocity;
+            saveVelocity = Vector2.zero;
         }
 
         myAnim.enabled = true;

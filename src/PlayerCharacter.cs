@@ -219,18 +219,22 @@ public class PlayerCharacter : MonoBehaviour {
 			}
 			
 			// Sleeping the body stops the physics simulation during a pause. The velocity is
-			// stored so the resume branch below can restore it. The velocity is saved after Sleep
-			// is called.
+			// stored so the resume branch below can restore it. It is saved before Sleep, and only
+			// on the pause's first step, while the body is still awake.
+			if(!myRigidBody.IsSleeping()) {
+				saveVelocity = myRigidBody.velocity;
+			}
 			myRigidBody.Sleep();
-			saveVelocity = myRigidBody.velocity;
 
 			return;
 		} else {
 			// Resuming only restores the velocity if the body was put to sleep. A body woken by
-			// other means keeps whatever velocity it has.
+			// other means keeps whatever velocity it has. The saved velocity is spent here, so a
+			// later sleep can't bring it back.
 			if(myRigidBody.IsSleeping()) {
 				myRigidBody.WakeUp();
 				myRigidBody.velocity = saveVelocity;
+				saveVelocity = Vector2.zero;
 			}
 		}
 

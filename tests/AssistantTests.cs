@@ -1,5 +1,6 @@
 // The game assistant in level1: the guide prompt at the title, a walkthrough step that waits for its
-// tap or its swipe, the revive offer at game over, and the enough-experience ending.
+// tap or its swipe, steps that stop the game mid-jump, the revive offer at game over, and the
+// enough-experience ending.
 using System;
 using System.Text.RegularExpressions;
 using Play;
@@ -76,6 +77,31 @@ public class AssistantTests
 		host.Swipe("right");
 		Assert.True(step == null);
 		Assert.False(GameManager.Paused);
+	}
+
+	[Fact]
+	public void StepsShownMidJumpLeaveTheJumpToGoOnOnceClosed()
+	{
+		Host host = Level1(2, 0, true);
+		PlayerCharacter pc = Host.FindComponent<PlayerCharacter>();
+		host.Tap();
+		// a tap on each landing, until the gliding lesson stops the game with the monkey rising
+		float rising = 0f;
+		Assert.True(host.WaitFor(() => { if (pc.clearForJump) host.Tap(); rising = pc.GetComponent<Rigidbody2D>().velocity.y; return GameManager.Paused; }, 10));
+		Assert.True(rising > 1f);
+		float y = pc.transform.position.y;
+
+		// its steps close with a tap each; the last tap also glides, and meanwhile the monkey rises
+		// on from where it stopped
+		foreach (string line in new[] { "Nice jumping! Now let's learn to glide.", "While you're in the air, tap again to glide.",
+			"Gliding keeps you in the air a little longer.", "Use it to reach trees that are far away.", "Let's try it!" })
+		{
+			Assert.True(Shows(host, line));
+			Assert.Equal(y, pc.transform.position.y);
+			host.Tap();
+		}
+		Assert.False(GameManager.Paused);
+		Assert.True(pc.transform.position.y > y + 0.02f, "from " + y + " to " + pc.transform.position.y);
 	}
 
 	[Fact]
