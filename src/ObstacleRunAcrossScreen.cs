@@ -140,7 +140,7 @@ public class ObstacleRunAcrossScreen : ObstacleBase
             }
 
             if (this.notifyOnSpawn) {
-                notifierPos = new Vector3(ranX, p1.y - 0.65f, 0);
+                notifierPos = new Vector3(ranX, p1.y + 0.65f, 0);
             }
 
             this.targetPos = new Vector3 (this.transform.position.x, p3.y + this.positionMargin, this.transform.position.z);

@@ -1,7 +1,7 @@
-// Jobs of the map scenes' dangers: eagles warn, cross and kill, and drop bugs when shot; the falling
-// nut kills only once it falls; caterpillar, crab and tree monkeys (whack and throw) kill on contact
-// and die to a power dash, monkeys counted by type, and are all back when their cell comes round
-// again; the net poacher's swing catches (the run ends)
+// Jobs of the map scenes' dangers: eagles warn (on screen from any side), cross and kill, and drop
+// bugs when shot; the falling nut kills only once it falls; caterpillar, crab and tree monkeys (whack
+// and throw) kill on contact and die to a power dash, monkeys counted by type, and are all back when
+// their cell comes round again; the net poacher's swing catches (the run ends)
 // or misses (he gets mad); the tree poacher's grab misses (counted) or holds (the run ends).
 // The stage is emptied (no trees, no spikes) and the enemy brought to the monkey (its cell moved, as
 // the scroll would bring it), so each contact happens at a known frame.
@@ -68,6 +68,19 @@ public class EnemyTests
 		Assert.Null(Host.Find("EagleNotifier(Clone)"));
 		Assert.True(Hold(host, eagle.gameObject, Vector3.zero, Dead, 1));
 		Assert.True(host.WaitFor(() => GameManager.myState == GameManager.State.CONTINUE_PROMPT, 2));
+	}
+
+	[Fact]
+	public void ANorthboundEagleWarnsOnScreen()
+	{
+		Host host = StartRun();
+		foreach (GameObject prefab in Host.FindComponent<ObstacleGenerator>().obsPrefabs)
+			prefab.GetComponent<ObstacleRunAcrossScreen>().myDirection = ObstacleRunAcrossScreen.Direction.NORTH;
+		GameManager.Score = 15;
+		GameObject warning = null;
+		Assert.True(host.WaitFor(() => (warning = Host.Find("EagleNotifier(Clone)")) != null, 2));
+		float bottom = Camera.main.ViewportToWorldPoint(Vector3.zero).y;
+		Assert.InRange(warning.transform.position.y, bottom, bottom + 1f);	// just inside the bottom edge
 	}
 
 	[Fact]
