@@ -231,7 +231,7 @@ public class ObstacleRunAcrossScreen : ObstacleBase
 
             if (Vector3.Distance(transform.position, targetPos) < 0.1f)
             {
-                transform.Translate(targetPos);
+                transform.position = targetPos;
                 myState = State.DESTROY;
 
                 // An eagle counts as avoided only if it reached the target without touching the
