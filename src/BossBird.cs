@@ -542,7 +542,8 @@ public class BossBird : Boss {
 		// Update HP
 		UpdateHP ();
 
-		if (HP <= 0) {
+		// Once dying, the fall runs on: the push and the death animation are given once.
+		if (HP <= 0 && myState != State.DIE) {
 			// While the player has no hearts left, HP is held at 1 so the boss can't die in the
 			// same moment as the player.
 			if (playerCharacter.life > 0) {

@@ -1,6 +1,7 @@
 // The boss fights ("boss1" Razor Wings, "boss2" the Crab King Pincer): a dash hit lowers the HP and
 // scores, a fight won with dashes passes every phase and its escape (no bird to ride takes the monkey
-// then), tapped on past the cells' trees, ends in "Congratulations" with the win counted, a monkey
+// then), tapped on past the cells' trees, ends in "Congratulations" with the win counted, beaten
+// Razor Wings falls from one push, a monkey
 // thrown up past the screen's top falls back, five lost hearts end in game over, a blade (a water
 // bullet for the Pincer) that hits fails its avoid quest while a fight without one passes it, and a
 // monkey revived in the Pincer's third phase still reaches its weak spot.
@@ -174,6 +175,17 @@ public class BossTests
 		Assert.True(pc.transform.position.x > pc.CameraBoundsX + 1f);
 		Assert.True(Until(() => Host.Text("text_gameover") == "Congratulations!", 30, false));
 		Assert.Equal(1, PlayerPrefs.GetInt(winKey));
+	}
+
+	[Fact]
+	public void BeatenRazorWingsFallsFromOnePush()
+	{
+		Host host = Launched.NewHost();
+		BossBird bird = (BossBird)Fight(host, "boss1");
+		DashTo(host, bird, 0, "BossBirdProjectile");
+		Assert.True(Until(() => bird.myState == BossBird.State.DIE, 1, false));
+		host.Frames(30);
+		Assert.True(bird.GetComponent<Rigidbody2D>().velocity.y < -4f, "falling at " + bird.GetComponent<Rigidbody2D>().velocity.y);	// gravity's half second
 	}
 
 	[Fact]
