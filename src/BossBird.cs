@@ -211,7 +211,7 @@ public class BossBird : Boss {
 				if (canExecuteAttack) {
 					myState = State.ATTACK;
 				} else if (GameManager.GameTimer - stateTimer > 6f) {
-					myState = State.IDLE;
+					GoIdle ();
 				}
 			break;
 
