@@ -127,6 +127,9 @@ public class Poacher2 : MonoBehaviour {
 				// No grab while the player's escape sequence runs.
 				if (!evacuating) {
 					myState = State.CAPTURE;
+					// Only a hold during this swing counts as a catch.
+					LeftHand.Status = false;
+					RightHand.Status = false;
 					ChangeAnimation(GameConstants.ANIM_STRING_POACHER2_CAPTURE);
                     SoundManager.PlaySfx(SoundManager.SfxIndex.POACHER2_UP, myAudio);
 				}
