@@ -101,9 +101,13 @@ public class ObstacleGenerator2 : MonoBehaviour {
 				break;
 			}
 
-			// A batch can't exceed the pooled obstacles, since each one is removed after use.
+			// A batch can't exceed the pooled obstacles, since each one is removed after use, nor
+			// the spawn markers, since each one is used once per batch.
 			if (this.maxPerBatch > this.obstacleList.Count) {
 				this.maxPerBatch = this.obstacleList.Count;
+			}
+			if (this.maxPerBatch > this.spawnMarkers.Count) {
+				this.maxPerBatch = this.spawnMarkers.Count;
 			}
 
 			// Copy so each marker is used once per batch without emptying the master list.
