@@ -152,10 +152,11 @@ public class PlayerRide : UIInputListener {
 	}
 	
 	/// <summary>
-	/// Ignored once dead, so a crash cannot be turned into an escape.
+	/// Ignored once dead, also after the crash has moved on to EJECT, so a crash cannot be turned
+	/// into an escape.
 	/// </summary>
 	public void Escape() {
-		if(myState == State.DIE) {
+		if(myState == State.DIE || myState == State.EJECT) {
 			return;
 		}
 		player.InvincibilityOn(false);
