@@ -835,6 +835,8 @@ public class PlayerCharacter : MonoBehaviour {
 						FlyPastTreeSpikeCount++;
 						ReachTreeSpikeCount++;
 						platformWithSpike = true;
+					} else {
+						platformWithSpike = false;
 					}
 				} else {
 					platformWithSpike = false;
