@@ -220,8 +220,9 @@ public class PlayerCharacter : MonoBehaviour {
 			
 			// Sleeping the body stops the physics simulation during a pause. The velocity is
 			// stored so the resume branch below can restore it. It is saved before Sleep, and only
-			// on the pause's first step, while the body is still awake.
-			if(!myRigidBody.IsSleeping()) {
+			// on the pause's first step, while the body is still awake; a dead character's is not
+			// kept, as a revive during the pause places it anew.
+			if(!myRigidBody.IsSleeping() && myState != State.GAMEOVER) {
 				saveVelocity = myRigidBody.velocity;
 			}
 			myRigidBody.Sleep();
