@@ -46,6 +46,7 @@ public class EnemyTreeMonkey : MonoBehaviour
     Vector3 targetPos;
     PlayerCharacter player;
     Platform parentPlatform;
+    int resetsSeen;
 
     Vector3 originalPosition;
     int tempArmor;
@@ -114,11 +115,11 @@ public class EnemyTreeMonkey : MonoBehaviour
             EnemyTreeMonkeyMonitor.deadCountTotal++;
         }
 
-        // A platform reset overrides any state, including a death, and the flag is cleared so it
+        // A platform reset overrides any state, including a death; the count seen is kept so it
         // triggers only once.
-        if (parentPlatform.resetFlag) {
+        if (parentPlatform.resetCount != resetsSeen) {
             myState = State.RESET;
-            parentPlatform.resetFlag = false;
+            resetsSeen = parentPlatform.resetCount;
         }
 
         switch(myState) {
@@ -224,10 +225,10 @@ public class EnemyTreeMonkey : MonoBehaviour
 
             case State.DIE:
 
-                // Runs once, while the DIE animation has not yet started: gravity takes over, an
-                // upward impulse lifts the body, and colliders are turned off so it falls through
-                // everything.
-                if (!anim0.IsTag(ANIM_STRING_DIE)) {
+                // Runs once, on the first DIE frame (damage is still listened to until just below):
+                // gravity takes over, an upward impulse lifts the body, and colliders are turned
+                // off so it falls through everything.
+                if (listenToDamage) {
                     myAnim.SetTrigger(ANIM_STRING_DIE);
                     GetComponent<Rigidbody2D>().isKinematic = false;
                     GetComponent<Rigidbody2D>().AddForce(Vector2.up * 1.5f, ForceMode2D.Impulse);

@@ -140,7 +140,7 @@ public class ObstacleRunAcrossScreen : ObstacleBase
             }
 
             if (this.notifyOnSpawn) {
-                notifierPos = new Vector3(ranX, p1.y - 0.65f, 0);
+                notifierPos = new Vector3(ranX, p1.y + 0.65f, 0);
             }
 
             this.targetPos = new Vector3 (this.transform.position.x, p3.y + this.positionMargin, this.transform.position.z);
@@ -196,10 +196,13 @@ public class ObstacleRunAcrossScreen : ObstacleBase
         if (GameManager.Paused)
         {
             myAnim.enabled = false;
+            // Velocity is saved on the pause's first frame, before Sleep zeroes it, and restored on
+            // wake-up, so a falling body resumes its motion.
+            if (!myRigidBody.IsSleeping())
+            {
+                saveVelocity = myRigidBody.velocity;
+            }
             myRigidBody.Sleep();
-            // Velocity is saved each paused frame and restored on wake-up, so a falling body
-            // resumes its motion.
-            saveVelocity = myRigidBody.velocity;
             return;
         }
 
@@ -208,6 +211,7 @@ public class ObstacleRunAcrossScreen : ObstacleBase
             myRigidBody.WakeUp();
 
             myRigidBody.velocity = saveVelocity;
+            saveVelocity = Vector2.zero;
         }
 
         myAnim.enabled = true;
@@ -227,7 +231,7 @@ public class ObstacleRunAcrossScreen : ObstacleBase
 
             if (Vector3.Distance(transform.position, targetPos) < 0.1f)
             {
-                transform.Translate(targetPos);
+                transform.position = targetPos;
                 myState = State.DESTROY;
 
                 // An eagle counts as avoided only if it reached the target without touching the
