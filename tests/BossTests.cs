@@ -1,10 +1,10 @@
 // The boss fights ("boss1" Razor Wings, "boss2" the Crab King Pincer): a dash hit lowers the HP and
 // scores, a fight won with dashes passes every phase and its escape (no bird to ride takes the monkey
 // then), tapped on past the cells' trees, ends in "Congratulations" with the win counted, beaten
-// Razor Wings falls from one push, a monkey
-// thrown up past the screen's top falls back, five lost hearts end in game over, a blade (a water
-// bullet for the Pincer) that hits fails its avoid quest while a fight without one passes it, and a
-// monkey revived in the Pincer's third phase still reaches its weak spot.
+// Razor Wings falls from one push, a monkey thrown up past the screen's top falls back, five lost
+// hearts end in game over, a blade (a water bullet for the Pincer) that hits fails its avoid quest
+// while a fight without one passes it, and a monkey revived in the Pincer's third phase still reaches
+// its weak spot.
 using System;
 using Play;
 using UnityEngine;
