@@ -116,7 +116,6 @@ public class Purchaser : MonoBehaviour, IStoreListener
         }
         if (www.text.Length == 0 || xmlDoc.SelectSingleNode("database") == null)
         {
-            CloseMessageWindow();
             OnInitializeFailed(InitializationFailureReason.NoProductsAvailable);
             yield break;
         }
@@ -292,9 +291,10 @@ public class Purchaser : MonoBehaviour, IStoreListener
         // load localized string from myStruct (from xml) to products
         for (int i = 0; i < myStruct.Count; i++)
         {
-            myStruct[i].price = m_StoreController.products.WithID(myStruct[i].product_id).metadata.localizedPrice.ToString();
-            myStruct[i].name = m_StoreController.products.WithID(myStruct[i].product_id).metadata.localizedTitle;
-            myStruct[i].description = m_StoreController.products.WithID(myStruct[i].product_id).metadata.localizedDescription;
+            var product = m_StoreController.products.WithID(myStruct[i].product_id);
+            myStruct[i].price = product.metadata.localizedPrice.ToString();
+            myStruct[i].name = product.metadata.localizedTitle;
+            myStruct[i].description = product.metadata.localizedDescription;
 
             var string1 = "(Tiny Monkey Escape)";
             myStruct[i].name = myStruct[i].name.Replace(string1, string.Empty);
