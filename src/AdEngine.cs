@@ -72,9 +72,7 @@ public class AdEngine
 	public static void Initialize()
 	{
 		Debug.Log("+++++InitializeAd+++++");
-		// Array size matches the two entries ahead of AD_TYPE_COUNT; adding an AdType needs this
-		// size raised.
-		myAd = new AdStruct[2];
+		myAd = new AdStruct[(int)AdType.AD_TYPE_COUNT];
 		
 		myAd[ (int)AdType.BANNER_GAME_OVER] = new AdStruct();
 		myAd[ (int)AdType.BANNER_GAME_OVER].bannerView = new BannerView(adUnitID_Banner_GameOver, AdSize.Banner, AdPosition.Bottom);
