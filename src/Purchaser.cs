@@ -61,7 +61,7 @@ public class Purchaser : MonoBehaviour, IStoreListener
 
     private void ShowMessageWindow(string title, string message, bool hasCloseButton = true)
     {
-        GameObject window = (GameObject)Instantiate(prefabMessageWindow);
+        GameObject window = Instantiate(prefabMessageWindow);
         RectTransform rt = window.transform.GetComponent<RectTransform>();
         rt.SetParent(myTransform, false);
         wm = window.GetComponent<WindowMessage>();
@@ -296,8 +296,8 @@ public class Purchaser : MonoBehaviour, IStoreListener
             myStruct[i].name = product.metadata.localizedTitle;
             myStruct[i].description = product.metadata.localizedDescription;
 
-            var string1 = "(Tiny Monkey Escape)";
-            myStruct[i].name = myStruct[i].name.Replace(string1, string.Empty);
+            var removeAppName = "(Tiny Monkey Escape)";
+            myStruct[i].name = myStruct[i].name.Replace(removeAppName, string.Empty);
             Debug.Log("Trimmed name: " + myStruct[i].name);
         }
 
