@@ -64,7 +64,7 @@ public class ShopItemTable
 
         for (int n = 0; n < itemCount; ++n)
         {
-            myStruct[n].icon = db.ChildNodes[n].ChildNodes[0].InnerText;
+            myStruct[n].icon = db.ChildNodes[n].ChildNodes[ItemProperty.ICON.GetHashCode()].InnerText;
             var product = Purchaser.m_StoreController.products.WithID(db.ChildNodes[n].ChildNodes[ItemProperty.PRODUCT_ID.GetHashCode()].InnerText);
             myStruct[n].price = product.metadata.localizedPrice.ToString();
             myStruct[n].name = product.metadata.localizedTitle;
@@ -108,8 +108,7 @@ public class ShopItemTable
 
     public static string GetIconName(int id)
 	{
-		string icon = myStruct[id].icon ;
-	    return icon;
+		return myStruct[id].icon;
 	}
 
     public static string GetName(int id)
@@ -129,8 +128,7 @@ public class ShopItemTable
 
     public static string GetPrice(int id)
 	{
-	    string price = myStruct[id].price ;
-	    return price;
+	    return myStruct[id].price;
 	}
 
     public static string GetDiscount(int id)
