@@ -252,9 +252,7 @@ public class PokketDemo : MonoBehaviour {
 	public  bool getIsVideoAvailable()
 	{
 
-		bool videoAvailable=jo.Call<bool>("isVideoAvailablePokkt");
-
-		return videoAvailable;
+		return jo.Call<bool>("isVideoAvailablePokkt");
 		
 	}
 
