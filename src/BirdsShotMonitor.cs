@@ -17,7 +17,6 @@ public class BirdsShotMonitor : MonoBehaviour
 	
 	void OnTriggerEnter2D (Collider2D other) 
 	{
-		string otherTag = other.tag;
-		if (otherTag == GameConstants.TAG_PLAYER_BULLET) PlayerRide.birdsShotCount++;
+		if (other.tag == GameConstants.TAG_PLAYER_BULLET) PlayerRide.birdsShotCount++;
 	}
 }
