@@ -15,15 +15,15 @@ public class QuestFlyPastTrees : Quest {
 	
 	// Update is called once per frame
 	void Update () {
-		int tempFlyPastSpikeCount = 0;
+		int flyPastCount = 0;
 
 		if (GameManager.myState == GameManager.State.NORMAL && !GameManager.Paused) {
 			if (withSpikes)
-				tempFlyPastSpikeCount = PlayerCharacter.FlyPastTreeSpikeCount;
+				flyPastCount = PlayerCharacter.FlyPastTreeSpikeCount;
 			else
-				tempFlyPastSpikeCount = PlayerCharacter.FlyPastTreeCount;
+				flyPastCount = PlayerCharacter.FlyPastTreeCount;
 
-			if (tempFlyPastSpikeCount >= requiredTree) {
+			if (flyPastCount >= requiredTree) {
 				status = true;
 			}
 		}
