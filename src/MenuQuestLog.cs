@@ -196,7 +196,7 @@ public class MenuQuestLog : MonoBehaviour
 		}
 	    questDescriptions.Clear();
 	    int index = 0;
-		int useless = 0;
+		int row = 0;
 	    // If the requested quest ID is not in this section, currentSelection stays 0.
 	    foreach (Quest q in questList)
 	    {
@@ -229,7 +229,7 @@ public class MenuQuestLog : MonoBehaviour
 			wqd.textLevelRequirement.text = "LEVEL" + q.requiredLevel;
 			// Index equals the row's position in questList and questDescriptions, which Update
 			// relies on to index both lists.
-			wqd.Index = useless;
+			wqd.Index = row;
 			if (s == Section.ACTIVE)
 				wqd.SetIndicatorIcon (WindowQuestDescription.Type.ACTIVE);
 			else if (s == Section.LOCKED)
@@ -237,7 +237,7 @@ public class MenuQuestLog : MonoBehaviour
 			else if (s == Section.COMPLETED)
 				wqd.SetIndicatorIcon (WindowQuestDescription.Type.COMPLETED);
 			questDescriptions.Add(wqd);
-            if (useless == currentSelection)
+            if (row == currentSelection)
             {
                 wqd.Highlight();
             }
@@ -246,7 +246,7 @@ public class MenuQuestLog : MonoBehaviour
                 wqd.Darken();
             }
 			positionY -= 2.3f;
-			useless++;
+			row++;
 		}
 		// contentHeight is negative or zero, so the content height is its negation; with no quests
 		// this is 0.
