@@ -361,21 +361,21 @@ public class QuestManager : MonoBehaviour {
 
 	public static void DeleteQuestFromCloud()
 	{
-		byte[] QuestDAta = new byte[] { 0 };
+		byte[] toDelete = new byte[] { 0 };
 
 		// This throws if CloudQuestData is null.
 		List <byte> tempList = new List<byte>(CloudQuestData);
 
-		byte index = 0;
+		byte found = 0;
 
 		questDataChanged = false;
-		foreach (byte data in QuestDAta) {
+		foreach (byte data in toDelete) {
 
 			byte tempData = data;
 
-			index = tempList.Find (x => x.Equals (tempData));
+			found = tempList.Find (x => x.Equals (tempData));
 
-			tempList.Remove (index);
+			tempList.Remove (found);
 			questDataChanged = true;
 		}
 
