@@ -369,7 +369,7 @@ public class GameManager : UIInputListener {
 	}
 	
 	private void AddWindowContinue() {
-		GameObject obj = Instantiate(continueGameWindowPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+		GameObject obj = Instantiate(continueGameWindowPrefab, Vector3.zero, Quaternion.identity);
 		obj.transform.SetParent(canvasWindow.transform, false);
 		activateWindowCanvas();
 		
@@ -537,7 +537,7 @@ public class GameManager : UIInputListener {
 	// STATE METHODS
 	private void ShowNotification() {
 		GameObject instance = Instantiate( notificationWindowPrefab,
-				Camera.main.transform.position, Quaternion.identity ) as GameObject;
+				Camera.main.transform.position, Quaternion.identity );
 		
 		wn = instance.GetComponent<WindowNotification>();
 		wn.Initialize();
@@ -765,8 +765,7 @@ public class GameManager : UIInputListener {
 					RequiredExp = CalculateRequiredExp(Level);
 					screenTint.SetTrigger(GameConstants.ANIM_STRING_SCREENTINT_FLASH_ONCE);
 					GameObject instance = Instantiate(
-						uiLevelUpPrefab, Camera.main.transform.position, Quaternion.identity)
-							as GameObject;
+						uiLevelUpPrefab, Camera.main.transform.position, Quaternion.identity);
 					uiLevelUp = instance.GetComponent<UILevelUp>();
 					uiLevelUp.Initialize();
 					myState = State.LEVEL_UP;
@@ -796,7 +795,7 @@ public class GameManager : UIInputListener {
 				// counting resumes.
 				if(Level <= 8 || Level == 9 || Level == 11 || Level == 16 || Level == 18 || Level == 21) {	// 8, 9 11, 16, 18,21
 					GameObject instance = Instantiate( notificationWindowPrefab,
-							Camera.main.transform.position, Quaternion.identity ) as GameObject;
+							Camera.main.transform.position, Quaternion.identity );
 					wn = instance.GetComponent<WindowNotification>();
 					wn.Initialize();
 					myState = State.NOTIFY_UNLOCK;
@@ -924,8 +923,7 @@ public class GameManager : UIInputListener {
 						
 						// do this after updating the quest string
 						GameObject instance = Instantiate(
-							questCompletePrefab, Camera.main.transform.position, Quaternion.identity)
-								as GameObject;
+							questCompletePrefab, Camera.main.transform.position, Quaternion.identity);
 						wqc = instance.GetComponent<WindowQuestComplete>();
 						myState = State.COMPLETE_QUEST;
 						Status = InputStatus.RELEASED;
@@ -1421,7 +1419,7 @@ public class GameManager : UIInputListener {
 				// The butterfly spawns at the right screen edge at a random height between the
 				// camera's lower and upper bounds; screenLowerLeft and screenUpperRight are set
 				// once in Start, so a camera moved by ride mode is not reflected here.
-				GameObject p = Instantiate(butterflyPrefab, toScreenCoord, Quaternion.identity) as GameObject;
+				GameObject p = Instantiate(butterflyPrefab, toScreenCoord, Quaternion.identity);
 				butterfly = p.GetComponent<Butterfly>();
 				butterfly.player = playerCharacter;
 			} else {
@@ -1599,7 +1597,7 @@ public class GameManager : UIInputListener {
 		// An existing countdown text is reused; otherwise a new one is parented to the window
 		// canvas, while the HUD canvas takes the raycasts.
 		if( !countdownText ) {
-			countdownText = ((GameObject) Instantiate(countDownPrefab, Camera.main.transform.position, Quaternion.identity ) ).GetComponent<Text>();
+			countdownText = Instantiate(countDownPrefab, Camera.main.transform.position, Quaternion.identity ).GetComponent<Text>();
 			countdownText.transform.SetParent(canvasWindow.transform, false);
 			activateHUDCanvas();
 		} 
