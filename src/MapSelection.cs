@@ -167,7 +167,7 @@ public class MapSelection : MonoBehaviour {
 
 	GameObject OpenWindow(GameObject prefab)
 	{
-		GameObject window = Instantiate(prefab) as GameObject;
+		GameObject window = Instantiate(prefab);
 		window.transform.SetParent(windowCanvasTransform, false);
 		return window;
 	}

@@ -123,7 +123,7 @@ public class UITitleScreenEvents : MonoBehaviour
 
 	public void OnClick_Options()
 	{
-		goOptionsWindow = Instantiate(optionsWindowPrefab) as GameObject;
+		goOptionsWindow = Instantiate(optionsWindowPrefab);
 		goOptionsWindow.transform.SetParent(windowCanvasTransform, false);
 
 		// Blocks clicks on the title buttons while the window is open; Update restores them.
