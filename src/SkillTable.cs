@@ -114,10 +114,7 @@ public class SkillTable
 
 	public static string GetIconName(SKILL_ID id)
 	{
-		string icon = myStruct[(int)id].icon ;
-
-		
-		return icon;
+		return myStruct[(int)id].icon;
 	}
 	public static string GetSkillName(SKILL_ID id)
 	{
@@ -138,20 +135,17 @@ public class SkillTable
 	}
 	public static int GetMaxLevel(SKILL_ID id)
 	{
-		int maxLevel = myStruct[(int)id].maxLevel ;
-		return maxLevel;
+		return myStruct[(int)id].maxLevel;
 	}
 	
 	public static int GetStatCount(SKILL_ID id)
 	{
-		int count = myStruct[(int)id].statCount ;
-		return count;
+		return myStruct[(int)id].statCount;
 	}
 
 	public static int GetCoolDown(SKILL_ID id)
 	{
-		int count = myStruct[(int)id].cooldown ;
-		return count;
+		return myStruct[(int)id].cooldown;
 	}
 
 	public static int GetReqLevel(SKILL_ID id, int level)
@@ -190,14 +184,11 @@ public class SkillTable
 		if(!initialized)
 			return "0";
 		
-		string value;
 		// Unlike GetStatValue there is no fallback here; a missing property node throws a
 		// NullReferenceException.
-		value = xmlDoc.SelectSingleNode("database/item[@id='"+id.ToString()+
+		return xmlDoc.SelectSingleNode("database/item[@id='"+id.ToString()+
 			"']/property[@id='"+propertyId+
 				"']").InnerText;
-		
-		return value;
 	}
 
 	private static string GetStatValue(SKILL_ID id, int level, string statId)
