@@ -434,9 +434,7 @@ public class StringTable
         XmlNode message = xmlDoc.SelectSingleNode(messageXPath);
         // SelectSingleNode returns null when no entry matches, so an id absent from the XML throws
         // NullReferenceException here.
-        string value = message.InnerText;
-
-        return value;
+        return message.InnerText;
     }
 
     /// <summary>
@@ -445,15 +443,15 @@ public class StringTable
     /// </summary>
     public static string Wrap(string str, int charsPerLine)
     {
-        string str1 = str;
+        string result = str;
 
-        if(charsPerLine > 0 && str1.Length > 0)
+        if(charsPerLine > 0 && result.Length > 0)
         {
-            string[] words = str1.Split(new char[] {' '});
+            string[] words = result.Split(new char[] {' '});
 
             string tempLineStr = string.Empty;
 
-            str1 = string.Empty;                        // Reset the whole string to empty
+            result = string.Empty;                      // Reset the whole string to empty
 
             for(int i = 0; i < words.Length; i++)
             {
@@ -461,19 +459,19 @@ public class StringTable
                 // line of "hello " (6), "world" needs 6+5+1=12, so it starts a new line.
                 if((tempLineStr.Length + words[i].Length + 1) <= charsPerLine)
                 {
-                    str1 = str1 + words[i] + " ";
+                    result = result + words[i] + " ";
                     tempLineStr = tempLineStr + words[i] + " ";
                 }
                 else
                 {
                     // When the first word is already too long, the text begins with a newline,
                     // because the test runs while the current line is still empty.
-                    str1 = str1 + System.Environment.NewLine + words[i] + " ";
+                    result = result + System.Environment.NewLine + words[i] + " ";
                     tempLineStr = words[i] + " ";
                 }
             }
         }
 
-        return str1;
+        return result;
     }
 }
