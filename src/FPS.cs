@@ -48,8 +48,7 @@ public class FPS : MonoBehaviour
         {
             // display two fractional digits (f2 format)
             float fps = accum / frames;
-            string format = string.Format("{0:F2} FPS", fps);
-            text = format;
+            text = string.Format("{0:F2} FPS", fps);
 			Value = fps;
  
             timeleft = updateInterval;
