@@ -386,8 +386,7 @@ public class GameSaveData
 
 	public static void SaveToPlayerPref(GameSaveData SaveMyData)
 		{
-		string data = SaveMyData.ToString();
-		PlayerPrefs.SetString(GameConstants.GAMEDATA_SAVE, data);
+		PlayerPrefs.SetString(GameConstants.GAMEDATA_SAVE, SaveMyData.ToString());
 		}
 
 	public static GameSaveData LoadFromPlayerPref()
