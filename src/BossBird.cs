@@ -263,7 +263,7 @@ public class BossBird : Boss {
 						Vector3 start = new Vector3 (startX, transform.position.y);
 
 						// Create the weapon
-						g = Instantiate (projectile2Prefab, start, Quaternion.identity) as GameObject;
+						g = Instantiate (projectile2Prefab, start, Quaternion.identity);
 
 						// Extract ProjectileStraight
 						ProjectileStraight p = g.GetComponent<ProjectileStraight> ();
@@ -302,14 +302,14 @@ public class BossBird : Boss {
 					float horizontalTargetPosition1 = (direction * Mathf.Abs (myTransform.position.x - screenP1.x));
 
 					// Projectile #1
-					g = Instantiate (projectile1Prefab, myTransform.position, Quaternion.identity) as GameObject;
+					g = Instantiate (projectile1Prefab, myTransform.position, Quaternion.identity);
 					ProjectileStraight p = g.GetComponent<ProjectileStraight> ();
 					p.SetSpeed (8f);
 					p.SetDirection (direction);
 					p.SetTarget (new Vector3 (horizontalTargetPosition1, playerCharacter.transform.position.y));
 
 					// Projectile #2
-					g = Instantiate (projectile1Prefab, myTransform.position, Quaternion.identity) as GameObject;
+					g = Instantiate (projectile1Prefab, myTransform.position, Quaternion.identity);
 					p = g.GetComponent<ProjectileStraight> ();
 					p.SetSpeed (6f);
 					p.SetDirection (direction);
@@ -317,19 +317,19 @@ public class BossBird : Boss {
 					break;
 				case AttackType.PROJECTILE_T2:
 					// Projectile #1
-					g = Instantiate (projectile1Prefab, myTransform.position, Quaternion.identity) as GameObject;
+					g = Instantiate (projectile1Prefab, myTransform.position, Quaternion.identity);
 					ProjectileStraight p0 = g.GetComponent<ProjectileStraight> ();
 					p0.SetSpeed (5f);
 					p0.SetDirection (direction);
 
 					// Projectile #2
-					g = Instantiate (projectile1Prefab, myTransform.position, Quaternion.identity) as GameObject;
+					g = Instantiate (projectile1Prefab, myTransform.position, Quaternion.identity);
 					p0 = g.GetComponent<ProjectileStraight> ();
 					p0.SetSpeed (5f);
 					p0.SetDirection (direction);
 
 					// Projectile #3
-					g = Instantiate (projectile1Prefab, myTransform.position, Quaternion.identity) as GameObject;
+					g = Instantiate (projectile1Prefab, myTransform.position, Quaternion.identity);
 					p0 = g.GetComponent<ProjectileStraight> ();
 					p0.SetSpeed (5f);
 					p0.SetDirection (direction);
@@ -342,7 +342,7 @@ public class BossBird : Boss {
 					Vector3 randomStart2 = new Vector3 (myTransform.position.x, myTransform.position.y + UnityEngine.Random.Range (-5, 5));
 
 					// Projectile #1
-					g = Instantiate (projectile1Prefab, randomStart2, Quaternion.identity) as GameObject;
+					g = Instantiate (projectile1Prefab, randomStart2, Quaternion.identity);
 					ProjectileStraight p2 = g.GetComponent<ProjectileStraight> ();
 					p2.SetTarget (new Vector3 (horizontalTargetPosition2, g.transform.position.y));
 					p2.SetSpeed (10f);
@@ -350,7 +350,7 @@ public class BossBird : Boss {
 
 					// Projectile #2
 					randomStart2 = new Vector3 (myTransform.position.x, myTransform.position.y + UnityEngine.Random.Range (-5, 5));
-					g = Instantiate (projectile1Prefab, randomStart2, Quaternion.identity) as GameObject;
+					g = Instantiate (projectile1Prefab, randomStart2, Quaternion.identity);
 					p2 = g.GetComponent<ProjectileStraight> ();
 					p2.SetTarget (new Vector3 (horizontalTargetPosition2, g.transform.position.y));
 					p2.SetSpeed (10f);
@@ -358,41 +358,41 @@ public class BossBird : Boss {
 					break;
 
 				case AttackType.PROJECTILE_T4:
-					g = Instantiate (projectile2Prefab, projectileSource2.position, Quaternion.identity) as GameObject;
+					g = Instantiate (projectile2Prefab, projectileSource2.position, Quaternion.identity);
 					ProjectileStraight p3 = g.GetComponent<ProjectileStraight> ();
 					p3.SetSpeed (5f);
 					p3.SetDirection (direction);
 	
-					g = Instantiate (projectile2Prefab, projectileSource2.position, Quaternion.identity) as GameObject;
+					g = Instantiate (projectile2Prefab, projectileSource2.position, Quaternion.identity);
 					p3 = g.GetComponent<ProjectileStraight> ();
 					p3.SetSpeed (5f);
 					p3.SetDirection (direction);
 
-					g = Instantiate (projectile2Prefab, projectileSource2.position, Quaternion.identity) as GameObject;
+					g = Instantiate (projectile2Prefab, projectileSource2.position, Quaternion.identity);
 					p3 = g.GetComponent<ProjectileStraight> ();
 					p3.SetSpeed (12f);
 					p3.SetDirection (direction);
 
-					g = Instantiate (projectile2Prefab, projectileSource2.position, Quaternion.identity) as GameObject;
+					g = Instantiate (projectile2Prefab, projectileSource2.position, Quaternion.identity);
 					p3 = g.GetComponent<ProjectileStraight> ();
 					p3.SetSpeed (12f);
 					p3.SetDirection (direction);
 					break;
 				case AttackType.PROJECTILE_T5:
 					float horizontalTargetPosition3 = direction * Mathf.Abs (myTransform.position.x - screenP1.x);
-					g = Instantiate (projectile2Prefab, projectileSource2.position, Quaternion.identity) as GameObject;
+					g = Instantiate (projectile2Prefab, projectileSource2.position, Quaternion.identity);
 					ProjectileStraight p4 = g.GetComponent<ProjectileStraight> ();
 					p4.SetSpeed (8f);
 					p4.SetDirection (direction);
 					p4.SetTarget (new Vector3 (horizontalTargetPosition3, playerCharacter.transform.position.y));
 
-					g = Instantiate (projectile2Prefab, projectileSource2.position, Quaternion.identity) as GameObject;
+					g = Instantiate (projectile2Prefab, projectileSource2.position, Quaternion.identity);
 					p4 = g.GetComponent<ProjectileStraight> ();
 					p4.SetSpeed (UnityEngine.Random.Range (4f, 10f));
 					p4.SetDirection (direction);
 					p4.SetTarget (new Vector3 (horizontalTargetPosition3, playerCharacter.transform.position.y));
 
-					g = Instantiate (projectile2Prefab, projectileSource2.position, Quaternion.identity) as GameObject;
+					g = Instantiate (projectile2Prefab, projectileSource2.position, Quaternion.identity);
 					p4 = g.GetComponent<ProjectileStraight> ();
 					p4.SetSpeed (UnityEngine.Random.Range (8f, 12f));
 					p4.SetDirection (direction);
@@ -403,7 +403,7 @@ public class BossBird : Boss {
 					if(playerCharacter.myState==PlayerCharacter.State.BLOW)
 						GameManager.questIsShieldUsedOnWhirlpool = true;
 					Vector3 v = new Vector3 (projectileSource1.position.x, projectileSource1.position.y);
-					g = Instantiate (whirlpoolPrefab1, v, Quaternion.identity) as GameObject;
+					g = Instantiate (whirlpoolPrefab1, v, Quaternion.identity);
 					ProjectileBounceAround g0 = g.GetComponent<ProjectileBounceAround>();
 					g0.speed = 14f;
 					g0.hDirection = direction;
@@ -418,7 +418,7 @@ public class BossBird : Boss {
 						GameManager.questIsShieldUsedOnWhirlpool = true;
 					// Vortex Phase #1
 					Vector3 vPhase1 = new Vector3 (projectileSource1.position.x, projectileSource1.position.y);
-					g = Instantiate (whirlpoolPrefab2, vPhase1, Quaternion.identity) as GameObject;
+					g = Instantiate (whirlpoolPrefab2, vPhase1, Quaternion.identity);
 					ProjectileBounceAround g00 = g.GetComponent<ProjectileBounceAround>();
 					g00.speed = 6f;
 					g00.hDirection = direction;
@@ -427,7 +427,7 @@ public class BossBird : Boss {
 
 					// Vortex Phase #2
 					vPhase1 = new Vector3 (projectileSource1.position.x, projectileSource1.position.y);
-					g = Instantiate (whirlpoolPrefab2, vPhase1, Quaternion.identity) as GameObject;
+					g = Instantiate (whirlpoolPrefab2, vPhase1, Quaternion.identity);
 					g00 = g.GetComponent<ProjectileBounceAround>();
 					g00.speed = 4f;
 					g00.bounceOnShield = false;

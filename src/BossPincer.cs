@@ -765,7 +765,7 @@ public class BossPincer : Boss
 
     void AcidSpit()
     {
-        GameObject projectile = Instantiate(pincerAcidSpitPrefab, acidSpitSource.position, Quaternion.identity) as GameObject;
+        GameObject projectile = Instantiate(pincerAcidSpitPrefab, acidSpitSource.position, Quaternion.identity);
 
         SoundManager.PlaySfx(SoundManager.SfxIndex.SPITOON);
 
@@ -782,13 +782,13 @@ public class BossPincer : Boss
     }
     void WaterBullet()
     {
-        GameObject projectile = Instantiate(pincerBulletPrefab, projectileSource1.position, Quaternion.identity) as GameObject;
+        GameObject projectile = Instantiate(pincerBulletPrefab, projectileSource1.position, Quaternion.identity);
         ProjectileStraight projectileStraight = projectile.GetComponent<ProjectileStraight>();
         projectileStraight.SetDirection(currentDirection);
         SoundManager.PlaySfx(SoundManager.SfxIndex.SPITOON);
 
 
-        projectile = Instantiate(pincerBulletPrefab, projectileSource2.position, Quaternion.identity) as GameObject;
+        projectile = Instantiate(pincerBulletPrefab, projectileSource2.position, Quaternion.identity);
         projectileStraight = projectile.GetComponent<ProjectileStraight>();
         projectileStraight.SetDirection(currentDirection);
         SoundManager.PlaySfx(SoundManager.SfxIndex.SPITOON);
@@ -990,11 +990,11 @@ public class BossPincer : Boss
 
     void PincerBomb()
     {
-        GameObject projectile = Instantiate(pincerBombPrefab, projectileSource1.position, Quaternion.identity) as GameObject;
+        GameObject projectile = Instantiate(pincerBombPrefab, projectileSource1.position, Quaternion.identity);
         ProjectileStraight projectileStraight = projectile.GetComponent<ProjectileStraight>();
         projectileStraight.SetDirection(currentDirection);
 
-        projectile = Instantiate(pincerBombPrefab, projectileSource2.position, Quaternion.identity) as GameObject;
+        projectile = Instantiate(pincerBombPrefab, projectileSource2.position, Quaternion.identity);
         projectileStraight = projectile.GetComponent<ProjectileStraight>();
         projectileStraight.SetDirection(currentDirection);
 

@@ -277,7 +277,7 @@ public class EnemyTreeMonkey : MonoBehaviour
         } else {
             x = screenP2.x;
         }
-        GameObject projectile = Instantiate(projectile1Prefab, myTransform.position, Quaternion.identity) as GameObject;
+        GameObject projectile = Instantiate(projectile1Prefab, myTransform.position, Quaternion.identity);
         var projectileScript = projectile.GetComponent<ProjectileStraight>();
         projectileScript.SetSpeed(8f);
         projectileScript.SetDirection(-1);

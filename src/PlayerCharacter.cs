@@ -587,7 +587,7 @@ public class PlayerCharacter : MonoBehaviour {
 		invincible = true;
 
 		if(halo) {
-			GameObject g = Instantiate(haloPrefab, haloMarker.position, Quaternion.identity) as GameObject;
+			GameObject g = Instantiate(haloPrefab, haloMarker.position, Quaternion.identity);
 			g.transform.parent = haloMarker.transform;
 			myHalo = g.GetComponent<Halo>();
 		}
@@ -1179,7 +1179,7 @@ public class PlayerCharacter : MonoBehaviour {
 			}
 
 			BulletPower = (int)powerStrength;
-			GameObject instBullet = Instantiate(bulletPrefab, bulletMarker.position, Quaternion.identity) as GameObject;
+			GameObject instBullet = Instantiate(bulletPrefab, bulletMarker.position, Quaternion.identity);
  			ProjectileStraight p = instBullet.GetComponent<ProjectileStraight>(); 
  			p.damage = BulletPower;
  			p.SetSpeed(12f);
