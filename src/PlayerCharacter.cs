@@ -1184,7 +1184,7 @@ public class PlayerCharacter : MonoBehaviour {
  			p.damage = BulletPower;
  			p.SetSpeed(12f);
 			p.SetTarget(new Vector3(20f * dir,bulletMarker.position.y));
-			p.SetDirection((int)dir);
+			p.SetDirection(dir);
 			SoundManager.PlaySfx(SoundManager.SfxIndex.SPITOON);
 			break;
 		}
