@@ -81,7 +81,7 @@ public class PlayerCharacter : MonoBehaviour {
 	
 	GameManager.InputMode myInputMode;
 	
-	public static PowerUps[] powerUp = new PowerUps[5];
+	public static PowerUps[] powerUp = new PowerUps[(int)SkillTable.SKILL_ID.COUNT];
 	
 	public bool questIsUsedHeart = false;
 
