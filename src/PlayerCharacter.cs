@@ -1203,20 +1203,20 @@ public class PlayerCharacter : MonoBehaviour {
 		case PowerUp.SHIELD:
 			// Indexes 0–2 are the same as the PowerUp enum values SHIELD, DASH and SPITOON, which
 			// is how InitializePowerUps fills them.
-			Duration = powerUp[0].duration;
-			Endurance = powerUp[0].endurance;
+			Duration = powerUp[(int)PowerUp.SHIELD].duration;
+			Endurance = powerUp[(int)PowerUp.SHIELD].endurance;
 			
 			break;
 		case PowerUp.DASH:
 			Endurance = 1f;
 			
-			Duration = powerUp[1].duration;
-			Strength = powerUp[1].strength;
+			Duration = powerUp[(int)PowerUp.DASH].duration;
+			Strength = powerUp[(int)PowerUp.DASH].strength;
 			break;
 		case PowerUp.SPITOON:
 			Endurance = 0f;
 			Duration = 0f;
-			Strength = powerUp[2].strength;
+			Strength = powerUp[(int)PowerUp.SPITOON].strength;
 			break;
 		}
 	}
