@@ -210,7 +210,7 @@ public class BossBird : Boss {
 				// from the prep animation and not on a timer.
 				if (canExecuteAttack) {
 					myState = State.ATTACK;
-				} else if (GameManager.GameTimer - stateTimer > 6f) {
+				} else if (GameManager.GameTimer - stateTimer > STATE_TIMEOUT) {
 					GoIdle ();
 				}
 			break;
@@ -461,7 +461,7 @@ public class BossBird : Boss {
 				// than 6 seconds it goes straight to IDLE.
 				if (anim0.IsTag (ANIM_IDLE)) {
 					GoBackToPosition ();
-				} else if (GameManager.GameTimer - stateTimer > 6f) {
+				} else if (GameManager.GameTimer - stateTimer > STATE_TIMEOUT) {
 					GoIdle ();
 				}
 			break;
