@@ -881,16 +881,16 @@ public class BossPincer : Boss
                 // Otherwise it stays and is checked again next frame.
                 if (hitArea.otherObject.tag == GameConstants.TAG_PLAYER_BULLET && canBeDamaged)
                 {
-                    int temp = hitArea.otherObject.GetComponent<ProjectileStraight>().damage;
+                    int bulletDamage = hitArea.otherObject.GetComponent<ProjectileStraight>().damage;
                     bool hit = false;
                     if(hitArea.armored)
                     {
-                        hit = TakeDamage((int)(temp * hitArea.damageReduction), hitArea.otherObject.transform.position, 1, false);
+                        hit = TakeDamage((int)(bulletDamage * hitArea.damageReduction), hitArea.otherObject.transform.position, 1, false);
                     }
                     else
                     {
                         Stagger();
-                        hit = TakeDamage((int)(temp * hitArea.damageReduction), hitArea.otherObject.transform.position, 0);
+                        hit = TakeDamage((int)(bulletDamage * hitArea.damageReduction), hitArea.otherObject.transform.position, 0);
                     }
 
                     if(hit)
