@@ -765,7 +765,7 @@ public class BossPincer : Boss
 
     void AcidSpit()
     {
-        GameObject projectile = Instantiate(pincerAcidSpitPrefab, acidSpitSource.position, Quaternion.identity) as GameObject;
+        GameObject projectile = Instantiate(pincerAcidSpitPrefab, acidSpitSource.position, Quaternion.identity);
 
         SoundManager.PlaySfx(SoundManager.SfxIndex.SPITOON);
 
@@ -782,13 +782,13 @@ public class BossPincer : Boss
     }
     void WaterBullet()
     {
-        GameObject projectile = Instantiate(pincerBulletPrefab, projectileSource1.position, Quaternion.identity) as GameObject;
+        GameObject projectile = Instantiate(pincerBulletPrefab, projectileSource1.position, Quaternion.identity);
         ProjectileStraight projectileStraight = projectile.GetComponent<ProjectileStraight>();
         projectileStraight.SetDirection(currentDirection);
         SoundManager.PlaySfx(SoundManager.SfxIndex.SPITOON);
 
 
-        projectile = Instantiate(pincerBulletPrefab, projectileSource2.position, Quaternion.identity) as GameObject;
+        projectile = Instantiate(pincerBulletPrefab, projectileSource2.position, Quaternion.identity);
         projectileStraight = projectile.GetComponent<ProjectileStraight>();
         projectileStraight.SetDirection(currentDirection);
         SoundManager.PlaySfx(SoundManager.SfxIndex.SPITOON);
@@ -881,16 +881,16 @@ public class BossPincer : Boss
                 // Otherwise it stays and is checked again next frame.
                 if (hitArea.otherObject.tag == GameConstants.TAG_PLAYER_BULLET && canBeDamaged)
                 {
-                    int temp = hitArea.otherObject.GetComponent<ProjectileStraight>().damage;
+                    int bulletDamage = hitArea.otherObject.GetComponent<ProjectileStraight>().damage;
                     bool hit = false;
                     if(hitArea.armored)
                     {
-                        hit = TakeDamage((int)(temp * hitArea.damageReduction), hitArea.otherObject.transform.position, 1, false);
+                        hit = TakeDamage((int)(bulletDamage * hitArea.damageReduction), hitArea.otherObject.transform.position, 1, false);
                     }
                     else
                     {
                         Stagger();
-                        hit = TakeDamage((int)(temp * hitArea.damageReduction), hitArea.otherObject.transform.position, 0);
+                        hit = TakeDamage((int)(bulletDamage * hitArea.damageReduction), hitArea.otherObject.transform.position, 0);
                     }
 
                     if(hit)
@@ -990,11 +990,11 @@ public class BossPincer : Boss
 
     void PincerBomb()
     {
-        GameObject projectile = Instantiate(pincerBombPrefab, projectileSource1.position, Quaternion.identity) as GameObject;
+        GameObject projectile = Instantiate(pincerBombPrefab, projectileSource1.position, Quaternion.identity);
         ProjectileStraight projectileStraight = projectile.GetComponent<ProjectileStraight>();
         projectileStraight.SetDirection(currentDirection);
 
-        projectile = Instantiate(pincerBombPrefab, projectileSource2.position, Quaternion.identity) as GameObject;
+        projectile = Instantiate(pincerBombPrefab, projectileSource2.position, Quaternion.identity);
         projectileStraight = projectile.GetComponent<ProjectileStraight>();
         projectileStraight.SetDirection(currentDirection);
 

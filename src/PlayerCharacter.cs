@@ -81,7 +81,7 @@ public class PlayerCharacter : MonoBehaviour {
 	
 	GameManager.InputMode myInputMode;
 	
-	public static PowerUps[] powerUp = new PowerUps[5];
+	public static PowerUps[] powerUp = new PowerUps[(int)SkillTable.SKILL_ID.COUNT];
 	
 	public bool questIsUsedHeart = false;
 
@@ -587,7 +587,7 @@ public class PlayerCharacter : MonoBehaviour {
 		invincible = true;
 
 		if(halo) {
-			GameObject g = Instantiate(haloPrefab, haloMarker.position, Quaternion.identity) as GameObject;
+			GameObject g = Instantiate(haloPrefab, haloMarker.position, Quaternion.identity);
 			g.transform.parent = haloMarker.transform;
 			myHalo = g.GetComponent<Halo>();
 		}
@@ -1179,12 +1179,12 @@ public class PlayerCharacter : MonoBehaviour {
 			}
 
 			BulletPower = (int)powerStrength;
-			GameObject instBullet = Instantiate(bulletPrefab, bulletMarker.position, Quaternion.identity) as GameObject;
+			GameObject instBullet = Instantiate(bulletPrefab, bulletMarker.position, Quaternion.identity);
  			ProjectileStraight p = instBullet.GetComponent<ProjectileStraight>(); 
  			p.damage = BulletPower;
  			p.SetSpeed(12f);
 			p.SetTarget(new Vector3(20f * dir,bulletMarker.position.y));
-			p.SetDirection((int)dir);
+			p.SetDirection(dir);
 			SoundManager.PlaySfx(SoundManager.SfxIndex.SPITOON);
 			break;
 		}
@@ -1203,20 +1203,20 @@ public class PlayerCharacter : MonoBehaviour {
 		case PowerUp.SHIELD:
 			// Indexes 0–2 are the same as the PowerUp enum values SHIELD, DASH and SPITOON, which
 			// is how InitializePowerUps fills them.
-			Duration = powerUp[0].duration;
-			Endurance = powerUp[0].endurance;
+			Duration = powerUp[(int)PowerUp.SHIELD].duration;
+			Endurance = powerUp[(int)PowerUp.SHIELD].endurance;
 			
 			break;
 		case PowerUp.DASH:
 			Endurance = 1f;
 			
-			Duration = powerUp[1].duration;
-			Strength = powerUp[1].strength;
+			Duration = powerUp[(int)PowerUp.DASH].duration;
+			Strength = powerUp[(int)PowerUp.DASH].strength;
 			break;
 		case PowerUp.SPITOON:
 			Endurance = 0f;
 			Duration = 0f;
-			Strength = powerUp[2].strength;
+			Strength = powerUp[(int)PowerUp.SPITOON].strength;
 			break;
 		}
 	}
