@@ -155,7 +155,7 @@ public class CollectibleGenerator : MonoBehaviour {
                     for(int j = 0; j < 27; j++){
                         if(SpawnCollectibleCynerel(i,j))
                         {
-                        instance = Instantiate(coinPrefab, new Vector3(spawnPos.x + 0.6f*j, spawnY + (i * 0.5f), 0), Quaternion.identity) as GameObject;
+                        instance = Instantiate(coinPrefab, new Vector3(spawnPos.x + 0.6f*j, spawnY + (i * 0.5f), 0), Quaternion.identity);
                         collectibleList.Add(instance);
                         instance.transform.parent = transform;
                         }
@@ -218,7 +218,7 @@ public class CollectibleGenerator : MonoBehaviour {
 		
 		// Pool of 100 inactive coins parked at x = 30 under this generator.
 		for (int i = 0; i < 100; i++) {
-			GameObject c = Instantiate(coinPrefab, new Vector3(30,0,0), Quaternion.identity) as GameObject;
+			GameObject c = Instantiate(coinPrefab, new Vector3(30,0,0), Quaternion.identity);
             c.GetComponent<CollectibleCurrency>().myState = CollectibleCurrency.CoinState.IDLE;
             c.name = "collectible_"+i;
             c.SetActive(false);

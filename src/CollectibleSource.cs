@@ -21,7 +21,7 @@ public class CollectibleSource : MonoBehaviour {
     public void ProduceCollecible(Transform t){
         for(int i=0; i < produceCount; i++){
 
-            GameObject c = Instantiate(collectiblePrefab, t.position,Quaternion.identity) as GameObject;
+            GameObject c = Instantiate(collectiblePrefab, t.position,Quaternion.identity);
             coins = c.GetComponent<CollectibleCurrency>();
             coins.myState = CollectibleCurrency.CoinState.SCATTER_PHASE_1;
             coins.destroySelf = true;

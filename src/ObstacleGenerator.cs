@@ -80,7 +80,7 @@ public class ObstacleGenerator : MonoBehaviour {
 						int obstaclesIndex = Random.Range (0, obsPrefabs.Count);
 						// Spawned 22 units below the origin, likely off screen until the obstacle
 						// positions itself.
-						GameObject objectInstance = Instantiate (obsPrefabs[obstaclesIndex], Vector3.down*22f, Quaternion.identity) as GameObject;
+						GameObject objectInstance = Instantiate (obsPrefabs[obstaclesIndex], Vector3.down*22f, Quaternion.identity);
 						objectInstance.transform.parent = this.transform;
 					}
 

@@ -167,7 +167,7 @@ public class ObstacleRunAcrossScreen : ObstacleBase
 
         if (notifyOnSpawn)
         {
-            this.notifierInstance = Instantiate(this.notifierPrefab, notifierPos, Quaternion.identity) as GameObject;
+            this.notifierInstance = Instantiate(this.notifierPrefab, notifierPos, Quaternion.identity);
         }
     }
 
