@@ -223,9 +223,8 @@ public class GameAssistant : MonoBehaviour {
 		wga.SetText (textId);
 		wga.SetRequiredInput (ri);
 		wga.SetTimeDistortion (t, restoreTimeAtClose);
-		// This compares against the enum member whose underlying value is 0. Only that value goes
-		// under markerBottom, and every other Position goes under markerTop.
-		if (pos == 0) {
+		// Only BOTTOM goes under markerBottom, and every other Position goes under markerTop.
+		if (pos == WindowGameAssistant.Position.BOTTOM) {
 			wga.transform.SetParent (markerBottom, false);
 		} else {
 			wga.transform.SetParent (markerTop, false);
