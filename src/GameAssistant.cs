@@ -1631,7 +1631,7 @@ public class GameAssistant : MonoBehaviour {
 			case State.IDLE:
 				if (showMessage) {
 					ShowAssistant (AvatarList [(int)AvatarIndex.PARU], 
-						(StringTable.STRING_ID)(StringTable.STRING_ID.TXT_ASSISTANT_D11_0 + messageLevel - 1), 
+						StringTable.STRING_ID.TXT_ASSISTANT_D11_0 + messageLevel - 1, 
 						WindowGameAssistant.RequiredInput.TAP, 
 						WindowGameAssistant.TimeDistortion.SLOW, 
 						true, 
