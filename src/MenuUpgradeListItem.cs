@@ -40,7 +40,7 @@ public class MenuUpgradeListItem : UIWindowListItem
 		for (int i = 0; i < maxLevel; i++)
 		{
 			Vector3 pos = new Vector3(skillIndicatorPos.position.x + (0.55f * i), skillIndicatorPos.position.y, skillIndicatorPos.position.z);
-			GameObject go = GameObject.Instantiate(skillIndicatorPrefab, pos, Quaternion.identity) as GameObject;
+			GameObject go = GameObject.Instantiate(skillIndicatorPrefab, pos, Quaternion.identity);
 			// Parented to window rather than to this row, so OnDestroy removes the indicators
 			// explicitly.
 			go.transform.SetParent (window);

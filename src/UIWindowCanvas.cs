@@ -21,7 +21,7 @@ public class UIWindowCanvas : MonoBehaviour
 	{
 		GameObject newUIElement;
 
-		newUIElement = Instantiate( prefab) as GameObject;
+		newUIElement = Instantiate( prefab);
 		switch( layer)
 		{
 			case CanvasLayer.LAYER_ASSISTANT:{
