@@ -59,10 +59,10 @@ public class GameAssistantPincer : GameAssistant {
 			case State.IDLE:
                 if (remindWeakSpot) {
                     if (weakspotMessageIndex == 0)
-					    ShowAssistant(AvatarList[0], StringTable.STRING_ID.TXT_ASSISTANT_PINCER_WEAKSPOT_1, WindowGameAssistant.RequiredInput.TIMER,
+					    ShowAssistant(AvatarList[(int)AvatarIndex.PARU], StringTable.STRING_ID.TXT_ASSISTANT_PINCER_WEAKSPOT_1, WindowGameAssistant.RequiredInput.TIMER,
                             WindowGameAssistant.TimeDistortion.NONE, true, true, WindowGameAssistant.Position.TOP, null, 5f);
                     else
-                        ShowAssistant(AvatarList[0], StringTable.STRING_ID.TXT_ASSISTANT_PINCER_WEAKSPOT_2, WindowGameAssistant.RequiredInput.TIMER,
+                        ShowAssistant(AvatarList[(int)AvatarIndex.PARU], StringTable.STRING_ID.TXT_ASSISTANT_PINCER_WEAKSPOT_2, WindowGameAssistant.RequiredInput.TIMER,
                             WindowGameAssistant.TimeDistortion.NONE, true, true, WindowGameAssistant.Position.TOP, null, 5f);
                     // Switching state at once keeps the window from being shown again on the next
                     // frame.

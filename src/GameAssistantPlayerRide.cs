@@ -80,7 +80,7 @@ public class GameAssistantPlayerRide : GameAssistant {
 							// If it was the second time, then show message 2.
 							currentDialogIndex = StringTable.STRING_ID.TXT_ASSISTANT_PLAYERRIDE_2;
 						}
-						ShowAssistant(AvatarList[0],
+						ShowAssistant(AvatarList[(int)AvatarIndex.PARU],
 							currentDialogIndex,
 							WindowGameAssistant.RequiredInput.TAP,
                             WindowGameAssistant.TimeDistortion.SLOW,
@@ -100,19 +100,19 @@ public class GameAssistantPlayerRide : GameAssistant {
 					if (messageLevel == 2) {
 						// Monkey and Beaky tutorial
 						currentDialogIndex = StringTable.STRING_ID.TXT_ASSISTANT_PLAYERRIDE_3;
-						avatarToUse = AvatarList[0];
+						avatarToUse = AvatarList[(int)AvatarIndex.PARU];
 					} else if (messageLevel == 3) {
 						currentDialogIndex = StringTable.STRING_ID.TXT_ASSISTANT_PLAYERRIDE_4;
-						avatarToUse = AvatarList[1];
+						avatarToUse = AvatarList[(int)AvatarIndex.BEAKS];
 					} else if (messageLevel == 4) {
 						currentDialogIndex = StringTable.STRING_ID.TXT_ASSISTANT_PLAYERRIDE_5;
-						avatarToUse = AvatarList[1];
+						avatarToUse = AvatarList[(int)AvatarIndex.BEAKS];
 					} else if (messageLevel == 5) {
 						currentDialogIndex = StringTable.STRING_ID.TXT_ASSISTANT_PLAYERRIDE_6;
-						avatarToUse = AvatarList[0];
+						avatarToUse = AvatarList[(int)AvatarIndex.PARU];
 					} else if (messageLevel == 6) {
 						currentDialogIndex = StringTable.STRING_ID.TXT_ASSISTANT_PLAYERRIDE_7;
-						avatarToUse = AvatarList[1];
+						avatarToUse = AvatarList[(int)AvatarIndex.BEAKS];
 					}
 				
 					// Sky obstacles stay off and the spit and eject buttons stay disabled until
@@ -148,7 +148,7 @@ public class GameAssistantPlayerRide : GameAssistant {
 
                     buttonSpitoon.Disable();
                     buttonEject.Disable();
-                    ShowAssistant(AvatarList[0],
+                    ShowAssistant(AvatarList[(int)AvatarIndex.PARU],
                             currentDialogIndex,
                             WindowGameAssistant.RequiredInput.TAP,
                             WindowGameAssistant.TimeDistortion.STOP,

@@ -64,7 +64,7 @@ public class GameAssistantRazorWings : GameAssistant {
                         // The id is built by adding the index to TXT_ASSISTANT_RAZOR_WINGS_1, so
                         // messages 1 to 3 must be consecutive in STRING_ID; index 2 gives message
                         // 3.
-                        ShowAssistant(AvatarList[0], StringTable.STRING_ID.TXT_ASSISTANT_RAZOR_WINGS_1 + weakspotMessageIndex, 
+                        ShowAssistant(AvatarList[(int)AvatarIndex.PARU], StringTable.STRING_ID.TXT_ASSISTANT_RAZOR_WINGS_1 + weakspotMessageIndex, 
                             WindowGameAssistant.RequiredInput.TIMER, WindowGameAssistant.TimeDistortion.NONE, true, true, WindowGameAssistant.Position.TOP, null, 5f);
                     }
                     // If the boss is in melee within 2 units, this second ShowAssistant comes
@@ -72,7 +72,7 @@ public class GameAssistantRazorWings : GameAssistant {
                     if (boss.myState == BossBird.State.ATTACK_MELEE) {
                         if (Vector2.Distance(boss.transform.position, playerCharacter.transform.position) <= 2.0f) {
                             isActive = true;
-                            ShowAssistant(AvatarList[0], StringTable.STRING_ID.TXT_ASSISTANT_RAZOR_WINGS_4,
+                            ShowAssistant(AvatarList[(int)AvatarIndex.PARU], StringTable.STRING_ID.TXT_ASSISTANT_RAZOR_WINGS_4,
                                 WindowGameAssistant.RequiredInput.EXTERNAL_BUTTON, WindowGameAssistant.TimeDistortion.STOP, true, true, WindowGameAssistant.Position.TOP, buttonPowerDash, 5f);
                         }
                     }
