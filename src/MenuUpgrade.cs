@@ -123,7 +123,7 @@ public class MenuUpgrade : MonoBehaviour
 		
 		// Must not exceed the number of SKILL_ID values, since each row's Index becomes a skill
 		// ID.
-		int upgradeCount = 5;
+		int upgradeCount = (int)SkillTable.SKILL_ID.COUNT;
 		float positionY = 0f;
 		for (int i = 0; i < upgradeCount; i++)
 		{
